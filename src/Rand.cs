@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Rand : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+		// Logs a new value every second from the start.
+		InvokeRepeating("rand",0,1);
+	}
+	void rand(){
+		// The int overload leaves out the upper bound, so values run from 1 to 22.
+		int num = Random.Range(1,23);
+		Debug.Log("id===="+num);
+	}
+}

@@ -1,0 +1,77 @@
+using UnityEngine;
+using System.Collections.Generic;
+#if UNITY_EDITOR
+using UnityEditor;
+#endif
+
+[System.Serializable]
+public class SkillJson {
+	public List<Skill> SkillList;
+}
+
+public class SkillManager : MonoBehaviour {
+	public static SkillManager instance = null;
+
+	private Dictionary<int,Skill> SkillDic;
+
+	public static SkillManager getInstance () {
+		if (instance == null) {
+			instance = FindObjectOfType (typeof(SkillManager)) as SkillManager;
+		}
+		return instance;
+	}
+
+	void Awake () {
+		instance = null;
+		instance = GetComponent<SkillManager> ();
+
+		ReadSkill ();
+	}
+
+	private void ReadSkill () {
+		if (SkillDic == null) {
+			SkillDic = new Dictionary<int, Skill> ();
+			StreamFile.ReadSkillTypeJson (this,(string str)=>{
+				string strjson = str;
+				SkillJson skillJson = JsonUtility.FromJson<SkillJson> (strjson);
+				for (int i = 0; i < skillJson.SkillList.Count; i++) {
+					SkillDic.Add (skillJson.SkillList [i].SkillId, skillJson.SkillList [i]);
+				}
+			});
+		}	
+	}
+
+	public Dictionary<int,Skill> GetHpTypeDic(){
+		ReadSkill ();
+		return SkillDic;
+	}
+
+	public Skill GetSkillDicById (int id) {
+		ReadSkill ();
+		return SkillDic[id];
+	}
+
+	public int GetSkillTypeById(int id){
+		return SkillDic[id].SkillType;
+	}
+
+	public float GetSkillAdd(int id,int num){
+		Skill skill = SkillDic [id];
+		string str = skill.SkillAdd;
+
+		string skillAdd = str.Substring (0, str.Length);
+		float f = 0;
+
+		if (skill.SkillType == 1) {
+			float v = float.Parse (skillAdd);
+			f = num * v;
+		} else if(skill.SkillType == 2){
+			float v = float.Parse (skillAdd);
+			f = num * v;
+		}else if(skill.SkillType == 4){
+			f = float.Parse (skillAdd);
+		}
+
+		return f;
+	}
+}
