@@ -34,6 +34,7 @@ public class BombObj : MonoBehaviour {
 		if (bombState == BombState.RUN) {
 			transform.position += Vector3.down * Time.deltaTime * (MapMove.map._Speed+MapMove.map._Speed*0.5f);
 		}
+		OutScreenBot ();
 	}
 
 	public int GetBombState () {

@@ -72,7 +72,7 @@ public class BossSpeakManager : MonoBehaviour
     /// _type is stored even when no dialogue exists, so GetBossSpeakType reflects the last request
     /// and not only the last shown panel.
     /// </summary>
-    public void Init(int point, int typeId)
+    public void Init(int point, int typeId = 1)
     {
         _type = typeId;
         var bs = GetBossSpeak(point, typeId);

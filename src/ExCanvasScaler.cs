@@ -42,14 +42,14 @@ public class ExCanvasScaler : CanvasScaler
                 break;
             case ScreenMatchMode.Shrink:
                 {
-                    // Shrink takes the smaller ratio so the whole reference area fits: a 1920x1080
-                    // screen against 1280x720 gives min(1.5, 1.5) = 1.5.
-                    scaleFactor = Mathf.Min(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
+                    // Shrink takes the larger ratio so the reference area fills the screen: a 1920x1080
+                    // screen against 1280x720 gives max(1.5, 1.5) = 1.5.
+                    scaleFactor = Mathf.Max(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
                 }
                 break;
             case ScreenMatchMode.Expand:
                 {
-                    scaleFactor = Mathf.Max(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
+                    scaleFactor = Mathf.Min(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
                 }
                 break;
         }

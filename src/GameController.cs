@@ -86,12 +86,10 @@ public class GameController : MonoBehaviour {
 	}
 
 	void Update () {
-		// The zones overlap. At x between 2.6 and 3.6 both timers run. The position is this
-		// controller's, not the role's.
-		if (transform.position.x <= 3.6f) {
+		if (roleObj.transform.position.x <= -2.6f) {
 			leftTime += Time.deltaTime;
 		}
-		if (transform.position.x >= 2.6f) {
+		if (roleObj.transform.position.x >= 2.6f) {
 			rightTime += Time.deltaTime;
 		}
 	}
@@ -306,8 +304,8 @@ public class GameController : MonoBehaviour {
 	public void AddTaskImProp(int propId,int num){
 		if (TaskSpawner.spawn._TaskImPropId == propId) {
 			taskImPropNum += num;
+			UIController.ui.SetTaskImValue (num);
 		}
-		UIController.ui.SetTaskImValue (num);
 	}
 	/// <summary>
 	/// 将当前玩家获取的即时任务道具数量发送给任务管理器
@@ -339,7 +337,7 @@ public class GameController : MonoBehaviour {
 	/// </summary>
 	public void SendTaskOmPropNum(){
 		TaskSpawner.spawn.AddTaskOm(1,leftTime);
-		TaskSpawner.spawn.AddTaskOm (12,leftTime);
+		TaskSpawner.spawn.AddTaskOm (12,rightTime);
 		TaskSpawner.spawn.AddTaskOm(2,jewelNumO);
 		TaskSpawner.spawn.AddTaskOm(4,jewelNumS);
 		TaskSpawner.spawn.AddTaskOm(7,jewelNumT);

@@ -142,12 +142,9 @@ public class GunObj : MonoBehaviour
     public Gun _Gun
     {
         get { return gun; }
-        // Each assignment scales GunAtk in place by the skill bonuses, so assigning the same Gun
-        // twice applies them twice. Example: GunAtk 10 with a 0.2 general and 0.5 main bonus gives
-        // 10 → 12 → 18.
         set
         {
-            gun = value;
+            gun = new Gun(value);
             if (SkillSpawner.spawn != null)
             {
                 gun.GunAtk += gun.GunAtk * SkillSpawner.spawn._AddGunHurt;

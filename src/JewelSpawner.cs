@@ -179,6 +179,7 @@ public class JewelSpawner : MonoBehaviour
             if (jewelBase.JewelType == 1301 || jewelBase.isBoss == 1)
             {
                 now_formation = i;
+                StartCoroutine(DelayNowFormation());
             }
             
             CreateJewelObj(JewelFormation[i].GetChild(j), chance);

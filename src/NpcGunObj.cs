@@ -84,9 +84,7 @@ public class NpcGunObj : MonoBehaviour
         float cur = transform.localEulerAngles.z;
         // Maps the current angle into (-180, 180] so the curve starts from a signed value.
         cur = cur > 180 ? cur - 360 : cur;
-        // The target is mapped into [0, 360), so the turn can go the long way. Example: from -10
-        // to 350 sweeps through 360°.
-        float end = old >= 0 ? old : (old + 360);
+        float end = old;
         // 创建一个动画曲线
         AnimationCurve curve = AnimationCurve.Linear(0, cur, 0.25f, end);
         // 设置动画曲线

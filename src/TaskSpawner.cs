@@ -136,7 +136,7 @@ public class TaskSpawner
     /// <summary>
     /// 主线任务
     /// </summary>
-    public void AddMainTask(int type, int num)
+    public void AddMainTask(int type, int num = 1)
     {
         int mainTask = PlayerInfo.Info.GetMainTaskId();
         MainTask _MainTask = TaskManager.getInstance().GetMainTaskById(mainTask);

@@ -646,6 +646,7 @@ public class UICar : UIBase
         // shows the upgrade rows and saves it as the current role.
         PlayerInfo.Info.RecordBuyCar(choiceRoleId);
         UpdateData();
+        CreateBuyCar();
     }
     /// <summary>
     /// Opens the purchase celebration panel for the current role. It is parented beside this screen

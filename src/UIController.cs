@@ -98,6 +98,7 @@ int wingCount = 0;
 			if(PlayerInfo.Info.GetPlayer().isOpenTaskIm == 1)
 			{
 				taskIm.gameObject.SetActive(true);
+				InitTaskIm();
 			}
 			else
 			{
@@ -288,9 +289,7 @@ int wingCount = 0;
 
 			public void RoleCutBlood(float num = 20)
 			{
-				// The argument is ignored; each hit removes a fixed 20% of max health, so five
-				// hits from full empty the bar.
-				nowBlood -= maxBlood * 0.2f;
+				nowBlood -= num;
 				roleBlood.fillAmount = nowBlood / maxBlood;
 
 				// Loss fires only while playing, so further hits after death or during a pause do
@@ -493,6 +492,7 @@ int wingCount = 0;
 			public void SetMond(int num)
 			{
 				iMond += num;
+				mondText.text = iMond.ToString();
 			}
 
 			public void SetMoney(int num)

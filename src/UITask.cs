@@ -516,8 +516,7 @@ public class UITask : UIBase
         PlayerInfo.Info.RecordPlayerInfoTaskOm();
         PlayerTaskOm pTaskOm = PlayerInfo.Info.GetRandPlayerTaskOm();
         TaskOm taskOm = TaskManager.getInstance().GetTaskOmById(pTaskOm.id);
-        // The card is drawn from the randomly chosen task's data but with this pOm's count.
-        TaskOmFinishThree(item, taskOm, pOm);
+        TaskOmFinishThree(item, taskOm, pTaskOm);
     }
 
 

@@ -115,9 +115,9 @@ public class UITop : UIBase {
         if (subT >= phyTime)        //涨体力
         {
             int count = (int)(subT / phyTime);
-            // Caps the points granted at once to the maximum stamina, however long the player was
+            // Caps the points granted at once to the stamina missing, however long the player was
             // away.
-            count = count > PlayerInfo.Info.GetPlayer().playerMaxPhy ? PlayerInfo.Info.GetPlayer().playerMaxPhy : count; 
+            count = count > PlayerInfo.Info.GetPlayer().playerMaxPhy - PlayerInfo.Info.GetPlayer().playerPhy ? PlayerInfo.Info.GetPlayer().playerMaxPhy - PlayerInfo.Info.GetPlayer().playerPhy : count; 
             // Moves the stamp forward by whole intervals instead of setting it to now, so partial
             // progress is kept.
             PlayerInfo.Info.GetPlayer().playerPhyTime += phyTime * count;

@@ -96,7 +96,7 @@ public class UIWarStop : MonoBehaviour
     }
     void BackWar()
     {
-        Timer.timer.GameGoOn();
+        Timer.timer.GamePlaying();
         transform.localPosition =disPos;
     }
 }

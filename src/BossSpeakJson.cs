@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Wrapper needed because JsonUtility cannot parse a top-level array.
+/// </summary>
+[Serializable]
+public class BossSpeakJson
+{
+    public List<BossSpeak> BossSpeakList;
+}
