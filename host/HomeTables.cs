@@ -119,6 +119,18 @@ public static class HomeTables
         return go;
     }
 
+    /// <summary>
+    /// An Image with the sprite the prefab gives it in the inspector (a placeholder named after the art).
+    /// </summary>
+    static GameObject Pic(GameObject parent, string path, string sprite, bool on = true)
+    {
+        GameObject go = N(parent, path);
+        Image image = go.AddComponent<Image>();
+        image.sprite = Resources.Load<Sprite>("Textures/UI/" + sprite);
+        image.enabled = on;
+        return go;
+    }
+
     static RectTransform Rect(GameObject go)
     {
         RectTransform rt = go.GetComponent<RectTransform>();
@@ -159,7 +171,7 @@ public static class HomeTables
             typeof(PlayerBaseManager), typeof(PointManager), typeof(PropManager), typeof(RankManager), typeof(RoleBaseManager),
             typeof(FlyGunManager), typeof(TaskManager), typeof(GunManager), typeof(HpBaseManager), typeof(SkillManager),
             typeof(JewelBaseManager), typeof(NpcGunManager), typeof(ShopManager), typeof(CheckInManager), typeof(MaskManager),
-            typeof(BossSpeakManager), typeof(NameManager));
+            typeof(BossSpeakManager), typeof(NameManager), typeof(BulletBaseManager));
         GameObject sound = N((Transform)null, "SoundController", typeof(SoundController));
         N(sound, "bg", Audio);
         N(sound, "but", Audio);
@@ -185,7 +197,7 @@ public static class HomeTables
         N(top, "money/Text", Txt); N(top, "money/but", Img, Btn);
         N(top, "mond/Text", Txt); N(top, "mond/but", Img, Btn);
         N(top, "phy/Text", Txt); N(top, "phy/but", Img, Btn); N(top, "phy/timebg/value", Txt);
-        N(top, "backbut", Img, Btn);
+        Pic(top, "backbut", "Common/back").AddComponent<Button>();
         GameObject back = N((Transform)null, "GameAndroidBack", typeof(GameAndroidBack));
         back.GetComponent<GameAndroidBack>().prefab = Resources.Load<GameObject>(BackDialogPath);
     }
@@ -199,8 +211,8 @@ public static class HomeTables
         N(ui, "Top/iconbg/expbg/level", Txt); N(ui, "Top/iconbg/expbg/exp", Img);
         N(ui, "Top/pointName", Txt);
         N(ui, "Top/descbg/boss", Img); N(ui, "Top/descbg/boss/name", Txt); N(ui, "Top/descbg/desc", Txt);
-        N(ui, "Top/maintask", Img, Btn); N(ui, "Top/maintask/red/value", Txt);
-        N(ui, "Mid/task", Img, Btn); N(ui, "Mid/task/red/value", Txt);
+        N(ui, "Top/maintask", Img, Btn); Pic(ui, "Top/maintask/red", "Common/red"); N(ui, "Top/maintask/red/value", Txt);
+        N(ui, "Mid/task", Img, Btn); Off(Pic(ui, "Mid/task/red", "Common/red")); N(ui, "Mid/task/red/value", Txt);
         N(ui, "Mid/map", Img, Btn);
         N(ui, "Mid/setting", Img, Btn);
         GameObject rank = ScrollList(ui, "Mid/ScrollView", typeof(UIMainScrollItem), 6, 100, typeof(UIMainRank));
@@ -210,7 +222,7 @@ public static class HomeTables
             N(r, "rank", Img); N(r, "rank/value", Txt); N(r, "rankIconbg/icon", Img); N(r, "rankIconbg/name", Txt); N(r, "integral/value", Txt);
         }
         N(ui, "Bot/start", Img, Btn, Audio);
-        N(ui, "Bot/car", Img, Btn); N(ui, "Bot/car/red/value", Txt);
+        N(ui, "Bot/car", Img, Btn); Pic(ui, "Bot/car/red", "Common/red"); N(ui, "Bot/car/red/value", Txt);
         N(ui, "Bot/fly", Img, Btn);
         N(ui, "Bot/prop", Img, Btn);
         N(ui, "Bot/shop", Img, Btn);
@@ -220,7 +232,7 @@ public static class HomeTables
         N(task, "bg/title", Txt); N(task, "bg/desc", Txt); N(task, "bg/detail", Txt); N(task, "bg/detail/value", Txt);
         for (int i = 0; i < MainTaskRewardSlots; i++)
             N(N(task, "bg/reward/" + i, Img), "value", Txt);
-        N(task, "bg/but", Img, Btn);
+        Pic(task, "bg/but", "MainUI/get").AddComponent<Button>();
         return ui;
     }
 
@@ -237,7 +249,7 @@ public static class HomeTables
         for (int i = 0; i < 6; i++)
             N(ui, "bg/iconbg/icon" + i, Img, Btn).transform.localPosition = new Vector3(-250 + i * 100, 0, 0);
         // The last child of iconbg is the marker over the chosen icon.
-        N(ui, "bg/iconbg/yes", Img).transform.localPosition = new Vector3(-250, 0, 0);
+        Pic(ui, "bg/iconbg/yes", "NameUI/yes").transform.localPosition = new Vector3(-250, 0, 0);
         N(ui, "bg/sure", Img, Btn);
         return ui;
     }
@@ -249,7 +261,7 @@ public static class HomeTables
         {
             GameObject item = N(ui, "mid/item/" + i, Img, Btn);
             N(item, "prop", Img); N(item, "num", Txt);
-            N(item, "item").AddComponent<Image>().enabled = i == 0;
+            Pic(item, "item", "CheckInUI/choice", i == 0);
         }
         for (int i = 0; i < 2; i++)
             N(ui, "mid/nextItem/" + i, Img);
@@ -278,7 +290,7 @@ public static class HomeTables
             ShopChild(N(ui, part + "/item1"), false);
             ShopChild(N(ui, part + "/item2"), false);
         }
-        ImgOff(ui, "nopay");
+        Pic(ui, "nopay", "ShopUI/nopay", false);
         N(ui, "Bot", Img, Btn);
         return ui;
     }
@@ -360,7 +372,7 @@ public static class HomeTables
         foreach (string row in new[] { "bg/music/musicbg/musicbut", "bg/music/soundbg/musicbut" })
         {
             GameObject but = N(ui, row, Btn);
-            N(but, "on", Img); N(but, "off", Img);
+            Pic(but, "on", "SettingUI/on"); Pic(but, "off", "SettingUI/off");
         }
         return ui;
     }
@@ -381,7 +393,7 @@ public static class HomeTables
             GameObject row = N(ui, "Mid/level/" + part);
             N(row, "lv", typeof(Slider)); N(row, "lvname/value", Txt);
             GameObject lvBut = N(row, "lvBut", Img, Btn, Audio);
-            N(lvBut, "Image", Img); N(lvBut, "Text", Txt); N(lvBut, "red", Img);
+            N(lvBut, "Image", Img); N(lvBut, "Text", Txt); Pic(lvBut, "red", "Common/red");
         }
         N(ui, "Mid/nolevel/item1/Text", Txt); N(ui, "Mid/nolevel/item2/Text", Txt);
         N(ui, "Bot/role", Img); N(ui, "Bot/role/data1/Text", Txt); N(ui, "Bot/role/data2/Text", Txt);
@@ -403,7 +415,7 @@ public static class HomeTables
         GameObject item = N(view, "item");
         N(item, "gun", Img); N(item, "name", Txt); N(item, "name/name", Txt); N(item, "lv/value", Txt);
         N(item, "slider", typeof(Slider));
-        N(item, "lvBut", Img, Btn); N(item, "lvBut/Text", Txt); N(item, "lvBut/red", Img);
+        N(item, "lvBut", Img, Btn); N(item, "lvBut/Text", Txt); Pic(item, "lvBut/red", "Common/red");
         N(view, "Scrollbar Vertical/Sliding Area/Handle", Img);
         return ui;
     }
@@ -415,15 +427,15 @@ public static class HomeTables
         N(ui, "Top/chip/valuebg/value", Txt);
         GameObject view = ScrollList(ui, "Mid/ScrollView", typeof(UIFlyGunScrollItem), 6, 150);
         GameObject item = N(view, "item");
-        N(item, "surei", Img); N(item, "item", Img, Btn); N(item, "gun", Img);
+        Pic(item, "surei", "FlyGunUI/surei"); N(item, "item", Img, Btn); N(item, "gun", Img);
         N(item, "name", Txt); N(item, "name/name", Txt); N(item, "lv/value", Txt);
         // One pip a level (the types go to level 15), one lock a tier of five.
         for (int i = 0; i < 15; i++)
-            N(item, "slider/mid/" + i, Img);
+            Pic(item, "slider/mid/" + i, "FlyGunUI/pip");
         for (int i = 0; i < 3; i++)
-            N(item, "slider/up/" + i, Img);
-        N(item, "lvBut", Img, Btn); N(item, "lvBut/Text", Txt); N(item, "lvBut/red", Img);
-        N(item, "notTouch", Img); N(item, "lock", Img);
+            Pic(item, "slider/up/" + i, "FlyGunUI/pipLock");
+        N(item, "lvBut", Img, Btn); N(item, "lvBut/Text", Txt); Pic(item, "lvBut/red", "Common/red");
+        Pic(item, "notTouch", "FlyGunUI/notTouch"); Pic(item, "lock", "FlyGunUI/lock");
         N(view, "Scrollbar Vertical/Sliding Area/Handle", Img);
         return ui;
     }
@@ -441,7 +453,7 @@ public static class HomeTables
     {
         GameObject ui = UI("RewardBoxUI", typeof(UIRewardBox), Audio);
         GameObject bg = N(ui, "bg", Img, Btn);
-        ImgOff(bg, "rewardeffect");
+        Pic(bg, "rewardeffect", "RewardBoxUI/rewardeffect", false);
         N(bg, "logo", Img);
         // A layout for each number of distinct rewards: item<k> holds k slots.
         for (int k = 1; k <= 6; k++)

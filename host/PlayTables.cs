@@ -9,17 +9,16 @@ public static class PlayTables
     static readonly Type Img = typeof(Image), Btn = typeof(Button), Txt = typeof(Text), Anim = typeof(Animation), Audio = typeof(AudioSource), Sr = typeof(SpriteRenderer);
 
     // Rock prefabs (Prefabs/Jewel/Jewel_<type>): the types the level data uses, the fixed task rocks 1401..1406 and the mond rock 1118.
-    static readonly int[] RockTypes = { 1101, 1102, 1103, 1104, 1105, 1106, 1107, 1108, 1109, 1110, 1111, 1112, 1113, 1114, 1115, 1116, 1117, 1118,
-        1051, 1052, 1201, 1202, 1301, 1401, 1402, 1403, 1404, 1405, 1406 };
+    static readonly int[] RockTypes = { 1101, 1109, 1111, 1114, 1115, 1118, 1301, 1401, 1402, 1403, 1404, 1405, 1406 };
     // Boss prefabs: drawn bigger, their collider object named "boss" (bullets hit it, the car does not ram it).
-    static readonly int[] BossTypes = { 2001, 2002, 2003, 2004, 2005 };
+    static readonly int[] BossTypes = { 1201 };
     // Gun prefabs (Prefabs/Gun/<GunImageName>) of the main guns (shoot/1, fire/1, shoot/2, fire/2) and of the side guns (shoot).
-    static readonly string[] MainGuns = { "maingun1", "maingun2", "maingun3" };
-    static readonly string[] SideGuns = { "scegun1", "scegun2", "scegun3" };
+    static readonly string[] MainGuns = { "gun_101" };
+    static readonly string[] SideGuns = { "gun_201" };
     // Decor prefabs (Prefabs/View/<id>), ids of Point.PointView.
-    static readonly int[] Views = { 1, 2, 3 };
+    static readonly int[] Views = { 1 };
     // Net sprites (Textures/Grib): every name the Grib<point>.xml files use.
-    static readonly string[] GribSprites = { "grib1", "grib2", "grib3" };
+    static readonly string[] GribSprites = { "net_a", "net_b" };
 
     const string GribPath = "Inspector/Play/grib.prefab", GribWarnPath = "Inspector/Play/gribWarn.prefab",
         BombPath = "Inspector/Play/bomb.prefab", BombWarnPath = "Inspector/Play/bombWarn.prefab",
@@ -319,7 +318,7 @@ public static class PlayTables
         Clips(role, "role_left", "role_right", "role_move_back");
         Controller(role, "role_move", "role_jump_new", "role_move_other", "role_move_end");
         Body(role);
-        Box(role, 0.9f, 1.6f);
+        Box(role, 0.9f, 1.4f);
 
         // child 0 is the placeholder the gun prefab replaces; its local y is the recoil.
         At(N(role, "MainGun", typeof(GunObj)), 0f, 0.2f);
@@ -428,7 +427,7 @@ public static class PlayTables
         Clips(warning, "boss_warning");
         N(warning, "icon", Img); N(warning, "bosstitle", Img); N(warning, "name", Txt);
 
-        N(canvas, "Start", Img); N(canvas, "Start/Text", Txt).GetComponent<Text>().text = "按住屏幕开始游戏";
+        N(canvas, "Start", Img);
         ImgOff(canvas, "opentouch");
 
         GameObject task = N(canvas, "WarTaskUI", typeof(UIWarTask), Img);
@@ -477,10 +476,9 @@ public static class PlayTables
         N(stop, "bg/back", Img, Btn);
 
         GameObject mask = Off(N(canvas, "mask"));
-        N(mask, "mask1", Img); N(mask, "mask1/Text", Txt).GetComponent<Text>().text = "左右滑动屏幕控制赛车";
-        GameObject mask2 = N(mask, "mask2", Img);
-        N(mask2, "Text", Txt).GetComponent<Text>().text = "躲避障碍物";
-        N(mask2, "but", Img, Btn);
+        N(mask, "mask1", Img);
+        N(mask, "mask2", Img);
+        N(mask, "mask2/but", Img, Btn);
 
         N(canvas, "Load", Img);
     }

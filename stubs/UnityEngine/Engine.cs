@@ -436,7 +436,8 @@ namespace UnityEngine
             string at = "";
             if (e.StackTrace != null)
             {
-                string first = e.StackTrace.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0);
+                string[] frames = e.StackTrace.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToArray();
+                string first = frames.FirstOrDefault(l => !l.StartsWith("at UnityEngine.") && !l.StartsWith("at System.")) ?? frames.FirstOrDefault();
                 if (first != null)
                     at = " (" + first + ")";
             }

@@ -247,12 +247,17 @@ namespace UnityEngine
             return false;
         }
 
-        // Sees inactive children too. A missing path is made of empty (active) children: the scene
-        // content that is not written; the host's Engine.FindPath does not make them.
+        // Sees inactive children too. A missing path under UI (a RectTransform or a Canvas) is made of
+        // empty (active) children: the UI content that is not written. The world objects are written
+        // whole by the host, so there a missing child is null, as the scripts' checks expect; the
+        // host's Engine.FindPath makes none.
         public Transform Find(string n)
         {
             Check();
-            return FindChild(n, true);
+            bool ui = false;
+            for (Transform t = this; t != null && !ui; t = t.m_Parent)
+                ui = t is RectTransform || t.m_GameObject.m_Components.Exists(c => c is UI.Canvas);
+            return FindChild(n, ui);
         }
 
         internal Transform FindChild(string path, bool create)
