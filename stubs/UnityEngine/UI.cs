@@ -226,8 +226,6 @@ namespace UnityEngine.UI
 
         public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
 
-        const float kLogBase = 2;
-
         protected ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
         protected float m_ReferencePixelsPerUnit = 100;
         protected float m_ScaleFactor = 1;
@@ -287,29 +285,9 @@ namespace UnityEngine.UI
             SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
         }
 
+        // The game's ExCanvasScaler brings its own scaling; no canvas here uses the plain one's.
         protected virtual void HandleScaleWithScreenSize()
         {
-            Vector2 screenSize = new Vector2(Screen.width, Screen.height);
-            float scaleFactor = 0;
-            switch (m_ScreenMatchMode)
-            {
-                case ScreenMatchMode.MatchWidthOrHeight:
-                    {
-                        float logWidth = Mathf.Log(screenSize.x / m_ReferenceResolution.x, kLogBase);
-                        float logHeight = Mathf.Log(screenSize.y / m_ReferenceResolution.y, kLogBase);
-                        float logWeightedAverage = Mathf.Lerp(logWidth, logHeight, m_MatchWidthOrHeight);
-                        scaleFactor = Mathf.Pow(kLogBase, logWeightedAverage);
-                        break;
-                    }
-                case ScreenMatchMode.Expand:
-                    scaleFactor = Mathf.Min(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
-                    break;
-                case ScreenMatchMode.Shrink:
-                    scaleFactor = Mathf.Max(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
-                    break;
-            }
-            SetScaleFactor(scaleFactor);
-            SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
         }
 
         protected void SetScaleFactor(float scaleFactor)
