@@ -216,6 +216,14 @@ public static class HomeTables
         N(ui, "Mid/map", Img, Btn);
         N(ui, "Mid/setting", Img, Btn);
         GameObject rank = ScrollList(ui, "Mid/ScrollView", typeof(UIMainScrollItem), 6, 100, typeof(UIMainRank));
+        // Six rows in view: the viewport fills the list, the content and the rows hang from the top.
+        Rect(rank).sizeDelta = new Vector2(600, 6 * 105 - 5);
+        RectTransform viewport = Rect(N(rank, "Viewport"));
+        viewport.anchorMin = Vector2.zero; viewport.anchorMax = new Vector2(1, 1); viewport.sizeDelta = Vector2.zero;
+        rank.GetComponent<ScrollRect>().viewport = viewport;
+        RectTransform content = rank.GetComponent<ScrollRect>().content;
+        content.anchorMin = content.anchorMax = content.pivot = Rect(N(rank, "item")).pivot = new Vector2(0.5f, 1);
+        content.anchoredPosition = Vector2.zero;
         foreach (string row in new[] { "Viewport/topitem", "Viewport/botitem" })
         {
             GameObject r = N(rank, row, Img);
