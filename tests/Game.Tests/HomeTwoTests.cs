@@ -84,6 +84,7 @@ public class HomeTwoTests
         Assert.Equal((700, 0), (p.Player.playerMoney, p.Player.playerMond));
         RoleBase role = Read<RoleBaseJson>(p, "RoleBaseList.json").RoleBaseList[0];
         Assert.Equal((2, 10, 2), (role.RoleMainGunId, role.RoleSceGunId, role.RoleHpId));
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     [Fact]
@@ -105,6 +106,7 @@ public class HomeTwoTests
         Assert.Equal((0, 0), (p.Player.playerMoney, p.Player.playerMond));
         RoleBase role = Read<RoleBaseJson>(p, "RoleBaseList.json").RoleBaseList[0];
         Assert.Equal((1, 9, 3), (role.RoleMainGunId, role.RoleSceGunId, role.RoleHpId));
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     // ---- 2. choosing and buying a car ----
@@ -132,6 +134,7 @@ public class HomeTwoTests
         p.Do("click " + Car + "Top/role/car/rightrole/role", "wait 0.4");
         Assert.Equal("猛虎战车", p.Text(Car + "Top/role/name"));
         Assert.Equal(2, p.Player.playerRoleId);
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     [Fact]
@@ -147,6 +150,7 @@ public class HomeTwoTests
         p.Do("drag " + Car + "Top/role/car/role -40 0", "wait 0.4");
         Assert.Equal("需要解锁猛虎战车以及等级达到4级", p.Text(Car + "Bot/noBuy/not"));
         Assert.False(p.Shown(Car + "Bot/noBuy/buyBut"));
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     // ---- 3. props ----
@@ -172,6 +176,7 @@ public class HomeTwoTests
         Assert.Contains("refused", p.Do("click " + PropRow + "lvBut"));
         Assert.Equal(0, p.Player.playerMoney);
         Assert.Equal(7, Read<PlayerPropJson>(p, "playerPropList.json").playerPropList[0].PropId);
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     [Fact]
@@ -183,6 +188,7 @@ public class HomeTwoTests
         Assert.Equal("1", p.Text(PropRow + "lv/value"));
         Assert.Equal(100, p.Player.playerMoney);
         Assert.Equal(5, Read<PlayerPropJson>(p, "playerPropList.json").playerPropList[0].PropId);
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     // ---- 4. drones ----
@@ -212,6 +218,7 @@ public class HomeTwoTests
         p.Do("click " + FlyRow + "item");
         Assert.Equal(2, p.Player.playerFlyGunId);
         Assert.True(On(p, FlyRow + "surei"));
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     [Fact]
@@ -227,6 +234,7 @@ public class HomeTwoTests
         Assert.Equal("1", p.Text(FlyRow + "lv/value"));
         Assert.Equal((40, 50), (p.Player.playerChip, p.Player.playerMoney));
         Assert.Equal(1, Read<PlayerFlyGunJson>(p, "playerFlyGunList.json").playerFlyGunList[0].GunId);
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     // ---- 5. level-up reward ----
@@ -251,6 +259,7 @@ public class HomeTwoTests
         Assert.Equal("MainUI", UICanvasSpawner.spawn.GetNowObj().name);
         Player saved = p.Player;
         Assert.Equal((4, 500, 10, 50), (saved.playerLastLevel, saved.playerMoney, saved.playerMond, saved.playerChip));
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     // ---- 6. daily and timed tasks ----
@@ -282,6 +291,7 @@ public class HomeTwoTests
         Assert.InRange(saved[0].beginTime, Now() - 60, Now());
         Assert.Equal(3, saved[1].isFinish);
         Assert.Equal((200, 5), (p.Player.playerMoney, p.Player.playerMond));
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 
     [Fact]
@@ -303,5 +313,6 @@ public class HomeTwoTests
         Assert.Equal(1, Read<PlayerTaskImJson>(p, "playerTaskImList.json").playerTaskImList[0].isFinish);
         Player saved = p.Player;
         Assert.Equal((1, 200, 5), (saved.isOpenTaskIm, saved.playerMoney, saved.playerMond));
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 }
