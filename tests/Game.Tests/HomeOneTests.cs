@@ -128,7 +128,7 @@ public class HomeOneTests
         long now = Utils.ConvertDateTimeLong(DateTime.Now);
         Play p = Play.Boot(pl => { pl.playerMakeGuide = 1; pl.playerPhy = 3; pl.playerPhyTime = now - 2000; });
         Assert.Equal("4/5", p.Text("Canvas/TopUI/phy/Text"));
-        Assert.True(p.Shown("Canvas/TopUI/phy/timebg"));
+        Assert.EndsWith("后+1", p.Text("Canvas/TopUI/phy/timebg/value"));
         Assert.Equal((4, now - 200), (p.Player.playerPhy, p.Player.playerPhyTime));
         Assert.False(BackShown(p));
 
@@ -155,10 +155,12 @@ public class HomeOneTests
         p.Do("click Canvas/MainUI/Mid/setting", "wait 0.1");
         const string music = "Canvas/SettingUI/bg/music/musicbg/musicbut", sound = "Canvas/SettingUI/bg/music/soundbg/musicbut";
         Assert.Equal((false, true), OnOff(p, music));
-        p.Do("click " + music, "click " + sound);
+        p.Do("click " + music);
         Assert.False(SoundController.controller._IsMusic);
-        Assert.False(SoundController.controller._IsSound);
         Assert.Equal((true, false), OnOff(p, music));
+        Assert.Equal((0, 1), (p.Player.isMusic, p.Player.isSound));
+        p.Do("click " + sound);
+        Assert.False(SoundController.controller._IsSound);
         Assert.Equal((true, false), OnOff(p, sound));
         Assert.Equal((0, 0), (p.Player.isMusic, p.Player.isSound));
 
