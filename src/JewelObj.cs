@@ -319,7 +319,7 @@ public class JewelObj : MonoBehaviour
     // 悠冠车死亡
     private void youguancheOut()
     {
-        var tes = JewelSpawner.spawn.JewelScriptDic.GetEnumerator();
+        var tes = JewelSpawner.spawn.GetJewelScriptDic(true).GetEnumerator();
         while (tes.MoveNext())
         {
             int count = tes.Current.Value.Count;

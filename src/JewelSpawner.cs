@@ -350,7 +350,7 @@ public class JewelSpawner : MonoBehaviour
     /// </summary>
     public void DisableJewel() 
     {
-        var jewelObjListEnumerator = JewelScriptDic.GetEnumerator();
+        var jewelObjListEnumerator = GetJewelScriptDic(true).GetEnumerator();
         while (jewelObjListEnumerator.MoveNext())
         {
             for (int i = 0; i < jewelObjListEnumerator.Current.Value.Count; i++) 

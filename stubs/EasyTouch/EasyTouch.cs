@@ -1,5 +1,10 @@
 // Stand-in for the EasyTouch plug-in: its 19 static gesture events, raised for one finger by the host.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 #pragma warning disable CS0067 // one finger never raises the swipe, twist, pinch, double and long tap events
 
@@ -47,17 +52,18 @@ public class EasyTouch : MonoBehaviour
     public static event PinchInHandler On_PinchIn;
     public static event PinchOutHandler On_PinchOut;
 
-    private static int enabledCount;      // active and enabled EasyTouch components
+    private static readonly List<EasyTouch> live = new List<EasyTouch>();   // active and enabled EasyTouch components
     private static bool down;             // a finger is on the screen
     private static bool moved;            // it has moved since it went down
     private static Vector2 start, last;
 
-    void OnEnable() { enabledCount++; }
-    void OnDisable() { enabledCount--; }
+    void OnEnable() { live.Add(this); }
+    void OnDisable() { live.Remove(this); }
 
     static bool Listening(string what)
     {
-        if (enabledCount > 0) return true;
+        live.RemoveAll(e => e == null);   // gone with an engine reset, never disabled
+        if (live.Count > 0) return true;
         Debug.Log("EasyTouch: " + what + " ignored (no active EasyTouch)");
         return false;
     }
@@ -67,6 +73,18 @@ public class EasyTouch : MonoBehaviour
         return new Gesture { position = pos, startPosition = start, deltaPosition = new Vector2(pos.x - last.x, pos.y - last.y), touchCount = 1 };
     }
 
+    // Scripts that an engine reset forgot (destroyed without OnDisable) no longer listen, as in Unity.
+    static void Send(Delegate handlers, Gesture g)
+    {
+        if (handlers == null) return;
+        foreach (Delegate d in handlers.GetInvocationList())
+        {
+            if (d.Target is Object o && o == null) continue;
+            try { d.DynamicInvoke(g); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        }
+    }
+
     // A finger goes down: On_TouchStart, then On_TouchDown.
     public static void RaiseDown(Vector2 screenPos)
     {
@@ -74,8 +92,8 @@ public class EasyTouch : MonoBehaviour
         down = true;
         moved = false;
         start = last = screenPos;
-        On_TouchStart?.Invoke(Make(screenPos));
-        On_TouchDown?.Invoke(Make(screenPos));
+        Send(On_TouchStart, Make(screenPos));
+        Send(On_TouchDown, Make(screenPos));
     }
 
     // The finger moves: On_TouchDown with the move since the last point, On_DragStart on the first move, then On_Drag.
@@ -85,13 +103,13 @@ public class EasyTouch : MonoBehaviour
         if (!down) { RaiseDown(screenPos); return; }
         Gesture g = Make(screenPos);
         last = screenPos;
-        On_TouchDown?.Invoke(g);
+        Send(On_TouchDown, g);
         if (!moved)
         {
             moved = true;
-            On_DragStart?.Invoke(g);
+            Send(On_DragStart, g);
         }
-        On_Drag?.Invoke(g);
+        Send(On_Drag, g);
     }
 
     // The finger lifts: On_TouchUp, then On_DragEnd if it moved, else On_SimpleTap.
@@ -101,8 +119,8 @@ public class EasyTouch : MonoBehaviour
         down = false;
         if (!Listening("up")) return;
         Gesture g = Make(last);
-        On_TouchUp?.Invoke(g);
-        if (moved) On_DragEnd?.Invoke(g);
-        else On_SimpleTap?.Invoke(g);
+        Send(On_TouchUp, g);
+        if (moved) Send(On_DragEnd, g);
+        else Send(On_SimpleTap, g);
     }
 }
