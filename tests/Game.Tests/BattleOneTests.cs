@@ -215,24 +215,141 @@ public class BattleOneTests
         Assert.Equal(-10000f, CarX(p));
     }
 
-    [Fact]
-    public void Explore()
+    /// <summary>
+    /// Drives for the given seconds (or until a prop of the type until is picked up): keeps clear of nets,
+    /// steers into the drops and returns those it picked up (a picked-up drop is parked at -1000).
+    /// </summary>
+    static List<(int id, int type, int num)> Drive(Play p, float seconds, int until = 0)
     {
-        Play p = Battle(1, pl => pl.playerMond = 100);
-        p.Do("touch 360 300", "up", "wait 1");
-        SteerTo(p, 3.1f);
-        for (int i = 0; i < 1500; i++)
+        List<(int id, int type, int num)> got = new List<(int id, int type, int num)>();
+        HashSet<PropObj> live = new HashSet<PropObj>();
+        for (float t = 0; t < seconds && Timer.timer.gameState == Timer.GameState.PLAYING && !got.Exists(q => q.type == until); t += 0.02f)
         {
-            p.Do("wait 0.02");
-            string line = "t=" + (i*0.02f+1) + " " + Timer.timer.gameState + " hp=" + Hp(p) + " car=" + p.Find("roleParent").transform.position + " score=" + p.Text("Canvas/Player/IntegralText");
-            int sum = 0;
-            foreach (JewelObj j in All<JewelObj>()) if (j.getJewelState() != 0) { line += " [" + j.name + " " + j.transform.position + "]"; sum += (int)j._Jewel.JewelIntegral; }
-            bool net = false;
-            foreach (GribObj g in All<GribObj>()) if (g._State != 0) { line += " #grib " + g.transform.position; if (Math.Abs(Above(p, g) - 2f) < 0.1f) net = true; }
-            foreach (BombObj g in All<BombObj>()) if (g.transform.position.y > -7 && g.transform.position.y < 8) line += " #bomb " + g.transform.position;
-            if (net || i % 25 == 0) log.WriteLine((net ? "NET sum=" + sum + " " : "") + line);
-            if (Timer.timer.gameState != Timer.GameState.PLAYING) break;
+            GribObj net = All<GribObj>().Find(g => g._State != 0 && Above(p, g) < 3.5f && Above(p, g) > -1.5f && Math.Abs(g.transform.position.x - CarX(p)) < 1.5f);
+            PropObj prop = All<PropObj>().Find(q => q._State != 0 && Above(p, q) < 2.5f && Above(p, q) > 0.5f && Math.Abs(q.transform.position.x - CarX(p)) > 0.2f);
+            if (net != null)
+                SteerTo(p, net.transform.position.x > 0f ? net.transform.position.x - 1.6f : net.transform.position.x + 1.6f);
+            else if (prop != null)
+                SteerTo(p, prop.transform.position.x);
+            else
+                p.Do("wait 0.02");
+            foreach (PropObj q in All<PropObj>())
+            {
+                if (q._State != 0)
+                    live.Add(q);
+                else if (live.Remove(q) && q.transform.parent.localPosition.x == -1000f)
+                    got.Add((q.GetProp().PropId, q.GetProp().PropType, q.GetPropNum()));
+            }
         }
+        return got;
+    }
+
+    static int Score(Play p)
+    {
+        return int.Parse(p.Text("Canvas/Player/IntegralText"));
+    }
+
+    /// <summary>
+    /// Runs until the guns break a rock; returns it (the score has its points by then).
+    /// </summary>
+    static JewelObj AwaitKill(Play p, float seconds)
+    {
+        List<JewelObj> live = All<JewelObj>().FindAll(j => j.getJewelState() != 0);
+        for (float t = 0; t < seconds; t += 0.02f)
+        {
+            int score = Score(p);
+            p.Do("wait 0.02");
+            JewelObj dead = live.Find(j => j.getJewelState() == 0);
+            if (dead != null && Score(p) > score)
+                return dead;
+            live = All<JewelObj>().FindAll(j => j.getJewelState() != 0);
+        }
+        return null;
+    }
+
+    static string Floating(Play p, string pool)
+    {
+        return All<JewelDieInObj>().Find(d => d.GetSta() == 1 && d.name.StartsWith(pool)).GetComponent<TextMesh>().text;
+    }
+
+    [Fact]
+    public void ShotRocksLoseHpAndPayTheirPointsDoubledWhileDoubleScoreRuns()
+    {
+        Play p = Battle();
+        p.Do("touch 360 300", "up");
+        JewelObj rock = Await<JewelObj>(p, 2f, j => j.getJewelState() != 0 && j.transform.Find("bloodbg/blood").localScale.x < 1f);
+        Assert.Equal(rock._Jewel.JewelHp / 40f, rock.transform.Find("bloodbg/blood").localScale.x, 3);
+        int score = Score(p);
+        Assert.Same(rock, AwaitKill(p, 2f));
+        Assert.Equal(score + 25, Score(p));
+        Assert.Equal("+25", Floating(p, "integral("));
+        Assert.Equal(1, JewelSpawner.spawn._JewelCount);
+        Assert.Contains(All<PropObj>(), q => q._State != 0 && Vector3.Distance(q.transform.position, rock.transform.position) < 1f);
+        Assert.Equal((1000000 - Score(p)).ToString(), p.Text("Canvas/bossIn/integral"));
+
+        Assert.Contains(Drive(p, 5f, 6008), q => q.type == 6008);
+        score = Score(p);
+        rock = AwaitKill(p, 3f);
+        Assert.Equal(score + 2 * (int)rock._Jewel.JewelIntegral, Score(p));
+        Assert.Equal("+" + 2 * (int)rock._Jewel.JewelIntegral, Floating(p, "integralYe"));
+        Assert.DoesNotContain("Exception", p.Printed);
+    }
+
+    static List<string> PropButs(Play p)
+    {
+        List<string> shown = new List<string>();
+        foreach (Image slot in p.Find("Canvas/PropBut").GetComponentsInChildren<Image>())
+            if (slot.enabled && slot.sprite != null)
+                shown.Add(slot.sprite.name);
+        return shown;
+    }
+
+    static int Sum(List<(int id, int type, int num)> got, int type)
+    {
+        int sum = 0;
+        foreach (var q in got)
+            if (q.type == type)
+                sum += q.num;
+        return sum;
+    }
+
+    [Fact]
+    public void DrivingIntoDropsAppliesThemByType()
+    {
+        Play p = Battle();
+        p.Do("touch 360 300", "up");
+        var got = Drive(p, 5f, 6001);
+        Assert.Contains(got, q => q.type == 6002);
+        Assert.Equal(Sum(got, 6001).ToString(), p.Text("Canvas/midtop/money/MoneyText"));
+        Assert.Equal(Sum(got, 6002).ToString(), p.Text("Canvas/MondText"));
+        float hp = Hp(p);
+        Assert.True(hp < 1f);
+        Assert.Contains(Drive(p, 6f, 6003), q => q.type == 6003);
+        Assert.Equal(hp + 0.2f, Hp(p), 3);
+        Assert.Contains(Drive(p, 3f, 6008), q => q.type == 6008);
+        Assert.Contains("prop_11", PropButs(p));
+        Assert.DoesNotContain("Exception", p.Printed);
+    }
+
+    [Fact]
+    public void HealStopsAtFullHpAndWingPartsBeforePointTwoAreIgnored()
+    {
+        Play p = Battle(1);
+        p.Do("touch 360 300", "up");
+        JewelObj rock = Await<JewelObj>(p, 3f, j => j.getJewelState() != 0 && j._Jewel.JewelType == 1101);
+        SteerTo(p, rock.transform.position.x);
+        Await<JewelObj>(p, 3f, j => j == rock && j.getJewelState() == 0);
+        // A plain rock may drop a heal or a wing part where it breaks: the game's spawner puts them there.
+        PropSpawner.spawn.CreateProp(rock.transform.position, 4);
+        PropSpawner.spawn.CreateProp(rock.transform.position, 14);
+        Assert.Equal(1f, Hp(p));
+        var got = Drive(p, 4f, 6020);
+        Assert.Contains(got, q => q.type == 6003);
+        Assert.Contains(got, q => q.type == 6020);
+        Assert.Equal(1f, Hp(p));
+        Assert.False(p.Shown("Canvas/wingbg"));
+        Assert.Equal("0/3", p.Text("Canvas/wingbg/value"));
+        Assert.False(p.Find("roleParent/role").GetComponent<RoleObj>().GetBfly());
     }
 
     [Fact]
