@@ -4,7 +4,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// Battle jobs, part 1: starting the run, steering, shooting, drops, hazards, pause, revive, results.
@@ -13,14 +12,12 @@ using Xunit.Abstractions;
 public class BattleOneTests
 {
     const string Key = "ZTdkNTNm";
-    readonly ITestOutputHelper log;
-    public BattleOneTests(ITestOutputHelper log) { this.log = log; }
 
     /// <summary>
     /// A save past the tutorials, on the given point, with the given war props (65, 66, 67) in stock;
     /// the start button pressed and the loading panel gone.
     /// </summary>
-    static Play Battle(int point = 3, Action<Player> edit = null, int[] warProps = null)
+    static Play Battle(int point = 3, Action<Player> edit = null, int[] warProps = null, string load = "wait 3")
     {
         Play p = Play.Boot(pl =>
         {
@@ -36,7 +33,7 @@ public class BattleOneTests
             File.WriteAllText(p.File("playerWarPropList.json"), StringEncryption.EncryptDES(JsonUtility.ToJson(w), Key));
             p.Restart();
         }
-        p.Do("click Canvas/CheckInUI/bot/but", "wait 0.5", "click Canvas/MainUI/Bot/start", "wait 3");
+        p.Do("click Canvas/CheckInUI/bot/but", "wait 0.5", "click Canvas/MainUI/Bot/start", load);
         return p;
     }
 
@@ -58,14 +55,9 @@ public class BattleOneTests
         return p.Find(path).transform.localPosition.x == -10000f;
     }
 
-    static int Flying<T>(Func<T, bool> flying) where T : Component
-    {
-        return All<T>().FindAll(x => flying(x)).Count;
-    }
-
     static int PlayerBullets()
     {
-        return Flying<BulletObj>(b => b.getBulletState() == 1 && b.gun.GunArms == 1 && b.transform.position.y > -5f);
+        return All<BulletObj>().FindAll(b => b.getBulletState() == 1 && b.gun.GunArms == 1 && b.transform.position.y > -5f).Count;
     }
 
     static float CarX(Play p)
@@ -118,101 +110,37 @@ public class BattleOneTests
         return rock;
     }
 
+    /// <summary>
+    /// Steers into the next net, which loses the run.
+    /// </summary>
     static void Lose(Play p)
     {
         GribObj net = Await<GribObj>(p, 12f, g => g._State != 0 && g.transform.position.y < 6f);
         SteerTo(p, net.transform.position.x);
-        Await<UIWarRebirht>(p, 4f, r => r.transform.localPosition.x != -10000f);
+        AwaitLoss(p, 4f);
     }
 
-    [Fact]
-    public void RamsAndEnemyBulletsCostHpAndANetLosesTheRun()
+    static List<string> PropButs(Play p)
     {
-        Play p = Battle();
-        p.Do("touch 360 300", "up");
-        BulletObj shot = Await<BulletObj>(p, 6f, b => b.getBulletState() == 1 && b.gun.GunArms == 3 && Above(p, b) > 0.8f && Above(p, b) < 1.2f);
-        SteerTo(p, shot.transform.position.x);
-        p.Do("wait 0.2");
-        float hp = Hp(p);
-        Assert.True(hp < 1f);
-        JewelObj rock = RamARock(p, 5f);
-        p.Do("wait 0.1");
-        Assert.Equal(0, rock.getJewelState());
-        Assert.Equal(hp - 0.2f, Hp(p), 3);
-
-        Lose(p);
-        Assert.Equal(Timer.GameState.LOST, Timer.timer.gameState);
-        Assert.Equal(0f, Time.timeScale);
-        Assert.True(p.Shown("Canvas/WarRebirthUI(Clone)/bg/but"));
-        Assert.Equal("5", p.Text("Canvas/WarRebirthUI(Clone)/bg/but/value"));
-        Vector3 falling = All<JewelObj>().Find(j => j.getJewelState() != 0).transform.position;
-        p.Do("wait 0.5");
-        Assert.Equal(falling, All<JewelObj>().Find(j => j.getJewelState() != 0).transform.position);
-        Assert.DoesNotContain("Exception", p.Printed);
+        List<string> shown = new List<string>();
+        foreach (Image slot in p.Find("Canvas/PropBut").GetComponentsInChildren<Image>())
+            if (slot.enabled && slot.sprite != null)
+                shown.Add(slot.sprite.name);
+        return shown;
     }
 
-    [Fact]
-    public void HitsWhileChargingCostNothing()
+    static int Sum(List<(int id, int type, int num)> got, int type)
     {
-        Play p = Battle(warProps: new[] { 0, 1, 0 });
-        p.Do("click Canvas/WarPropUI/level/1/but", "touch 360 300", "up");
-        string score = p.Text("Canvas/Player/IntegralText");
-        JewelObj rock = RamARock(p, 3f);
-        p.Do("wait 0.1");
-        Assert.Equal(0, rock.getJewelState());
-        Assert.Equal(1f, Hp(p));
-        Assert.NotEqual(score, p.Text("Canvas/Player/IntegralText"));
-        Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
+        int sum = 0;
+        foreach (var q in got)
+            if (q.type == type)
+                sum += q.num;
+        return sum;
     }
 
     static void AwaitLoss(Play p, float seconds)
     {
         Await<UIWarRebirht>(p, seconds, r => r.transform.localPosition.x != -10000f);
-    }
-
-    [Fact]
-    public void ReviveCostsRisingDiamondsAndResumesTheRunWithFullHp()
-    {
-        // Point 1: the first wave's rock (25) is shot, then the car waits at the edge for the bomb; the
-        // rocks the revive clears take the score past 80% of the boss score, which calls up the marble rocks.
-        Play p = Battle(1, pl => pl.playerMond = 100);
-        p.Do("touch 360 300", "up", "wait 1");
-        SteerTo(p, 3.1f);
-        AwaitLoss(p, 15f);
-        Assert.True(Hp(p) < 1f);
-        Assert.Equal("25", p.Text("Canvas/Player/IntegralText"));
-        p.Do("click Canvas/WarRebirthUI(Clone)/bg/but");
-        Assert.Equal(95, p.Player.playerMond);
-        Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.Equal(1f, Hp(p));
-        Assert.Equal(new Vector3(0f, -4f, 0f), p.Find("roleParent").transform.position);
-        Assert.True(Parked(p, "Canvas/WarRebirthUI(Clone)"));
-        Assert.Equal("50", p.Text("Canvas/Player/IntegralText"));
-        Assert.Empty(All<JewelObj>().FindAll(j => j.getJewelState() != 0 && j._Jewel.JewelType != 1118));
-        Assert.Empty(All<GribObj>().FindAll(g => g._State != 0 && g.transform.position.y < 6.4f));
-        // two seconds of invulnerability, shown on the car
-        Assert.Contains(All<SpriteRenderer>(), r => r.enabled && r.sprite != null && r.sprite.name.StartsWith("shuangbei") && r.transform.IsChildOf(p.Find("roleParent").transform));
-
-        SteerTo(p, 3.1f);
-        AwaitLoss(p, 20f);
-        Assert.Equal("30", All<UIWarRebirht>().FindLast(r => true).transform.Find("bg/but/value").GetComponent<Text>().text);
-        Assert.DoesNotContain("Exception", p.Printed);
-    }
-
-    [Fact]
-    public void TooFewDiamondsKeepTheRunLostAndDragsDoNothing()
-    {
-        Play p = Battle(edit: pl => pl.playerMond = 4);
-        p.Do("touch 360 300", "up");
-        Lose(p);
-        p.Do("click Canvas/WarRebirthUI(Clone)/bg/but", "wait 0.1");
-        Assert.Equal("钻石不足 无法支付", p.Text("Canvas/TipUI(Clone)/mid/value"));
-        Assert.Equal(4, p.Player.playerMond);
-        Assert.Equal(Timer.GameState.LOST, Timer.timer.gameState);
-        Assert.False(Parked(p, "Canvas/WarRebirthUI(Clone)"));
-        p.Do("touch 360 640", "move 460 640", "up");
-        Assert.Equal(-10000f, CarX(p));
     }
 
     /// <summary>
@@ -273,6 +201,76 @@ public class BattleOneTests
     }
 
     [Fact]
+    public void FirstTouchAfterTheLoadingPanelStartsTheRunWithTheChosenWarProp()
+    {
+        Play p = Battle(warProps: new[] { 0, 1, 0 }, load: "wait 1");
+        p.Do("touch 360 300", "up");
+        Assert.False(Parked(p, "Canvas/Load"));
+        Assert.Equal(Timer.GameState.READYGO, Timer.timer.gameState);
+
+        p.Do("wait 2", "click Canvas/WarPropUI/level/1/but");
+        Assert.True(Parked(p, "Canvas/Load"));
+        Assert.True(p.Find("Canvas/WarPropUI/level/1/gou").GetComponent<Image>().enabled);
+        Assert.Equal(0, Read<PlayerWarProp>(p, "playerWarPropList.json").warPropList.Find(x => x.propId == 66).propNum);
+        Assert.Equal(0, PlayerBullets());
+
+        p.Do("touch 360 300", "up", "wait 1");
+        Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
+        Assert.True(Parked(p, "Canvas/Start"));
+        Assert.True(Parked(p, "Canvas/WarPropUI"));
+        Assert.True(p.Find("Canvas/opentouch").GetComponent<Image>().enabled);
+        Assert.True(PlayerBullets() > 0);
+        Assert.NotEmpty(All<JewelObj>().FindAll(j => j.getJewelState() != 0));
+        Assert.Equal(-3.3f, p.Find("roleParent").transform.position.y, 2);   // the charge raises the car
+        float distance = GameController.controller._RoleDistance;
+        Assert.True(distance > 4f);
+        p.Do("wait 5.5");
+        Assert.True(GameController.controller._RoleDistance > distance + 20f);
+        Assert.NotEmpty(All<GribObj>().FindAll(g => g.transform.position.y < 12f));
+        Assert.DoesNotContain("Exception", p.Printed);
+    }
+
+    [Fact]
+    public void ASecondTouchStartsNothingTwice()
+    {
+        Play p = Battle();
+        p.Do("touch 360 300", "up", "wait 1");
+        Assert.Empty(All<JewelObj>().FindAll(j => j.getJewelState() != 0 && j.transform.position.y > 7f));
+        p.Do("touch 360 300", "up");
+        // A second start would send a rock wave at once; the next one is due 2.5 s after the first.
+        Assert.Empty(All<JewelObj>().FindAll(j => j.getJewelState() != 0 && j.transform.position.y > 7f));
+        Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
+    }
+
+    [Fact]
+    public void OneFingerDragMovesTheCarSidewaysByTheDragTimesOnePointOne()
+    {
+        Play p = Battle();
+        Animation turn = p.Find("roleParent/role").GetComponent<Animation>();
+        p.Do("touch 360 300", "move 460 300");
+        Assert.Equal(1.1f, CarX(p), 3);
+        Assert.True(turn.IsPlaying("role_right"));
+        p.Do("wait 0.4", "move 410 700");   // one turn clip at a time
+        Assert.Equal(0.55f, CarX(p), 3);
+        Assert.Equal(-4f, p.Find("roleParent").transform.position.y);
+        Assert.True(turn.IsPlaying("role_left"));
+        p.Do("up");
+    }
+
+    [Fact]
+    public void DragsStopAtTheEdgeAndAreIgnoredWhilePaused()
+    {
+        Play p = Battle();
+        p.Do("touch 360 300", "move 1000 300", "up");
+        Assert.Equal(3.1f, CarX(p), 3);
+        p.Do("touch 360 300", "move -900 300", "up");
+        Assert.Equal(-3.1f, CarX(p), 3);
+        p.Do("click Canvas/bossIn/stop", "touch 360 300", "move 460 300", "up");
+        Assert.Equal(-3.1f, CarX(p), 3);
+        Assert.Equal(Timer.GameState.PAUSE, Timer.timer.gameState);
+    }
+
+    [Fact]
     public void ShotRocksLoseHpAndPayTheirPointsDoubledWhileDoubleScoreRuns()
     {
         Play p = Battle();
@@ -293,24 +291,6 @@ public class BattleOneTests
         Assert.Equal(score + 2 * (int)rock._Jewel.JewelIntegral, Score(p));
         Assert.Equal("+" + 2 * (int)rock._Jewel.JewelIntegral, Floating(p, "integralYe"));
         Assert.DoesNotContain("Exception", p.Printed);
-    }
-
-    static List<string> PropButs(Play p)
-    {
-        List<string> shown = new List<string>();
-        foreach (Image slot in p.Find("Canvas/PropBut").GetComponentsInChildren<Image>())
-            if (slot.enabled && slot.sprite != null)
-                shown.Add(slot.sprite.name);
-        return shown;
-    }
-
-    static int Sum(List<(int id, int type, int num)> got, int type)
-    {
-        int sum = 0;
-        foreach (var q in got)
-            if (q.type == type)
-                sum += q.num;
-        return sum;
     }
 
     [Fact]
@@ -353,48 +333,158 @@ public class BattleOneTests
     }
 
     [Fact]
-    public void FirstTouchAfterTheLoadingPanelStartsTheRunWithTheChosenWarProp()
+    public void RamsAndEnemyBulletsCostHpAndANetLosesTheRun()
     {
-        Play p = Play.Boot(pl => { pl.playerMakeGuide = 12; pl.playerPoint = 3; });
-        PlayerWarProp w = Read<PlayerWarProp>(p, "playerWarPropList.json");
-        w.warPropList.Find(x => x.propId == 66).propNum = 1;
-        File.WriteAllText(p.File("playerWarPropList.json"), StringEncryption.EncryptDES(JsonUtility.ToJson(w), Key));
-        p.Restart();
-        p.Do("click Canvas/CheckInUI/bot/but", "wait 0.5", "click Canvas/MainUI/Bot/start", "wait 1", "touch 360 300", "up");
-        Assert.False(Parked(p, "Canvas/Load"));
-        Assert.Equal(Timer.GameState.READYGO, Timer.timer.gameState);
+        Play p = Battle();
+        p.Do("touch 360 300", "up");
+        BulletObj shot = Await<BulletObj>(p, 6f, b => b.getBulletState() == 1 && b.gun.GunArms == 3 && Above(p, b) > 0.8f && Above(p, b) < 1.2f);
+        SteerTo(p, shot.transform.position.x);
+        p.Do("wait 0.2");
+        float hp = Hp(p);
+        Assert.True(hp < 1f);
+        JewelObj rock = RamARock(p, 5f);
+        p.Do("wait 0.1");
+        Assert.Equal(0, rock.getJewelState());
+        Assert.Equal(hp - 0.2f, Hp(p), 3);
 
-        p.Do("wait 2", "click Canvas/WarPropUI/level/1/but");
-        Assert.True(Parked(p, "Canvas/Load"));
-        Assert.True(p.Find("Canvas/WarPropUI/level/1/gou").GetComponent<Image>().enabled);
-        Assert.Equal(0, Read<PlayerWarProp>(p, "playerWarPropList.json").warPropList.Find(x => x.propId == 66).propNum);
-        Assert.Equal(0, PlayerBullets());
-
-        p.Do("touch 360 300", "up", "wait 1");
-        Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
-        Assert.True(Parked(p, "Canvas/Start"));
-        Assert.True(Parked(p, "Canvas/WarPropUI"));
-        Assert.True(p.Find("Canvas/opentouch").GetComponent<Image>().enabled);
-        Assert.True(PlayerBullets() > 0);
-        Assert.NotEmpty(All<JewelObj>().FindAll(j => j.getJewelState() != 0));
-        Assert.Equal(-3.3f, p.Find("roleParent").transform.position.y, 2);   // the charge raises the car
-        float distance = GameController.controller._RoleDistance;
-        Assert.True(distance > 4f);
-        p.Do("wait 5.5");
-        Assert.True(GameController.controller._RoleDistance > distance + 20f);
-        Assert.NotEmpty(All<GribObj>().FindAll(g => g.transform.position.y < 12f));
+        Lose(p);
+        Assert.Equal(Timer.GameState.LOST, Timer.timer.gameState);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(p.Shown("Canvas/WarRebirthUI(Clone)/bg/but"));
+        Assert.Equal("5", p.Text("Canvas/WarRebirthUI(Clone)/bg/but/value"));
+        Vector3 falling = All<JewelObj>().Find(j => j.getJewelState() != 0).transform.position;
+        p.Do("wait 0.5");
+        Assert.Equal(falling, All<JewelObj>().Find(j => j.getJewelState() != 0).transform.position);
         Assert.DoesNotContain("Exception", p.Printed);
     }
 
     [Fact]
-    public void ASecondTouchStartsNothingTwice()
+    public void HitsWhileChargingCostNothing()
+    {
+        Play p = Battle(warProps: new[] { 0, 1, 0 });
+        p.Do("click Canvas/WarPropUI/level/1/but", "touch 360 300", "up");
+        string score = p.Text("Canvas/Player/IntegralText");
+        JewelObj rock = RamARock(p, 3f);
+        p.Do("wait 0.1");
+        Assert.Equal(0, rock.getJewelState());
+        Assert.Equal(1f, Hp(p));
+        Assert.NotEqual(score, p.Text("Canvas/Player/IntegralText"));
+        Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndSwitchesAndSavesTheSoundThenBackResumes()
     {
         Play p = Battle();
-        p.Do("touch 360 300", "up", "wait 1");
-        Assert.Empty(All<JewelObj>().FindAll(j => j.getJewelState() != 0 && j.transform.position.y > 7f));
-        p.Do("touch 360 300", "up");
-        // A second start would send a rock wave at once; the next one is due 2.5 s after the first.
-        Assert.Empty(All<JewelObj>().FindAll(j => j.getJewelState() != 0 && j.transform.position.y > 7f));
+        p.Do("touch 360 300", "up", "wait 1", "click Canvas/bossIn/stop");
+        Assert.Equal(Timer.GameState.PAUSE, Timer.timer.gameState);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(Parked(p, "Canvas/WarStopUI"));
+        JewelObj rock = All<JewelObj>().Find(j => j.getJewelState() != 0);
+        Vector3 at = rock.transform.position;
+        p.Do("wait 0.5");
+        Assert.Equal(at, rock.transform.position);
+
+        p.Do("click Canvas/WarStopUI/bg/music/musicbg/musicbut", "click Canvas/WarStopUI/bg/music/soundbg/musicbut");
+        Assert.Equal(0, p.Player.isMusic);
+        Assert.Equal(0, p.Player.isSound);
+        Assert.True(p.Find("Canvas/WarStopUI/bg/music/musicbg/musicbut/on").GetComponent<Image>().enabled);
+        Assert.False(p.Find("Canvas/WarStopUI/bg/music/soundbg/musicbut/off").GetComponent<Image>().enabled);
+
+        p.Do("click Canvas/WarStopUI/bg/back", "wait 0.1");
         Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Parked(p, "Canvas/WarStopUI"));
+        Assert.NotEqual(at, rock.transform.position);
+    }
+
+    [Fact]
+    public void ReviveCostsRisingDiamondsAndResumesTheRunWithFullHp()
+    {
+        // Point 1: the first wave's rock (25) is shot, then the car waits at the edge for the bomb; the
+        // rocks the revive clears take the score past 80% of the boss score, which calls up the marble rocks.
+        Play p = Battle(1, pl => pl.playerMond = 100);
+        p.Do("touch 360 300", "up", "wait 1");
+        SteerTo(p, 3.1f);
+        AwaitLoss(p, 15f);
+        Assert.True(Hp(p) < 1f);
+        Assert.Equal("25", p.Text("Canvas/Player/IntegralText"));
+        p.Do("click Canvas/WarRebirthUI(Clone)/bg/but");
+        Assert.Equal(95, p.Player.playerMond);
+        Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1f, Hp(p));
+        Assert.Equal(new Vector3(0f, -4f, 0f), p.Find("roleParent").transform.position);
+        Assert.True(Parked(p, "Canvas/WarRebirthUI(Clone)"));
+        Assert.Equal("50", p.Text("Canvas/Player/IntegralText"));
+        Assert.Empty(All<JewelObj>().FindAll(j => j.getJewelState() != 0 && j._Jewel.JewelType != 1118));
+        Assert.Empty(All<GribObj>().FindAll(g => g._State != 0 && g.transform.position.y < 6.4f));
+        // two seconds of invulnerability, shown on the car
+        Assert.Contains(All<SpriteRenderer>(), r => r.enabled && r.sprite != null && r.sprite.name.StartsWith("shuangbei") && r.transform.IsChildOf(p.Find("roleParent").transform));
+
+        SteerTo(p, 3.1f);
+        AwaitLoss(p, 20f);
+        Assert.Equal("30", All<UIWarRebirht>().FindLast(r => true).transform.Find("bg/but/value").GetComponent<Text>().text);
+        Assert.DoesNotContain("Exception", p.Printed);
+    }
+
+    [Fact]
+    public void TooFewDiamondsKeepTheRunLostAndDragsDoNothing()
+    {
+        Play p = Battle(edit: pl => pl.playerMond = 4);
+        p.Do("touch 360 300", "up");
+        Lose(p);
+        p.Do("click Canvas/WarRebirthUI(Clone)/bg/but", "wait 0.1");
+        Assert.Equal("钻石不足 无法支付", p.Text("Canvas/TipUI(Clone)/mid/value"));
+        Assert.Equal(4, p.Player.playerMond);
+        Assert.Equal(Timer.GameState.LOST, Timer.timer.gameState);
+        Assert.False(Parked(p, "Canvas/WarRebirthUI(Clone)"));
+        p.Do("touch 360 640", "move 460 640", "up");
+        Assert.Equal(-10000f, CarX(p));
+        p.Do("click Canvas/WarRebirthUI(Clone)/bg");   // a tap beside the button gives up
+        Assert.Equal("富豪：回去再练练吧！", p.Text("Canvas/BossSpeakUI(Clone)/bg/right/speak/value"));
+    }
+
+    [Fact]
+    public void GivingUpShowsTheDefeatDialogueThenTheResultsAndSavesThem()
+    {
+        Play p = Battle();
+        Player before = p.Player;
+        p.Do("touch 360 300", "up");
+        var got = Drive(p, 4f);
+        Lose(p);
+        int score = Score(p), rocks = JewelSpawner.spawn._JewelCount, distance = (int)GameController.controller._RoleDistance;
+        p.Do("wait 1.1");
+        Assert.Equal("4", p.Text("Canvas/WarRebirthUI(Clone)/bg/time"));
+        p.Do("wait 4");   // the countdown runs out
+        Assert.Equal("富豪：回去再练练吧！", p.Text("Canvas/BossSpeakUI(Clone)/bg/right/speak/value"));
+        Assert.Null(p.Find("Canvas/WarEndUI(Clone)"));
+        p.Do("wait 2.1");
+        Player after = p.Player;
+        // the money picked up, plus 10% from the first car's money skill
+        int money = Sum(got, 6001) + Sum(got, 6001) / 10;
+        Assert.Equal("+" + money, p.Text("Canvas/WarEndUI(Clone)/bg/top/money/value"));
+        Assert.Equal(money, after.playerMoney - before.playerMoney);
+        Assert.Equal("+" + Sum(got, 6002), p.Text("Canvas/WarEndUI(Clone)/bg/top/mond/value"));
+        Assert.Equal(Sum(got, 6002), after.playerMond - before.playerMond);
+        Assert.Equal("+" + score, p.Text("Canvas/WarEndUI(Clone)/bg/mid/Integral"));
+        Assert.Equal("+" + distance, p.Text("Canvas/WarEndUI(Clone)/bg/mid/dis"));
+        Assert.Equal("+" + rocks, p.Text("Canvas/WarEndUI(Clone)/bg/mid/jewelCount"));
+        // experience: a seventh of the score plus 10 per experience drop; leaving level L takes 10 L
+        int exp = score / 7 + 10 * got.FindAll(q => q.type == 6009).Count, level = 1;
+        for (; exp >= 10 * level; level++)
+            exp -= 10 * level;
+        Assert.Equal(level, after.playerLevel);
+        Assert.Equal(exp, after.playerExp);
+        Assert.Equal(score, after.playerMaxIntegral);
+        PlayerTaskOmJson tasks = Read<PlayerTaskOmJson>(p, "playerTaskOmList.json");
+        Assert.InRange(tasks.playerTaskOmList.Find(t => t.type == 2).num, 1, rocks);
+
+        p.Do("click Canvas/WarEndUI(Clone)/bg");
+        Assert.True(p.Shown("Canvas/WarEndUI(Clone)/bg/mid"));
+        p.Do("click Canvas/WarEndUI(Clone)/bg", "wait 6");
+        Assert.True(p.Shown("Canvas/MainUI"));
+        Assert.Equal(score.ToString(), p.Text("Canvas/MainUI/Mid/ScrollView/Viewport/botitem/integral/value"));
+        Assert.DoesNotContain("Exception", p.Printed);
     }
 }
