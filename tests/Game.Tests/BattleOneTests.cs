@@ -316,17 +316,28 @@ public class BattleOneTests
     {
         Play p = Battle(1);
         p.Do("touch 360 300", "up");
-        JewelObj rock = Await<JewelObj>(p, 3f, j => j.getJewelState() != 0 && j._Jewel.JewelType == 1101);
+        // the car gets under a plain rock that has nothing behind it and shoots it down
+        JewelObj rock = Await<JewelObj>(p, 5f, j => j.getJewelState() != 0 && j._Jewel.JewelType == 1101 && Above(p, j) > 4.5f && Above(p, j) < 4.8f
+            && !All<JewelObj>().Exists(o => o != j && o.getJewelState() != 0 && Math.Abs(o.transform.position.x - j.transform.position.x) < 1.4f && Above(p, o) > -1.5f));
         SteerTo(p, rock.transform.position.x);
-        Await<JewelObj>(p, 3f, j => j == rock && j.getJewelState() == 0);
+        Await<JewelObj>(p, 2f, j => j == rock && j.getJewelState() == 0);
         // A plain rock may drop a heal or a wing part where it breaks: the game's spawner puts them there.
         PropSpawner.spawn.CreateProp(rock.transform.position, 4);
         PropSpawner.spawn.CreateProp(rock.transform.position, 14);
+        List<PropObj> drops = All<PropObj>().FindAll(q => q._State != 0 && (q.GetProp().PropId == 4 || q.GetProp().PropId == 14));
+        for (int i = 0; i < 50 && drops.Exists(q => q._State != 0); i++)
+        {
+            PropObj next = drops.Find(q => q._State != 0 && Math.Abs(q.transform.position.x - CarX(p)) > 0.3f && Above(p, q) > 0.3f);
+            if (next != null)
+                SteerTo(p, next.transform.position.x);
+            else
+                p.Do("wait 0.02");
+        }
+        Assert.All(drops, q => Assert.Equal(-1000f, q.transform.parent.localPosition.x));
         Assert.Equal(1f, Hp(p));
-        var got = Drive(p, 4f, 6020);
-        Assert.Contains(got, q => q.type == 6003);
-        Assert.Contains(got, q => q.type == 6020);
-        Assert.Equal(1f, Hp(p));
+        RamARock(p, 5f);
+        p.Do("wait 0.1");
+        Assert.Equal(0.8f, Hp(p), 3);   // the heal did not go past full
         Assert.False(p.Shown("Canvas/wingbg"));
         Assert.Equal("0/3", p.Text("Canvas/wingbg/value"));
         Assert.False(p.Find("roleParent/role").GetComponent<RoleObj>().GetBfly());
@@ -385,8 +396,9 @@ public class BattleOneTests
         p.Do("wait 0.5");
         Assert.Equal(at, rock.transform.position);
 
-        p.Do("click Canvas/WarStopUI/bg/music/musicbg/musicbut", "click Canvas/WarStopUI/bg/music/soundbg/musicbut");
+        p.Do("click Canvas/WarStopUI/bg/music/musicbg/musicbut");
         Assert.Equal(0, p.Player.isMusic);
+        p.Do("click Canvas/WarStopUI/bg/music/soundbg/musicbut");
         Assert.Equal(0, p.Player.isSound);
         Assert.True(p.Find("Canvas/WarStopUI/bg/music/musicbg/musicbut/on").GetComponent<Image>().enabled);
         Assert.False(p.Find("Canvas/WarStopUI/bg/music/soundbg/musicbut/off").GetComponent<Image>().enabled);
