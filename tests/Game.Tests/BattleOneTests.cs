@@ -497,6 +497,7 @@ public class BattleOneTests
         p.Do("click Canvas/WarEndUI(Clone)/bg", "wait 6");
         Assert.True(p.Shown("Canvas/MainUI"));
         Assert.Equal(score.ToString(), p.Text("Canvas/MainUI/Mid/ScrollView/Viewport/botitem/integral/value"));
+        Assert.Equal(score, RankManager.getInstance().GetMainRank(RankManager.getInstance().GetPlayerRankIndex()).integral);
         Assert.DoesNotContain("Exception", p.Printed);
     }
 }
