@@ -129,7 +129,7 @@ public class BattleOneTests
         return shown;
     }
 
-    static int Sum(List<(int id, int type, int num)> got, int type)
+    static int Sum(List<(int type, int num)> got, int type)
     {
         int sum = 0;
         foreach (var q in got)
@@ -147,9 +147,9 @@ public class BattleOneTests
     /// Drives for the given seconds (or until a prop of the type until is picked up): keeps clear of nets,
     /// steers into the drops and returns those it picked up (a picked-up drop is parked at -1000).
     /// </summary>
-    static List<(int id, int type, int num)> Drive(Play p, float seconds, int until = 0)
+    static List<(int type, int num)> Drive(Play p, float seconds, int until = 0)
     {
-        List<(int id, int type, int num)> got = new List<(int id, int type, int num)>();
+        List<(int type, int num)> got = new List<(int type, int num)>();
         HashSet<PropObj> live = new HashSet<PropObj>();
         for (float t = 0; t < seconds && Timer.timer.gameState == Timer.GameState.PLAYING && !got.Exists(q => q.type == until); t += 0.02f)
         {
@@ -166,7 +166,7 @@ public class BattleOneTests
                 if (q._State != 0)
                     live.Add(q);
                 else if (live.Remove(q) && q.transform.parent.localPosition.x == -1000f)
-                    got.Add((q.GetProp().PropId, q.GetProp().PropType, q.GetPropNum()));
+                    got.Add((q.GetProp().PropType, q.GetPropNum()));
             }
         }
         return got;
@@ -276,11 +276,12 @@ public class BattleOneTests
         Play p = Battle();
         p.Do("touch 360 300", "up");
         JewelObj rock = Await<JewelObj>(p, 2f, j => j.getJewelState() != 0 && j.transform.Find("bloodbg/blood").localScale.x < 1f);
-        Assert.Equal(rock._Jewel.JewelHp / 40f, rock.transform.Find("bloodbg/blood").localScale.x, 3);
-        int score = Score(p);
+        float full = JewelBaseManager.getInstance().GetJewelBaseById(rock._Jewel.JewelId).JewelHp;
+        Assert.Equal(rock._Jewel.JewelHp / full, rock.transform.Find("bloodbg/blood").localScale.x, 3);
+        int score = Score(p), points = (int)rock._Jewel.JewelIntegral;
         Assert.Same(rock, AwaitKill(p, 2f));
-        Assert.Equal(score + 25, Score(p));
-        Assert.Equal("+25", Floating(p, "integral("));
+        Assert.Equal(score + points, Score(p));
+        Assert.Equal("+" + points, Floating(p, "integral("));
         Assert.Equal(1, JewelSpawner.spawn._JewelCount);
         Assert.Contains(All<PropObj>(), q => q._State != 0 && Vector3.Distance(q.transform.position, rock.transform.position) < 1f);
         Assert.Equal((1000000 - Score(p)).ToString(), p.Text("Canvas/bossIn/integral"));
