@@ -295,6 +295,22 @@ public class BattleOneTests
     }
 
     [Fact]
+    public void ANetAbsorbsTheBulletsAndStaysWhole()
+    {
+        Play p = Battle();
+        p.Do("touch 360 300", "up");
+        GribObj net = Await<GribObj>(p, 8f, g => g._State != 0 && g.transform.position.y < 5f);
+        SteerTo(p, net.transform.position.x);
+        p.Do("wait 0.8");   // the shots fired before are off the screen by now
+        Assert.Empty(All<BulletObj>().FindAll(b => b.getBulletState() == 1 && b.gun.GunArms == 1
+            && Math.Abs(b.transform.position.x - net.transform.position.x) < 0.5f && b.transform.position.y > net.transform.position.y + 0.6f));
+        Assert.NotEqual(0, net._State);
+        Assert.Equal(net.transform.position.x, CarX(p), 3);
+        SteerTo(p, net.transform.position.x > 0f ? net.transform.position.x - 1.6f : net.transform.position.x + 1.6f);
+        Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
+    }
+
+    [Fact]
     public void DrivingIntoDropsAppliesThemByType()
     {
         Play p = Battle();
