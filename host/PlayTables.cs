@@ -623,6 +623,7 @@ public static class PlayTables
     static GameObject Bomb()
     {
         GameObject go = At(N((Transform)null, "bomb", typeof(BombObj), Sr, Audio), -1000f, -1000f);
+        go.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/bomb");
         Box(go, 0.8f, 0.8f);
         return go;
     }
