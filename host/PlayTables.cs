@@ -395,7 +395,10 @@ public static class PlayTables
     {
         GameObject canvas = N((Transform)null, "Canvas", typeof(Canvas), typeof(GraphicRaycaster), typeof(UIController));
         canvas.GetComponent<UIController>().easyTouch = easyTouch;
-        N(canvas, "UICamera");
+        canvas.GetComponent<Canvas>().worldCamera = N(canvas, "UICamera", typeof(Camera)).GetComponent<Camera>();
+        ExCanvasScaler scaler = canvas.AddComponent<ExCanvasScaler>();
+        scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+        scaler.referenceResolution = new Vector2(720, 1280);
 
         GameObject player = N(canvas, "Player");
         N(player, "icon", Img); N(player, "name", Txt);

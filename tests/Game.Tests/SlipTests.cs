@@ -145,9 +145,7 @@ public class SlipTests
         p.Do("click Canvas/MainUI/Bot/start", "wait 3");
         GameObject canvas = p.Find("Canvas");
         Camera camera = p.Find("Canvas/UICamera").GetComponent<Camera>();
-        canvas.GetComponent<Canvas>().worldCamera = camera;
-        ExCanvasScaler scaler = canvas.AddComponent<ExCanvasScaler>();
-        scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+        ExCanvasScaler scaler = canvas.GetComponent<ExCanvasScaler>();
         scaler.referenceResolution = new Vector2(1080, 1280);
         scaler.screenMatchMode = CanvasScaler.ScreenMatchMode.Expand;
         p.Do("wait 0.02");
