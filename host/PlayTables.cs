@@ -92,8 +92,9 @@ public static class PlayTables
         Engine.ClipLengths["war_win_end"] = 1f;
         Engine.ClipLengths["speak_on"] = 0.3f;
         Engine.ClipLengths["speak_off"] = 0.3f;
-        Engine.ClipLengths["boss_warning"] = 2f;
-        Engine.ClipLengths["effect_title"] = 1f;
+        // Shorter than the code's wait before it parks the panel again (2 s, 1 s).
+        Engine.ClipLengths["boss_warning"] = 1.5f;
+        Engine.ClipLengths["effect_title"] = 0.5f;
         Engine.ClipLengths["prop_float"] = 1f;
         Engine.ClipLengths["bomb_warn"] = 0.5f;
         Engine.ClipLengths["npcgun_fire"] = 0.3f;
@@ -230,6 +231,17 @@ public static class PlayTables
         rac.animationClips = clips;
         animator.runtimeAnimatorController = rac;
         return animator;
+    }
+
+    /// <summary>
+    /// The clip brings its parked panel to the middle of the screen (local position 0, 0) for its length; the code parks it again.
+    /// </summary>
+    static void OnScreen(Animation anim, string name)
+    {
+        AnimationClip clip = anim[name].clip;
+        float time = Engine.ClipLengths[name];
+        clip.SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, 0f, time, 0f));
+        clip.SetCurve("", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0f, 0f, time, 0f));
     }
 
     static string[] Frames(string name, int count)
@@ -422,9 +434,9 @@ public static class PlayTables
         N(bossIn, "stop", Img, Btn);
 
         GameObject effectTitle = Parked(N(canvas, "effectTitle", Img));
-        Clips(effectTitle, "effect_title");
+        OnScreen(Clips(effectTitle, "effect_title"), "effect_title");
         GameObject warning = N(canvas, "BossWarning", Audio);
-        Clips(warning, "boss_warning");
+        OnScreen(Clips(warning, "boss_warning"), "boss_warning");
         N(warning, "icon", Img); N(warning, "bosstitle", Img); N(warning, "name", Txt);
 
         N(canvas, "Start", Img);

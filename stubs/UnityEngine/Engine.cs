@@ -61,6 +61,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The old game ends as when the player quits: its live objects get OnDisable and OnDestroy (unhooking static events).
+            foreach (GameObject go in objects.Where(o => !o.m_Destroyed && !o.IsAsset && o.m_Transform.m_Parent == null).ToList())
+                DestroyNow(go);
             foreach (GameObject go in objects)
             {
                 go.m_Destroyed = true;
