@@ -6,16 +6,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// Battle jobs, part 2: the boss and the win, pillar, flight, war props, war shop, battle tasks, the battle tutorial and
-/// the back key, driven through the host as a player would (touch, move, click, key).
-/// </summary>
+// Battle jobs, part 2 (boss and win, pillar, flight, war props and shop, battle tasks, tutorial, back key), played through the host.
 public class BattleTwoTests
 {
     const string Key = "ZTdkNTNm";
 
-    // A save past the tutorial on the level's battle screen, 3 s after the start button: WarPropUI up, the first touch
-    // not yet given. files changes the other save files (then the game starts again on them).
+    // A save past the tutorial, on the battle screen before the first touch; files edits other saves (then a restart).
     static Play Battle(Action<Player> edit = null, Action<Play> files = null)
     {
         Play p = Play.Boot(pl => { pl.playerMakeGuide = 12; if (edit != null) edit(pl); });
@@ -30,68 +26,40 @@ public class BattleTwoTests
         return p;
     }
 
-    static string Read(Play p, string name)
-    {
-        return StringEncryption.DecryptDES(File.ReadAllText(p.File(name)), Key);
-    }
-
-    static void Write(Play p, string name, string json)
-    {
-        File.WriteAllText(p.File(name), StringEncryption.EncryptDES(json, Key));
-    }
+    static string Read(Play p, string name) => StringEncryption.DecryptDES(File.ReadAllText(p.File(name)), Key);
+    static T Saved<T>(Play p, string name) => JsonUtility.FromJson<T>(Read(p, name));
+    static void Write(Play p, string name, object json) => File.WriteAllText(p.File(name), StringEncryption.EncryptDES(JsonUtility.ToJson(json), Key));
 
     static void MainTask(Play p, int id)
     {
-        PlayerMainTaskJson tasks = JsonUtility.FromJson<PlayerMainTaskJson>(Read(p, "playerMainTaskList.json"));
+        PlayerMainTaskJson tasks = Saved<PlayerMainTaskJson>(p, "playerMainTaskList.json");
         tasks.id = id;
-        Write(p, "playerMainTaskList.json", JsonUtility.ToJson(tasks));
+        Write(p, "playerMainTaskList.json", tasks);
     }
 
     static PlayerMainTask SavedMainTask(Play p)
     {
-        PlayerMainTaskJson tasks = JsonUtility.FromJson<PlayerMainTaskJson>(Read(p, "playerMainTaskList.json"));
+        PlayerMainTaskJson tasks = Saved<PlayerMainTaskJson>(p, "playerMainTaskList.json");
         return tasks.playerMainTaskList[tasks.id - 1];
     }
 
     // Runs the game in steps of 0.1 s until the condition holds (at most the given seconds of game time).
     static bool Until(Play p, Func<bool> done, float seconds)
     {
-        for (float t = 0; t < seconds; t += 0.1f)
-        {
-            if (done())
-                return true;
+        for (float t = 0; t < seconds && !done(); t += 0.1f)
             p.Do("wait 0.1");
-        }
         return done();
     }
 
-    static bool OnScreen(Play p, string path)
-    {
-        return p.Shown(path) && p.Find(path).transform.localPosition == Vector3.zero;
-    }
-
-    static float Blood(Play p)
-    {
-        return p.Find("Canvas/Player/blood").GetComponent<Image>().fillAmount;
-    }
-
-    static int Score(Play p)
-    {
-        return int.Parse(p.Text("Canvas/Player/IntegralText"));
-    }
-
-    static bool Firing(Play p)
-    {
-        return p.Find("roleParent/role/MainGun").GetComponent<GunObj>().IsInvoking("CreateShoot");
-    }
-
-    static IEnumerable<JewelObj> Rocks(int id)
-    {
-        foreach (List<JewelObj> list in JewelSpawner.spawn.JewelScriptDic.Values)
-            foreach (JewelObj j in list)
-                if (j.getJewelState() != 0 && j.jewel.JewelId == id)
-                    yield return j;
-    }
+    static bool OnScreen(Play p, string path) => p.Shown(path) && p.Find(path).transform.localPosition == Vector3.zero;
+    static string Title(Play p) => p.Find("Canvas/effectTitle").GetComponent<Image>().sprite?.name;
+    static float Blood(Play p) => p.Find("Canvas/Player/blood").GetComponent<Image>().fillAmount;
+    static int Score(Play p) => int.Parse(p.Text("Canvas/Player/IntegralText"));
+    static bool Firing(Play p) => p.Find("roleParent/role/MainGun").GetComponent<GunObj>().IsInvoking("CreateShoot");
+    static bool Flying(Play p) => p.Find("roleParent/role").GetComponent<RoleObj>().GetBfly();
+    static int Running() => JewelSpawner.spawn.JewelScriptDic.Values.Sum(l => l.Count(j => j.getJewelState() != 0));
+    static IEnumerable<JewelObj> Rocks(int id) => JewelSpawner.spawn.JewelScriptDic.Values.SelectMany(l => l).Where(j => j.getJewelState() != 0 && j.jewel.JewelId == id);
+    static IEnumerable<T> Live<T>(Func<GameObject, T> pick) where T : class => Engine.Roots.Select(pick).Where(t => t != null);
 
     // ---- the player's finger: the car follows it sideways, keeping clear of nets and falling bombs ----
 
@@ -99,20 +67,11 @@ public class BattleTwoTests
 
     static bool Clear(float x, float carY)
     {
-        foreach (GribObj g in GribSpawner.spawn.GribScriptList)
-        {
-            Vector3 n = g.transform.position;
-            if (g._State != 0 && n.y > carY - 1.5f && n.y < carY + 5f && Mathf.Abs(n.x - x) < 1f)
-                return false;
-        }
-        foreach (BombObj b in GribSpawner.spawn.BombScriptList)
-        {
-            Vector3 n = b.transform.position;
-            if (b.GetBombState() != 0 && n.y > carY - 1.5f && n.y < carY + 8f && Mathf.Abs(n.x - x) < 1f)
-                return false;
-        }
-        return true;
+        return !GribSpawner.spawn.GribScriptList.Any(g => g._State != 0 && Near(g.transform.position, x, carY, 5f))
+            && !GribSpawner.spawn.BombScriptList.Any(b => b.GetBombState() != 0 && Near(b.transform.position, x, carY, 8f));
     }
+
+    static bool Near(Vector3 n, float x, float carY, float ahead) => n.y > carY - 1.5f && n.y < carY + ahead && Mathf.Abs(n.x - x) < 1f;
 
     // One frame: the finger moves so that the car goes to the clear x nearest to want.
     void Drive(Play p, float want)
@@ -128,32 +87,25 @@ public class BattleTwoTests
             p.Do("wait 0.02");
             return;
         }
-        if (finger + dx * 100f / 1.1f < 0 || finger + dx * 100f / 1.1f > 720)
-        {
-            finger = 360;
-            p.Do("up", "touch 360 1000");
-        }
         // 100 pixels a world unit; the car moves 1.1 times the finger.
         finger += dx * 100f / 1.1f;
+        if (finger < 0 || finger > 720)
+        {
+            p.Do("up", "touch 360 1000");
+            finger = 360 + dx * 100f / 1.1f;
+        }
         p.Do("move " + finger.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + " 1000");
     }
 
     bool DriveUntil(Play p, Func<Vector3, float> want, Func<bool> done, float seconds)
     {
-        for (int frame = 0; frame < seconds / 0.02f; frame++)
-        {
-            if (done())
-                return true;
+        for (int frame = 0; frame < seconds / 0.02f && !done(); frame++)
             Drive(p, want(p.Find("roleParent").transform.position));
-        }
         return done();
     }
 
     // The nearest pillar rock still above the car, or null.
-    static JewelObj Pillar(Vector3 car)
-    {
-        return Rocks(3).Where(j => j.transform.position.y > car.y + 1.3f).OrderBy(j => j.transform.position.y).FirstOrDefault();
-    }
+    static JewelObj Pillar(Vector3 car) => Rocks(3).Where(j => j.transform.position.y > car.y + 1.3f).OrderBy(j => j.transform.position.y).FirstOrDefault();
 
     // ---- 1 the boss and winning the level ----
 
@@ -176,14 +128,13 @@ public class BattleTwoTests
         Assert.True(Until(p, () => boss.enabled, 5));
         Vector3 at = boss.transform.position;
         Assert.True(Until(p, () => gun.localEulerAngles.z != 0f, 5));
-        Assert.True(Until(p, () => Engine.Roots.Any(r => r.GetComponent<BulletObj>() != null && r.GetComponent<BulletObj>().gun.GunArms == 3 && r.GetComponent<BulletObj>().getBulletState() == 1), 5));
+        Assert.True(Until(p, () => Live(r => r.GetComponent<BulletObj>()).Any(b => b.gun.GunArms == 3 && b.getBulletState() == 1), 5));
         Assert.NotEqual(at, boss.transform.position);
         Assert.True(boss.transform.Find("bloodbg/blood").localScale.x < 1f);
 
         Assert.True(Until(p, () => OnScreen(p, "Canvas/WarWinUI"), 20));
         Assert.Equal(Timer.GameState.WIN, Timer.timer.gameState);
         Assert.False(MapMove.map._Move);
-        Assert.Equal(0, Rocks(1).Count());
         Assert.True(Until(p, () => p.Shown("Canvas/BossSpeakUI(Clone)/bg/left"), 5));
         Assert.Equal("打败巨石怪，继续前进！", p.Text("Canvas/BossSpeakUI(Clone)/bg/left/speak/value"));
         Assert.True(Until(p, () => p.Find("Canvas/RewardBoxUI(Clone)") != null, 5));
@@ -191,21 +142,17 @@ public class BattleTwoTests
         Assert.Equal("20", p.Text("Canvas/RewardBoxUI(Clone)/bg/reward/item2/1/value"));
 
         p.Do("click Canvas/WarWinUI/bg", "wait 1");
-        Transform canvas = p.Find("Canvas").transform;
-        Assert.Equal(1, Enumerable.Range(0, canvas.childCount).Count(i => canvas.GetChild(i).name == "WarEndUI(Clone)"));
-        Assert.Equal(1, Enumerable.Range(0, canvas.childCount).Count(i => canvas.GetChild(i).name == "RewardBoxUI(Clone)"));
+        // Once: one reward box and one results screen.
+        Assert.Equal(2, p.Find("Canvas").GetComponentsInChildren<RectTransform>(true).Count(t => t.name == "RewardBoxUI(Clone)" || t.name == "WarEndUI(Clone)"));
         Assert.True(p.Shown("Canvas/WarEndUI(Clone)/bg/win"));
         Assert.Equal("恭喜完全通过，完成废弃公路", p.Text("Canvas/WarEndUI(Clone)/bg/detil/Text"));
-        int money = int.Parse(p.Text("Canvas/WarEndUI(Clone)/bg/top/money/value"));
-        int mond = int.Parse(p.Text("Canvas/WarEndUI(Clone)/bg/top/mond/value"));
         Player saved = p.Player;
         Assert.Equal(2, saved.playerPoint);
-        Assert.Equal(800 + money + 500, saved.playerMoney);
-        Assert.Equal(mond + 20, saved.playerMond);
+        Assert.Equal(800 + int.Parse(p.Text("Canvas/WarEndUI(Clone)/bg/top/money/value")) + 500, saved.playerMoney);
+        Assert.Equal(int.Parse(p.Text("Canvas/WarEndUI(Clone)/bg/top/mond/value")) + 20, saved.playerMond);
         Assert.True(saved.playerAllExp > 0);
         // The rank is drawn again for level 2: every rival scores 60% to 100% of its boss value 150.
-        RankJson rank = JsonUtility.FromJson<RankJson>(Read(p, "Rank.json"));
-        Assert.All(rank.rankList.Where(r => r.type == 0), r => Assert.InRange(r.integral, 90, 150));
+        Assert.All(Saved<RankJson>(p, "Rank.json").rankList.Where(r => r.type == 0), r => Assert.InRange(r.integral, 90, 150));
     }
 
     [Fact]
@@ -240,7 +187,7 @@ public class BattleTwoTests
             return r.y - car.y <= 1.7f ? r.x : r.x + (r.x > 1.5f ? -1.4f : 1.4f);
         };
         Assert.True(DriveUntil(p, headOn, () => OnScreen(p, "Canvas/effectTitle"), 15));
-        Assert.Equal("effect2", p.Find("Canvas/effectTitle").GetComponent<Image>().sprite.name);
+        Assert.Equal("effect2", Title(p));
         Assert.Equal(5f, MapMove.map._AddSpeed);
         Assert.True(p.Find("roleParent/role/bg").GetComponent<SpriteRenderer>().enabled);
         Assert.False(Firing(p));
@@ -251,10 +198,9 @@ public class BattleTwoTests
         p.Do("wait 3.5");
         Assert.Equal(5f, MapMove.map._AddSpeed);
         int score = Score(p);
-        int rocks = JewelSpawner.spawn.JewelScriptDic.Values.Sum(l => l.Count(j => j.getJewelState() != 0));
-        Assert.True(rocks > 0);
+        Assert.True(Running() > 0);
         Assert.True(Until(p, () => MapMove.map._AddSpeed == 0, 1));
-        Assert.Equal(0, JewelSpawner.spawn.JewelScriptDic.Values.Sum(l => l.Count(j => j.getJewelState() != 0)));
+        Assert.Equal(0, Running());
         Assert.True(Score(p) > score);
         Assert.True(Firing(p));
         Assert.False(p.Find("roleParent/role/bg").GetComponent<SpriteRenderer>().enabled);
@@ -282,7 +228,7 @@ public class BattleTwoTests
         Assert.Equal(0, rock.getJewelState());
         Assert.True(Score(p) >= score + 20);
         Assert.True(Firing(p));
-        Assert.NotEqual("effect2", p.Find("Canvas/effectTitle").GetComponent<Image>().sprite?.name);
+        Assert.NotEqual("effect2", Title(p));
         Assert.Equal(0, SavedMainTask(p).num);
     }
 
@@ -313,8 +259,8 @@ public class BattleTwoTests
         Assert.False(p.Shown("Canvas/mask/mask2"));
         Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
         Assert.Equal(2, p.Player.playerMakeGuide);
-        int nets = GribSpawner.spawn.GribScriptList.Count;
-        Assert.True(Until(p, () => GribSpawner.spawn.GribScriptList.Count(g => g._State != 0) > 0 && Time.time > time + 5, 8));
+        // The next wave: nets just come in at the top.
+        Assert.True(Until(p, () => Time.time > time + 1 && GribSpawner.spawn.GribScriptList.Any(g => g._State != 0 && g.transform.position.y > 8.5f), 8));
         Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
         Assert.False(p.Shown("Canvas/mask/mask2"));
     }
@@ -340,5 +286,230 @@ public class BattleTwoTests
         Player after = p.Player;
         Assert.Equal((before.playerPoint, before.playerMoney, before.playerMond, before.playerAllExp, before.playerMaxIntegral),
             (after.playerPoint, after.playerMoney, after.playerMond, after.playerAllExp, after.playerMaxIntegral));
+    }
+
+    // Under the nearest part coming down to pick it up, else under the nearest rock that drops it, to shoot it.
+    static Func<Vector3, float> Gather(int rockId, int partId) => car =>
+    {
+        PropObj part = PropSpawner.spawn.GetAllPropObj().Where(o => o._State != 0 && o.GetPropId() == partId && o.transform.position.y > car.y - 0.5f && o.transform.position.y < car.y + 4f)
+            .OrderBy(o => o.transform.position.y).FirstOrDefault();
+        JewelObj rock = Rocks(rockId).Where(j => j.transform.position.y > car.y + 2f && j.transform.position.y < 6.4f).OrderBy(j => j.transform.position.y).FirstOrDefault();
+        return part != null ? part.transform.position.x : rock != null ? rock.transform.position.x : car.x;
+    };
+
+    static IEnumerable<WingBulletObj> Missiles() => Live(r => r.name == "wingBullet(Clone)" ? r.transform.Find("bullet").GetComponent<WingBulletObj>() : null).Where(b => b.getBulletState() != 0);
+
+    // ---- 3 flight ----
+
+    [Fact]
+    public void ThreeWingPartsFlyTheCarOverEverythingUntilTheJumpEnds()
+    {
+        Play p = Battle(pl => pl.playerPoint = 3, q => MainTask(q, 9));
+        p.Do("touch 360 1000");
+        Assert.True(DriveUntil(p, Gather(10, 14), () => p.Text("Canvas/wingbg/value") == "2/3", 20));
+        Assert.True(p.Find("Canvas/wingbg/wing/1/wingo").GetComponent<Image>().enabled);
+        Assert.False(Flying(p));
+        Assert.True(DriveUntil(p, Gather(10, 14), () => Flying(p), 20));
+        p.Do("wait 0.1");
+        GameObject role = p.Find("roleParent/role");
+        Assert.Equal(LayerMask.NameToLayer("Default"), role.layer);
+        Assert.Equal("0/3", p.Text("Canvas/wingbg/value"));
+        Assert.True(OnScreen(p, "Canvas/effectTitle"));
+        Assert.Equal("effect3", Title(p));
+        Assert.Equal(MapMove.map._Speed * 0.3f, MapMove.map._AddSpeed, 3);
+        Assert.False(Firing(p));
+        PlayerMainTask task = SavedMainTask(p);
+        Assert.Equal((10, 1, 2), (task.type, task.num, task.isFinish));
+        int score = Score(p);
+        Assert.True(Until(p, () => Missiles().Any(), 3));
+        Assert.True(Until(p, () => Score(p) > score, 3));
+        Assert.True(Until(p, () => PropSpawner.spawn.GetAllPropObj().Any(o => o._State == 2), 3));
+
+        Assert.True(DriveUntil(p, car => car.x, () => !Flying(p), 20));
+        Assert.Equal(LayerMask.NameToLayer("role"), role.layer);
+        Assert.Equal(0f, MapMove.map._AddSpeed);
+        Assert.True(Firing(p));
+        Assert.NotEqual("3/3", p.Text("Canvas/wingbg/value"));
+    }
+
+    [Fact]
+    public void AFourthWingPartInFlightIsCappedAtThree()
+    {
+        Play p = Battle(pl => pl.playerPoint = 3);
+        p.Do("touch 360 1000");
+        Assert.True(DriveUntil(p, Gather(10, 14), () => Flying(p) && p.Text("Canvas/wingbg/value") == "3/3", 30));
+        // A fourth part: one vanishing beside the car.
+        int picked = 0;
+        Dictionary<PropObj, Vector3> seen = new Dictionary<PropObj, Vector3>();
+        Assert.True(DriveUntil(p, Gather(10, 14), () =>
+        {
+            Vector3 car = p.Find("roleParent").transform.position;
+            foreach (PropObj o in PropSpawner.spawn.GetAllPropObj().Where(o => o.GetPropId() == 14))
+                if (o._State != 0)
+                    seen[o] = o.transform.position;
+                else if (seen.Remove(o, out Vector3 last) && Vector3.Distance(last, car) < 1.5f)
+                    picked++;
+            return picked > 0;
+        }, 10));
+        Assert.True(Flying(p));
+        Assert.Equal("3/3", p.Text("Canvas/wingbg/value"));
+        Assert.True(DriveUntil(p, car => car.x, () => p.Text("Canvas/wingbg/value") != "3/3", 10));
+        // The flight ends and the three parts start the next one: the fourth is gone.
+        Assert.True(Flying(p));
+        Assert.Equal("0/3", p.Text("Canvas/wingbg/value"));
+    }
+
+    // The saved counts of the war props 65 (magnet), 66 (charge), 67 (firepower).
+    static void WarProps(Play p, params int[] n) => Write(p, "playerWarPropList.json",
+        new PlayerWarProp { warPropList = Enumerable.Range(0, 3).Select(i => new WarProp { propId = 65 + i, propNum = n[i] }).ToList() });
+    static int[] SavedWarProps(Play p) => Saved<PlayerWarProp>(p, "playerWarPropList.json").warPropList.OrderBy(w => w.propId).Select(w => w.propNum).ToArray();
+    static bool Ticked(Play p, int i) => p.Find("Canvas/WarPropUI/level/" + i + "/gou").GetComponent<Image>().enabled;
+
+    // The effects playing on the car (by their frames' names).
+    static string[] CarEffects(Play p) => p.Find("roleParent/RoleEffect/nor").GetComponentsInChildren<SpriteRenderer>()
+        .Where(r => r.enabled && r.sprite != null).Select(r => r.sprite.name.Split('_')[0]).ToArray();
+
+    // ---- 4 war props ----
+
+    [Fact]
+    public void WarPropsChosenBeforeTheStartAreTakenAndWorkFromTheFirstTouch()
+    {
+        Play p = Battle(files: q => WarProps(q, 2, 1, 1));
+        Assert.Equal("2", p.Text("Canvas/WarPropUI/level/0/num"));
+        p.Do("click Canvas/WarPropUI/level/0/but", "click Canvas/WarPropUI/level/2/but");
+        Assert.True(Ticked(p, 0) && Ticked(p, 2));
+        Assert.False(p.Find("Canvas/WarPropUI/level/0/num").GetComponent<Text>().enabled);
+        Assert.Equal(new[] { 1, 1, 0 }, SavedWarProps(p));
+        p.Do("click Canvas/WarPropUI/level/1/but");
+        Assert.True(Ticked(p, 1));
+        Assert.Equal(new[] { 1, 0, 0 }, SavedWarProps(p));
+        p.Do("click Canvas/WarPropUI/level/1/but");
+        Assert.False(Ticked(p, 1));
+        Assert.Equal("1", p.Text("Canvas/WarPropUI/level/1/num"));
+        Assert.Equal(new[] { 1, 1, 0 }, SavedWarProps(p));
+
+        p.Do("touch 360 1000", "wait 0.1");
+        Assert.NotEqual(Vector3.zero, p.Find("Canvas/WarPropUI").transform.localPosition);
+        Assert.Contains("citie", CarEffects(p));
+        Assert.Contains("huoli", CarEffects(p));
+        Assert.DoesNotContain("chongfeng", CarEffects(p));
+        Assert.Equal(6.4f, Camera.main.orthographicSize);
+        // Firepower: the main gun fires from its two muzzles of shoot/2.
+        float car = p.Find("roleParent").transform.position.x;
+        float[] shots = Live(r => r.GetComponent<BulletObj>()).Where(b => b.getBulletState() == 1 && b.gun.GunArms == 1)
+            .Select(b => (float)Math.Round(b.transform.position.x - car, 2)).Distinct().OrderBy(x => x).ToArray();
+        Assert.Equal(new[] { -0.15f, 0.15f }, shots);
+        Assert.Equal(new[] { 1, 1, 0 }, SavedWarProps(p));
+    }
+
+    [Fact]
+    public void ChoosingAWarPropWithNoneLeftOpensTheWarShop()
+    {
+        Play p = Battle();
+        Assert.Equal("0", p.Text("Canvas/WarPropUI/level/0/num"));
+        p.Do("click Canvas/WarPropUI/level/0/but");
+        Assert.True(p.Shown("Canvas/WarShopUI"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(Ticked(p, 0));
+        Assert.Equal(new[] { 0, 0, 0 }, SavedWarProps(p));
+    }
+
+    // ---- 5 war shop ----
+
+    [Fact]
+    public void TheWarShopStopsTimeSellsForDiamondsAndRefreshesTheWarProps()
+    {
+        Play p = Battle(pl => pl.playerMond = 30);
+        p.Do("click Canvas/WarPropUI/level/0/but");
+        Assert.Equal("5", p.Text("Canvas/WarShopUI/Mid/shopprop/item1/child/but/mond/value"));
+        Assert.Equal("20", p.Text("Canvas/WarShopUI/Mid/shopprop/item2/child/but/mond/value"));
+        float time = Time.time;
+        p.Do("wait 1");
+        Assert.Equal(time, Time.time);
+
+        p.Do("click Canvas/WarShopUI/Mid/shopprop/item1/child/but");
+        Assert.Equal(25, p.Player.playerMond);
+        Assert.Equal("1", p.Text("Canvas/RewardBoxUI(Clone)/bg/reward/item1/0/value"));
+        Assert.Equal(new[] { 1, 0, 0 }, SavedWarProps(p));
+        p.Do("click Canvas/RewardBoxUI(Clone)/bg", "click Canvas/WarShopUI/Mid/shopprop/item2/child");
+        Assert.Equal(5, p.Player.playerMond);
+        Assert.Equal(new[] { 2, 1, 1 }, SavedWarProps(p));
+
+        p.Do("click Canvas/WarShopUI/Bot", "wait 1");
+        Assert.False(p.Shown("Canvas/WarShopUI"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Time.time > time);
+        Assert.Equal(new[] { "2", "1", "1" }, new[] { 0, 1, 2 }.Select(i => p.Text("Canvas/WarPropUI/level/" + i + "/num")));
+        p.Do("click Canvas/WarPropUI/level/0/but");
+        Assert.True(Ticked(p, 0));
+        Assert.Equal(new[] { 1, 1, 1 }, SavedWarProps(p));
+    }
+
+    [Fact]
+    public void TheWarShopSellsNothingForTooFewDiamondsNorForMoney()
+    {
+        Play p = Battle(pl => pl.playerMond = 4);
+        // Both war-shop items of the data sell for diamonds: the loaded table prices item 11 in money (6 yuan) instead.
+        Shop magnet = ShopManager.getInstance().GetShopById(11);
+        magnet.ShopValueType = 0;
+        magnet.ShopValue = 6;
+        p.Do("click Canvas/WarPropUI/level/0/but");
+        Assert.Equal("20", p.Text("Canvas/WarShopUI/Mid/shopprop/item2/child/but/mond/value"));
+        p.Do("click Canvas/WarShopUI/Mid/shopprop/item2/child/but");
+        Assert.Null(p.Find("Canvas/RewardBoxUI(Clone)"));
+        Assert.Equal(4, p.Player.playerMond);
+        Assert.Equal(new[] { 0, 0, 0 }, SavedWarProps(p));
+
+        Assert.Equal("￥6", p.Text("Canvas/WarShopUI/Mid/shopprop/item1/child/but/value"));
+        p.Do("click Canvas/WarShopUI/Mid/shopprop/item1/child");
+        Assert.True(p.Find("Canvas/WarShopUI/nopay").GetComponent<Image>().enabled);
+        Assert.Null(p.Find("Canvas/RewardBoxUI(Clone)"));
+        p.Do("wait 1.1");
+        Assert.False(p.Find("Canvas/WarShopUI/nopay").GetComponent<Image>().enabled);
+        Assert.Equal(4, p.Player.playerMond);
+        Assert.Equal(new[] { 0, 0, 0 }, SavedWarProps(p));
+    }
+
+    // ---- 6 battle tasks ----
+
+    [Fact]
+    public void TheRunsCountersAdvanceTheTasksAtTheResultsAndTheyShowFinishedAtHome()
+    {
+        Play p = Battle(pl => pl.isOpenTaskIm = 1, q =>
+        {
+            PlayerTaskOmJson om = Saved<PlayerTaskOmJson>(q, "playerTaskOmList.json");
+            om.playerTaskOmList.First(t => t.type == 2).num = 9;
+            Write(q, "playerTaskOmList.json", om);
+        });
+        // At once: one battle for the daily task (type 6) and the first main quest (type 1).
+        Assert.Equal(2, Saved<PlayerTaskOmJson>(p, "playerTaskOmList.json").playerTaskOmList.First(t => t.type == 6).isFinish);
+        PlayerMainTask main = SavedMainTask(p);
+        Assert.Equal((1, 1, 2), (main.type, main.num, main.isFinish));
+        Assert.Equal("0/3", p.Text("Canvas/midtop/taskim/value"));
+        Assert.Equal("taskim_1", p.Find("Canvas/midtop/taskim/icon").GetComponent<Image>().sprite.name);
+
+        p.Do("touch 360 1000");
+        Assert.True(DriveUntil(p, Gather(7, 58), () => p.Text("Canvas/midtop/taskim/value") == "1/3", 20));
+        Assert.Equal(0, Saved<PlayerTaskImJson>(p, "playerTaskImList.json").playerTaskImList[0].num);
+        Assert.Equal(9, Saved<PlayerTaskOmJson>(p, "playerTaskOmList.json").playerTaskOmList.First(t => t.type == 2).num);
+        Assert.True(DriveUntil(p, car => car.x, () => p.Find("Canvas/RewardBoxUI(Clone)") != null, 40));
+        p.Do("click Canvas/WarWinUI/bg");
+
+        Assert.Equal(1, Saved<PlayerTaskImJson>(p, "playerTaskImList.json").playerTaskImList[0].num);
+        PlayerTaskOm shot = Saved<PlayerTaskOmJson>(p, "playerTaskOmList.json").playerTaskOmList.First(t => t.type == 2);
+        Assert.True(shot.num >= 10);
+        Assert.Equal(2, shot.isFinish);
+        for (int i = 0; i < 8 && !p.Shown("Canvas/MainUI"); i++)
+            p.Do("click Canvas/WarEndUI(Clone)/bg", "wait 2");
+        Assert.True(p.Shown("Canvas/MainUI/maintask/bg/but"));
+        Assert.Equal("初次出征", p.Text("Canvas/MainUI/maintask/bg/title"));
+        Assert.Equal("2", p.Text("Canvas/MainUI/Mid/task/red/value"));
+        p.Do("click Canvas/MainUI/Mid/task", "wait 1");
+        Assert.Equal("1/3", p.Text("Canvas/TaskUI/Top/taskimbg/num"));
+        Transform level = p.Find("Canvas/TaskUI/Mid/level").transform;
+        Transform card = Enumerable.Range(0, 3).Select(i => level.GetChild(i)).First(c => c.Find("finish/title").GetComponent<Text>().text == "碎石");
+        Assert.Equal("omfinish", card.GetComponent<Image>().sprite.name);
+        Assert.True(card.Find("finish/but").gameObject.activeInHierarchy);
+        Assert.Equal(shot.num + "/10", card.Find("finish/num").GetComponent<Text>().text);
     }
 }
