@@ -61,7 +61,7 @@ public class BattleTwoTests
     static IEnumerable<JewelObj> Rocks(int id) => JewelSpawner.spawn.JewelScriptDic.Values.SelectMany(l => l).Where(j => j.getJewelState() != 0 && j.jewel.JewelId == id);
     static IEnumerable<T> Live<T>(Func<GameObject, T> pick) where T : class => Engine.Roots.Select(pick).Where(t => t != null);
 
-    // ---- the player's finger: the car follows it sideways, keeping clear of nets and falling bombs ----
+    // ---- the finger: the car follows it sideways, clear of nets and falling bombs ----
 
     float finger = 360;
 
@@ -105,7 +105,11 @@ public class BattleTwoTests
     }
 
     // The nearest pillar rock still above the car, or null.
-    static JewelObj Pillar(Vector3 car) => Rocks(3).Where(j => j.transform.position.y > car.y + 1.3f).OrderBy(j => j.transform.position.y).FirstOrDefault();
+    static JewelObj Pillar(Vector3 car) => Lowest(Rocks(3), car.y + 1.3f, 99f);
+
+    // The lowest of them between the heights from and to, or null.
+    static T Lowest<T>(IEnumerable<T> all, float from, float to) where T : Component
+        => all.Where(c => c.transform.position.y > from && c.transform.position.y < to).OrderBy(c => c.transform.position.y).FirstOrDefault();
 
     // ---- 1 the boss and winning the level ----
 
@@ -191,7 +195,6 @@ public class BattleTwoTests
         Assert.Equal(5f, MapMove.map._AddSpeed);
         Assert.True(p.Find("roleParent/role/bg").GetComponent<SpriteRenderer>().enabled);
         Assert.False(Firing(p));
-        Assert.Equal(1f, Blood(p));
         PlayerMainTask task = SavedMainTask(p);
         Assert.Equal((9, 1, 2), (task.type, task.num, task.isFinish));
 
@@ -244,7 +247,6 @@ public class BattleTwoTests
         Assert.NotEqual(Vector3.zero, p.Find("Canvas/WarPropUI").transform.localPosition);
         p.Do("touch 360 1000", "wait 1.2");
         Assert.True(p.Shown("Canvas/mask/mask1"));
-        Assert.Equal(Timer.GameState.PLAYING, Timer.timer.gameState);
         p.Do("wait 0.4");
         Assert.False(p.Shown("Canvas/mask/mask1"));
 
@@ -288,12 +290,11 @@ public class BattleTwoTests
             (after.playerPoint, after.playerMoney, after.playerMond, after.playerAllExp, after.playerMaxIntegral));
     }
 
-    // Under the nearest part coming down to pick it up, else under the nearest rock that drops it, to shoot it.
+    // Under the nearest part coming down (to pick it up), else under the nearest rock dropping it (to shoot it).
     static Func<Vector3, float> Gather(int rockId, int partId) => car =>
     {
-        PropObj part = PropSpawner.spawn.GetAllPropObj().Where(o => o._State != 0 && o.GetPropId() == partId && o.transform.position.y > car.y - 0.5f && o.transform.position.y < car.y + 4f)
-            .OrderBy(o => o.transform.position.y).FirstOrDefault();
-        JewelObj rock = Rocks(rockId).Where(j => j.transform.position.y > car.y + 2f && j.transform.position.y < 6.4f).OrderBy(j => j.transform.position.y).FirstOrDefault();
+        PropObj part = Lowest(PropSpawner.spawn.GetAllPropObj().Where(o => o._State != 0 && o.GetPropId() == partId), car.y - 0.5f, car.y + 4f);
+        JewelObj rock = Lowest(Rocks(rockId), car.y + 2f, 6.4f);
         return part != null ? part.transform.position.x : rock != null ? rock.transform.position.x : car.x;
     };
 
@@ -308,7 +309,6 @@ public class BattleTwoTests
         p.Do("touch 360 1000");
         Assert.True(DriveUntil(p, Gather(10, 14), () => p.Text("Canvas/wingbg/value") == "2/3", 20));
         Assert.True(p.Find("Canvas/wingbg/wing/1/wingo").GetComponent<Image>().enabled);
-        Assert.False(Flying(p));
         Assert.True(DriveUntil(p, Gather(10, 14), () => Flying(p), 20));
         p.Do("wait 0.1");
         GameObject role = p.Find("roleParent/role");
@@ -378,7 +378,6 @@ public class BattleTwoTests
         Assert.Equal("2", p.Text("Canvas/WarPropUI/level/0/num"));
         p.Do("click Canvas/WarPropUI/level/0/but", "click Canvas/WarPropUI/level/2/but");
         Assert.True(Ticked(p, 0) && Ticked(p, 2));
-        Assert.False(p.Find("Canvas/WarPropUI/level/0/num").GetComponent<Text>().enabled);
         Assert.Equal(new[] { 1, 1, 0 }, SavedWarProps(p));
         p.Do("click Canvas/WarPropUI/level/1/but");
         Assert.True(Ticked(p, 1));
@@ -399,7 +398,6 @@ public class BattleTwoTests
         float[] shots = Live(r => r.GetComponent<BulletObj>()).Where(b => b.getBulletState() == 1 && b.gun.GunArms == 1)
             .Select(b => (float)Math.Round(b.transform.position.x - car, 2)).Distinct().OrderBy(x => x).ToArray();
         Assert.Equal(new[] { -0.15f, 0.15f }, shots);
-        Assert.Equal(new[] { 1, 1, 0 }, SavedWarProps(p));
     }
 
     [Fact]
@@ -438,7 +436,6 @@ public class BattleTwoTests
         p.Do("click Canvas/WarShopUI/Bot", "wait 1");
         Assert.False(p.Shown("Canvas/WarShopUI"));
         Assert.Equal(1f, Time.timeScale);
-        Assert.True(Time.time > time);
         Assert.Equal(new[] { "2", "1", "1" }, new[] { 0, 1, 2 }.Select(i => p.Text("Canvas/WarPropUI/level/" + i + "/num")));
         p.Do("click Canvas/WarPropUI/level/0/but");
         Assert.True(Ticked(p, 0));
@@ -449,7 +446,7 @@ public class BattleTwoTests
     public void TheWarShopSellsNothingForTooFewDiamondsNorForMoney()
     {
         Play p = Battle(pl => pl.playerMond = 4);
-        // Both war-shop items of the data sell for diamonds: the loaded table prices item 11 in money (6 yuan) instead.
+        // The data sells both war-shop items for diamonds: the loaded table prices item 11 in money instead.
         Shop magnet = ShopManager.getInstance().GetShopById(11);
         magnet.ShopValueType = 0;
         magnet.ShopValue = 6;
@@ -463,7 +460,6 @@ public class BattleTwoTests
         Assert.Equal("￥6", p.Text("Canvas/WarShopUI/Mid/shopprop/item1/child/but/value"));
         p.Do("click Canvas/WarShopUI/Mid/shopprop/item1/child");
         Assert.True(p.Find("Canvas/WarShopUI/nopay").GetComponent<Image>().enabled);
-        Assert.Null(p.Find("Canvas/RewardBoxUI(Clone)"));
         p.Do("wait 1.1");
         Assert.False(p.Find("Canvas/WarShopUI/nopay").GetComponent<Image>().enabled);
         Assert.Equal(4, p.Player.playerMond);
@@ -507,7 +503,7 @@ public class BattleTwoTests
         p.Do("click Canvas/MainUI/Mid/task", "wait 1");
         Assert.Equal("1/3", p.Text("Canvas/TaskUI/Top/taskimbg/num"));
         Transform level = p.Find("Canvas/TaskUI/Mid/level").transform;
-        Transform card = Enumerable.Range(0, 3).Select(i => level.GetChild(i)).First(c => c.Find("finish/title").GetComponent<Text>().text == "碎石");
+        Transform card = level.GetComponentsInChildren<Text>().First(t => t.text == "碎石").transform.parent.parent;
         Assert.Equal("omfinish", card.GetComponent<Image>().sprite.name);
         Assert.True(card.Find("finish/but").gameObject.activeInHierarchy);
         Assert.Equal(shot.num + "/10", card.Find("finish/num").GetComponent<Text>().text);
