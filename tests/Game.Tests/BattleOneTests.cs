@@ -7,7 +7,8 @@ using Xunit;
 
 /// <summary>
 /// Battle jobs, part 1: starting the run, steering, shooting, drops, hazards, pause, revive, results.
-/// Point 3 has no reachable boss, so runs there last as long as a test needs.
+/// Point 3 has no reachable boss, so runs there last as long as a test needs; its first stage has only wing-part
+/// and pillar rocks, so the runs that need plain rocks, their drops and turrets play point 2 (boss at 150).
 /// </summary>
 public class BattleOneTests
 {
@@ -203,7 +204,7 @@ public class BattleOneTests
     [Fact]
     public void FirstTouchAfterTheLoadingPanelStartsTheRunWithTheChosenWarProp()
     {
-        Play p = Battle(warProps: new[] { 0, 1, 0 }, load: "wait 1");
+        Play p = Battle(2, warProps: new[] { 0, 1, 0 }, load: "wait 1");
         p.Do("touch 360 300", "up");
         Assert.False(Parked(p, "Canvas/Load"));
         Assert.Equal(Timer.GameState.READYGO, Timer.timer.gameState);
@@ -273,7 +274,7 @@ public class BattleOneTests
     [Fact]
     public void ShotRocksLoseHpAndPayTheirPointsDoubledWhileDoubleScoreRuns()
     {
-        Play p = Battle();
+        Play p = Battle(2);
         p.Do("touch 360 300", "up");
         JewelObj rock = Await<JewelObj>(p, 2f, j => j.getJewelState() != 0 && j.transform.Find("bloodbg/blood").localScale.x < 1f);
         float full = JewelBaseManager.getInstance().GetJewelBaseById(rock._Jewel.JewelId).JewelHp;
@@ -284,7 +285,7 @@ public class BattleOneTests
         Assert.Equal("+" + points, Floating(p, "integral("));
         Assert.Equal(1, JewelSpawner.spawn._JewelCount);
         Assert.Contains(All<PropObj>(), q => q._State != 0 && Vector3.Distance(q.transform.position, rock.transform.position) < 1f);
-        Assert.Equal((1000000 - Score(p)).ToString(), p.Text("Canvas/bossIn/integral"));
+        Assert.Equal((150 - Score(p)).ToString(), p.Text("Canvas/bossIn/integral"));
 
         Assert.Contains(Drive(p, 5f, 6008), q => q.type == 6008);
         score = Score(p);
@@ -313,18 +314,20 @@ public class BattleOneTests
     [Fact]
     public void DrivingIntoDropsAppliesThemByType()
     {
-        Play p = Battle();
+        Play p = Battle(2);
         p.Do("touch 360 300", "up");
-        var got = Drive(p, 5f, 6001);
-        Assert.Contains(got, q => q.type == 6002);
+        var got = Drive(p, 5f, 6002);
+        Assert.Contains(got, q => q.type == 6001);
         Assert.Equal(Sum(got, 6001).ToString(), p.Text("Canvas/midtop/money/MoneyText"));
         Assert.Equal(Sum(got, 6002).ToString(), p.Text("Canvas/MondText"));
+        Assert.Contains(got, q => q.type == 6008);
+        Assert.Contains("prop_11", PropButs(p));
         float hp = Hp(p);
         Assert.True(hp < 1f);
-        Assert.Contains(Drive(p, 6f, 6003), q => q.type == 6003);
+        // No heal has dropped yet: the game's spawner puts one where a rock breaks above the car.
+        PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 2f, 0f), 4);
+        Assert.Contains(Drive(p, 3f, 6003), q => q.type == 6003);
         Assert.Equal(hp + 0.2f, Hp(p), 3);
-        Assert.Contains(Drive(p, 3f, 6008), q => q.type == 6008);
-        Assert.Contains("prop_11", PropButs(p));
         Assert.DoesNotContain("Exception", p.Printed);
     }
 
@@ -363,7 +366,7 @@ public class BattleOneTests
     [Fact]
     public void RamsAndEnemyBulletsCostHpAndANetLosesTheRun()
     {
-        Play p = Battle();
+        Play p = Battle(2);
         p.Do("touch 360 300", "up");
         BulletObj shot = Await<BulletObj>(p, 6f, b => b.getBulletState() == 1 && b.gun.GunArms == 3 && Above(p, b) > 0.8f && Above(p, b) < 1.2f);
         SteerTo(p, shot.transform.position.x);
@@ -389,7 +392,7 @@ public class BattleOneTests
     [Fact]
     public void HitsWhileChargingCostNothing()
     {
-        Play p = Battle(warProps: new[] { 0, 1, 0 });
+        Play p = Battle(2, warProps: new[] { 0, 1, 0 });
         p.Do("click Canvas/WarPropUI/level/1/but", "touch 360 300", "up");
         string score = p.Text("Canvas/Player/IntegralText");
         JewelObj rock = RamARock(p, 3f);
@@ -430,11 +433,15 @@ public class BattleOneTests
     [Fact]
     public void ReviveCostsRisingDiamondsAndResumesTheRunWithFullHp()
     {
-        // Point 1: the first wave's rock (25) is shot, then the car waits at the edge for the bomb; the
-        // rocks the revive clears take the score past 80% of the boss score, which calls up the marble rocks.
+        // Point 1: the first wave's rock (25) is shot, the turret hits the car at the right edge, then the car
+        // waits at the left edge for the bomb; the rocks the revive clears take the score past 80% of the boss
+        // score, which calls up the marble rocks.
         Play p = Battle(1, pl => pl.playerMond = 100);
         p.Do("touch 360 300", "up", "wait 1");
         SteerTo(p, 3.1f);
+        for (int i = 0; i < 250 && Hp(p) == 1f; i++)
+            p.Do("wait 0.02");
+        SteerTo(p, -3.1f);
         AwaitLoss(p, 15f);
         Assert.True(Hp(p) < 1f);
         Assert.Equal("25", p.Text("Canvas/Player/IntegralText"));
@@ -445,7 +452,7 @@ public class BattleOneTests
         Assert.Equal(1f, Hp(p));
         Assert.Equal(new Vector3(0f, -4f, 0f), p.Find("roleParent").transform.position);
         Assert.True(Parked(p, "Canvas/WarRebirthUI(Clone)"));
-        Assert.Equal("50", p.Text("Canvas/Player/IntegralText"));
+        Assert.Equal("80", p.Text("Canvas/Player/IntegralText"));
         Assert.Empty(All<JewelObj>().FindAll(j => j.getJewelState() != 0 && j._Jewel.JewelType != 1118));
         Assert.Empty(All<GribObj>().FindAll(g => g._State != 0 && g.transform.position.y < 6.4f));
         // two seconds of invulnerability, shown on the car
@@ -477,25 +484,30 @@ public class BattleOneTests
     [Fact]
     public void GivingUpShowsTheDefeatDialogueThenTheResultsAndSavesThem()
     {
-        Play p = Battle();
+        Play p = Battle(2);
         Player before = p.Player;
         p.Do("touch 360 300", "up");
-        var got = Drive(p, 4f);
-        Lose(p);
+        // The boss soon comes here and stops the nets: the car drives into drops until a bomb or its fire ends the run.
+        // Little money drops before that, so the game's spawner puts a big one (id 2) above the car.
+        PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 2f, 0f), 2);
+        var got = Drive(p, 20f);
+        AwaitLoss(p, 1f);
+        // The HUD's counts: Drive cannot see the drops picked up in the frame they appear.
+        int picked = int.Parse(p.Text("Canvas/midtop/money/MoneyText")), mond = int.Parse(p.Text("Canvas/MondText"));
         int score = Score(p), rocks = JewelSpawner.spawn._JewelCount, distance = (int)GameController.controller._RoleDistance;
         p.Do("wait 1.1");
         Assert.Equal("4", p.Text("Canvas/WarRebirthUI(Clone)/bg/time"));
         p.Do("wait 4");   // the countdown runs out
-        Assert.Equal("富豪：回去再练练吧！", p.Text("Canvas/BossSpeakUI(Clone)/bg/right/speak/value"));
+        Assert.Equal("老王：回去再练练吧！", p.Text("Canvas/BossSpeakUI(Clone)/bg/right/speak/value"));
         Assert.Null(p.Find("Canvas/WarEndUI(Clone)"));
         p.Do("wait 2.1");
         Player after = p.Player;
         // the money picked up, plus 10% from the first car's money skill
-        int money = Sum(got, 6001) + Sum(got, 6001) / 10;
+        int money = picked + picked / 10;
         Assert.Equal("+" + money, p.Text("Canvas/WarEndUI(Clone)/bg/top/money/value"));
         Assert.Equal(money, after.playerMoney - before.playerMoney);
-        Assert.Equal("+" + Sum(got, 6002), p.Text("Canvas/WarEndUI(Clone)/bg/top/mond/value"));
-        Assert.Equal(Sum(got, 6002), after.playerMond - before.playerMond);
+        Assert.Equal("+" + mond, p.Text("Canvas/WarEndUI(Clone)/bg/top/mond/value"));
+        Assert.Equal(mond, after.playerMond - before.playerMond);
         Assert.Equal("+" + score, p.Text("Canvas/WarEndUI(Clone)/bg/mid/Integral"));
         Assert.Equal("+" + distance, p.Text("Canvas/WarEndUI(Clone)/bg/mid/dis"));
         Assert.Equal("+" + rocks, p.Text("Canvas/WarEndUI(Clone)/bg/mid/jewelCount"));
@@ -509,7 +521,9 @@ public class BattleOneTests
         PlayerTaskOmJson tasks = Read<PlayerTaskOmJson>(p, "playerTaskOmList.json");
         Assert.InRange(tasks.playerTaskOmList.Find(t => t.type == 2).num, 1, rocks);
 
-        p.Do("click Canvas/WarEndUI(Clone)/bg");
+        // each click shows the next beaten rock (a new best score is one), then the totals
+        for (int i = 0; i < GameController.controller.GetPlayerJewelList().Count; i++)
+            p.Do("click Canvas/WarEndUI(Clone)/bg");
         Assert.True(p.Shown("Canvas/WarEndUI(Clone)/bg/mid"));
         p.Do("click Canvas/WarEndUI(Clone)/bg", "wait 6");
         Assert.True(p.Shown("Canvas/MainUI"));

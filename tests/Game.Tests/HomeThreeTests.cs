@@ -88,8 +88,10 @@ public class HomeThreeTests
         Assert.False(p.Shown(view + "/Viewport/botitem"));
 
         // One battle: the boss falls and the score beats every rival.
-        p.Do("click Canvas/MainUI/Bot/start", "wait 3", "touch 360 300", "up", "touch 360 300", "up", "wait 25",
-            "click Canvas/WarWinUI/bg", "wait 1");
+        p.Do("click Canvas/MainUI/Bot/start", "wait 3", "touch 360 300", "up", "touch 360 300", "up");
+        for (int i = 0; i < 40 && p.Find("Canvas/RewardBoxUI(Clone)") == null; i++)
+            p.Do("wait 1");
+        p.Do("click Canvas/WarWinUI/bg", "wait 1");
         for (int i = 0; i < 6 && p.Find("Canvas/MainUI") == null; i++)
             p.Do("click Canvas/WarEndUI(Clone)/bg", "wait 1");
         p.Do("wait 1");
