@@ -332,6 +332,51 @@ public class BattleOneTests
     }
 
     [Fact]
+    public void MagnetFirepowerChargeDroneAndExperienceDropsAreAppliedWhenPickedUp()
+    {
+        Play p = Battle(edit: pl => pl.playerFlyGunId = 1);
+        p.Do("touch 360 300", "up", "wait 0.5");
+        Transform car = p.Find("roleParent").transform;
+        // Each drop is put where the car is, as a rock breaking on it would; the car picks it up.
+        // A frame first lets the car leave the drop picked up before, which the pool hands out again.
+        Action<int> pick = id =>
+        {
+            p.Do("wait 0.02");
+            PropSpawner.spawn.CreateProp(car.position + new Vector3(0f, 0.3f, 0f), id);
+            PropObj drop = All<PropObj>().Find(q => q._State != 0 && q.GetProp().PropId == id);
+            Await<PropObj>(p, 0.5f, q => q == drop && q._State == 0);
+            Assert.Equal(-1000f, drop.transform.parent.localPosition.x);
+        };
+        pick(5);
+        Assert.Contains("prop_5", PropButs(p));
+        PropSpawner.spawn.CreateProp(car.position + new Vector3(0f, 4f, 0f), 1);
+        PropObj pulled = All<PropObj>().Find(q => q._State != 0 && q.GetProp().PropId == 1 && Above(p, q) > 3.5f);
+        p.Do("wait 0.04");
+        Assert.Equal(2, pulled._State);   // the magnet pulls drops within 5 units
+
+        pick(8);
+        Assert.Contains("prop_8", PropButs(p));
+        p.Do("wait 0.5");
+        Assert.Contains(All<BulletObj>(), b => b.getBulletState() == 1 && b.gun.GunArms == 1
+            && Math.Abs(Math.Abs(b.transform.position.x - car.position.x) - 0.15f) < 0.01f);   // two muzzles
+
+        pick(68);
+        Assert.Contains("prop_68", PropButs(p));
+        p.Do("wait 0.5");
+        Assert.True(car.position.y > -4f);   // the charge raises the car
+
+        SpriteRenderer drone = p.Find("roleParent/role/FlyGun1/flyGun").GetComponent<SpriteRenderer>();
+        Assert.False(drone.enabled);
+        pick(28);
+        Assert.True(drone.enabled);
+
+        int exp = GameController.controller._GameExp;
+        pick(13);
+        Assert.Equal(exp + 10, GameController.controller._GameExp);
+        Assert.DoesNotContain("Exception", p.Printed);
+    }
+
+    [Fact]
     public void HealStopsAtFullHpAndWingPartsBeforePointTwoAreIgnored()
     {
         Play p = Battle(1);
