@@ -56,7 +56,7 @@ public static class HomeTables
     /// <summary>
     /// The object at path under parent (a root when parent is null), made along the way where missing, with the scripts added to it.
     /// </summary>
-    static GameObject N(Transform parent, string path, params Type[] scripts)
+    internal static GameObject N(Transform parent, string path, params Type[] scripts)
     {
         GameObject go = null;
         foreach (string name in path.Split('/'))
@@ -98,9 +98,9 @@ public static class HomeTables
         return go;
     }
 
-    static GameObject N(GameObject parent, string path, params Type[] scripts)
+    internal static GameObject N(GameObject parent, string path, params Type[] scripts)
     {
-        return N(parent.transform, path, scripts);
+        return N(parent == null ? null : parent.transform, path, scripts);
     }
 
     static GameObject Off(GameObject go)

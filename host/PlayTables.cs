@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using static HomeTables;
 
 public static class PlayTables
 {
@@ -102,39 +103,6 @@ public static class PlayTables
     }
 
     // ---- helpers ----
-
-    /// <summary>
-    /// The object at path under parent (a root when parent is null), made along the way where missing, with the components added to it.
-    /// </summary>
-    static GameObject N(Transform parent, string path, params Type[] comps)
-    {
-        GameObject go = null;
-        foreach (string name in path.Split('/'))
-        {
-            Transform found = null;
-            if (parent != null)
-                for (int i = 0; i < parent.childCount && found == null; i++)
-                    if (parent.GetChild(i).name == name)
-                        found = parent.GetChild(i);
-            if (found != null)
-                go = found.gameObject;
-            else
-            {
-                go = new GameObject(name);
-                if (parent != null)
-                    go.transform.SetParent(parent, false);
-            }
-            parent = go.transform;
-        }
-        foreach (Type t in comps)
-            go.AddComponent(t);
-        return go;
-    }
-
-    static GameObject N(GameObject parent, string path, params Type[] comps)
-    {
-        return N(parent == null ? null : parent.transform, path, comps);
-    }
 
     static GameObject At(GameObject go, float x, float y)
     {
