@@ -12,7 +12,6 @@ using Xunit;
 /// </summary>
 public class BattleOneTests
 {
-    const string Key = "ZTdkNTNm";
 
     /// <summary>
     /// A save past the tutorials, on the given point, with the given war props (65, 66, 67) in stock;
@@ -28,19 +27,14 @@ public class BattleOneTests
         });
         if (warProps != null)
         {
-            PlayerWarProp w = Read<PlayerWarProp>(p, "playerWarPropList.json");
+            PlayerWarProp w = p.Read<PlayerWarProp>("playerWarPropList.json");
             for (int i = 0; i < 3; i++)
                 w.warPropList.Find(x => x.propId == 65 + i).propNum = warProps[i];
-            File.WriteAllText(p.File("playerWarPropList.json"), StringEncryption.EncryptDES(JsonUtility.ToJson(w), Key));
+            p.Write("playerWarPropList.json", w);
             p.Restart();
         }
         p.Do("click Canvas/CheckInUI/bot/but", "wait 0.5", "click Canvas/MainUI/Bot/start", load);
         return p;
-    }
-
-    static T Read<T>(Play p, string file)
-    {
-        return JsonUtility.FromJson<T>(StringEncryption.DecryptDES(File.ReadAllText(p.File(file)), Key));
     }
 
     static List<T> All<T>() where T : Component
@@ -212,7 +206,7 @@ public class BattleOneTests
         p.Do("wait 2", "click Canvas/WarPropUI/level/1/but");
         Assert.True(Parked(p, "Canvas/Load"));
         Assert.True(p.Find("Canvas/WarPropUI/level/1/gou").GetComponent<Image>().enabled);
-        Assert.Equal(0, Read<PlayerWarProp>(p, "playerWarPropList.json").warPropList.Find(x => x.propId == 66).propNum);
+        Assert.Equal(0, p.Read<PlayerWarProp>("playerWarPropList.json").warPropList.Find(x => x.propId == 66).propNum);
         Assert.Equal(0, PlayerBullets());
 
         p.Do("touch 360 300", "up", "wait 1");
@@ -563,7 +557,7 @@ public class BattleOneTests
         Assert.Equal(level, after.playerLevel);
         Assert.Equal(exp, after.playerExp);
         Assert.Equal(score, after.playerMaxIntegral);
-        PlayerTaskOmJson tasks = Read<PlayerTaskOmJson>(p, "playerTaskOmList.json");
+        PlayerTaskOmJson tasks = p.Read<PlayerTaskOmJson>("playerTaskOmList.json");
         Assert.InRange(tasks.playerTaskOmList.Find(t => t.type == 2).num, 1, rocks);
 
         // each click shows the next beaten rock (a new best score is one), then the totals

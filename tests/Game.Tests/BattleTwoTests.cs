@@ -9,7 +9,6 @@ using Xunit;
 // Battle jobs, part 2 (boss and win, pillar, flight, war props and shop, battle tasks, tutorial, back key), played through the host.
 public class BattleTwoTests
 {
-    const string Key = "ZTdkNTNm";
 
     // A save past the tutorial, on the battle screen before the first touch; files edits other saves (then a restart).
     static Play Battle(Action<Player> edit = null, Action<Play> files = null)
@@ -26,20 +25,17 @@ public class BattleTwoTests
         return p;
     }
 
-    static string Read(Play p, string name) => StringEncryption.DecryptDES(File.ReadAllText(p.File(name)), Key);
-    static T Saved<T>(Play p, string name) => JsonUtility.FromJson<T>(Read(p, name));
-    static void Write(Play p, string name, object json) => File.WriteAllText(p.File(name), StringEncryption.EncryptDES(JsonUtility.ToJson(json), Key));
 
     static void MainTask(Play p, int id)
     {
-        PlayerMainTaskJson tasks = Saved<PlayerMainTaskJson>(p, "playerMainTaskList.json");
+        PlayerMainTaskJson tasks = p.Read<PlayerMainTaskJson>("playerMainTaskList.json");
         tasks.id = id;
-        Write(p, "playerMainTaskList.json", tasks);
+        p.Write("playerMainTaskList.json", tasks);
     }
 
     static PlayerMainTask SavedMainTask(Play p)
     {
-        PlayerMainTaskJson tasks = Saved<PlayerMainTaskJson>(p, "playerMainTaskList.json");
+        PlayerMainTaskJson tasks = p.Read<PlayerMainTaskJson>("playerMainTaskList.json");
         return tasks.playerMainTaskList[tasks.id - 1];
     }
 
@@ -156,7 +152,7 @@ public class BattleTwoTests
         Assert.Equal(int.Parse(p.Text("Canvas/WarEndUI(Clone)/bg/top/mond/value")) + 20, saved.playerMond);
         Assert.True(saved.playerAllExp > 0);
         // The rank is drawn again for level 2: every rival scores 60% to 100% of its boss value 150.
-        Assert.All(Saved<RankJson>(p, "Rank.json").rankList.Where(r => r.type == 0), r => Assert.InRange(r.integral, 90, 150));
+        Assert.All(p.Read<RankJson>("Rank.json").rankList.Where(r => r.type == 0), r => Assert.InRange(r.integral, 90, 150));
     }
 
     [Fact]
@@ -360,9 +356,9 @@ public class BattleTwoTests
     }
 
     // The saved counts of the war props 65 (magnet), 66 (charge), 67 (firepower).
-    static void WarProps(Play p, params int[] n) => Write(p, "playerWarPropList.json",
+    static void WarProps(Play p, params int[] n) => p.Write("playerWarPropList.json",
         new PlayerWarProp { warPropList = Enumerable.Range(0, 3).Select(i => new WarProp { propId = 65 + i, propNum = n[i] }).ToList() });
-    static int[] SavedWarProps(Play p) => Saved<PlayerWarProp>(p, "playerWarPropList.json").warPropList.OrderBy(w => w.propId).Select(w => w.propNum).ToArray();
+    static int[] SavedWarProps(Play p) => p.Read<PlayerWarProp>("playerWarPropList.json").warPropList.OrderBy(w => w.propId).Select(w => w.propNum).ToArray();
     static bool Ticked(Play p, int i) => p.Find("Canvas/WarPropUI/level/" + i + "/gou").GetComponent<Image>().enabled;
 
     // The effects playing on the car (by their frames' names).
@@ -473,12 +469,12 @@ public class BattleTwoTests
     {
         Play p = Battle(pl => pl.isOpenTaskIm = 1, q =>
         {
-            PlayerTaskOmJson om = Saved<PlayerTaskOmJson>(q, "playerTaskOmList.json");
+            PlayerTaskOmJson om = q.Read<PlayerTaskOmJson>("playerTaskOmList.json");
             om.playerTaskOmList.First(t => t.type == 2).num = 9;
-            Write(q, "playerTaskOmList.json", om);
+            q.Write("playerTaskOmList.json", om);
         });
         // At once: one battle for the daily task (type 6) and the first main quest (type 1).
-        Assert.Equal(2, Saved<PlayerTaskOmJson>(p, "playerTaskOmList.json").playerTaskOmList.First(t => t.type == 6).isFinish);
+        Assert.Equal(2, p.Read<PlayerTaskOmJson>("playerTaskOmList.json").playerTaskOmList.First(t => t.type == 6).isFinish);
         PlayerMainTask main = SavedMainTask(p);
         Assert.Equal((1, 1, 2), (main.type, main.num, main.isFinish));
         Assert.Equal("0/3", p.Text("Canvas/midtop/taskim/value"));
@@ -486,13 +482,13 @@ public class BattleTwoTests
 
         p.Do("touch 360 1000");
         Assert.True(DriveUntil(p, Gather(7, 58), () => p.Text("Canvas/midtop/taskim/value") == "1/3", 20));
-        Assert.Equal(0, Saved<PlayerTaskImJson>(p, "playerTaskImList.json").playerTaskImList[0].num);
-        Assert.Equal(9, Saved<PlayerTaskOmJson>(p, "playerTaskOmList.json").playerTaskOmList.First(t => t.type == 2).num);
+        Assert.Equal(0, p.Read<PlayerTaskImJson>("playerTaskImList.json").playerTaskImList[0].num);
+        Assert.Equal(9, p.Read<PlayerTaskOmJson>("playerTaskOmList.json").playerTaskOmList.First(t => t.type == 2).num);
         Assert.True(DriveUntil(p, car => car.x, () => p.Find("Canvas/RewardBoxUI(Clone)") != null, 40));
         p.Do("click Canvas/WarWinUI/bg");
 
-        Assert.Equal(1, Saved<PlayerTaskImJson>(p, "playerTaskImList.json").playerTaskImList[0].num);
-        PlayerTaskOm shot = Saved<PlayerTaskOmJson>(p, "playerTaskOmList.json").playerTaskOmList.First(t => t.type == 2);
+        Assert.Equal(1, p.Read<PlayerTaskImJson>("playerTaskImList.json").playerTaskImList[0].num);
+        PlayerTaskOm shot = p.Read<PlayerTaskOmJson>("playerTaskOmList.json").playerTaskOmList.First(t => t.type == 2);
         Assert.True(shot.num >= 10);
         Assert.Equal(2, shot.isFinish);
         for (int i = 0; i < 8 && !p.Shown("Canvas/MainUI"); i++)

@@ -77,7 +77,7 @@ public class HomeOneTests
 
         // The last check-in a day and a half ago.
         saved.time -= 129600;
-        File.WriteAllText(p.File("CheckIn.json"), StringEncryption.EncryptDES(JsonUtility.ToJson(saved), "ZTdkNTNm"));
+        p.Write("CheckIn.json", saved);
         p.Restart();
         Assert.Equal("CheckInUI", Front());
         Assert.Equal("1", SpriteOf(p, Box + "/bg/logo"));
@@ -259,7 +259,7 @@ public class HomeOneTests
 
     static CheckInJson CheckIn(Play p)
     {
-        return JsonUtility.FromJson<CheckInJson>(StringEncryption.DecryptDES(File.ReadAllText(p.File("CheckIn.json")), "ZTdkNTNm"));
+        return p.Read<CheckInJson>("CheckIn.json");
     }
 
     static void Save(Play p, Player player)

@@ -8,7 +8,6 @@ using Xunit;
 /// </summary>
 public class HomeThreeTests
 {
-    const string Key = "ZTdkNTNm";
 
     /// <summary>
     /// A game past the tutorial and checked in today, so neither gets in the way; edit changes the player, quest the main quest id.
@@ -20,23 +19,14 @@ public class HomeThreeTests
         player.playerMakeGuide = 12;
         edit?.Invoke(player);
         File.WriteAllText(p.File("player.json"), JsonUtility.ToJson(player));
-        Write(p, "CheckIn.json", new CheckInJson { id = -1, time = Utils.ConvertDateTimeLong(DateTime.Now) });
-        PlayerMainTaskJson tasks = Read<PlayerMainTaskJson>(p, "playerMainTaskList.json");
+        p.Write("CheckIn.json", new CheckInJson { id = -1, time = Utils.ConvertDateTimeLong(DateTime.Now) });
+        PlayerMainTaskJson tasks = p.Read<PlayerMainTaskJson>("playerMainTaskList.json");
         tasks.id = quest;
-        Write(p, "playerMainTaskList.json", tasks);
+        p.Write("playerMainTaskList.json", tasks);
         p.Restart();
         return p;
     }
 
-    static T Read<T>(Play p, string name)
-    {
-        return JsonUtility.FromJson<T>(StringEncryption.DecryptDES(File.ReadAllText(p.File(name)), Key));
-    }
-
-    static void Write(Play p, string name, object data)
-    {
-        File.WriteAllText(p.File(name), StringEncryption.EncryptDES(JsonUtility.ToJson(data), Key));
-    }
 
     static Vector3 At(Play p, string path)
     {
@@ -54,7 +44,7 @@ public class HomeThreeTests
         Assert.Equal("800", p.Text("Canvas/MainUI/maintask/bg/reward/0/value"));
 
         p.Do("click Canvas/MainUI/maintask/bg/but", "wait 0.5");
-        Assert.Equal(8, Read<PlayerMainTaskJson>(p, "playerMainTaskList.json").id);
+        Assert.Equal(8, p.Read<PlayerMainTaskJson>("playerMainTaskList.json").id);
         p.Do("click Canvas/RewardBoxUI(Clone)/bg", "wait 0.5");
         Assert.Equal("新的任务！！！", p.Text("Canvas/TipUI(Clone)/mid/value"));
         p.Do("wait 1.5");
@@ -73,7 +63,7 @@ public class HomeThreeTests
         Assert.Equal("<color=#ffcd27>0</color>/1", p.Text("Canvas/MainUI/maintask/bg/detail/value"));
         Assert.Contains("refused", p.Do("click Canvas/MainUI/maintask/bg/but", "wait 0.5"));
         Assert.False(p.Shown("Canvas/RewardBoxUI(Clone)"));
-        Assert.Equal(1, Read<PlayerMainTaskJson>(p, "playerMainTaskList.json").id);
+        Assert.Equal(1, p.Read<PlayerMainTaskJson>("playerMainTaskList.json").id);
         Assert.Equal(800, p.Player.playerMoney);
     }
 
@@ -95,7 +85,7 @@ public class HomeThreeTests
         for (int i = 0; i < 6 && p.Find("Canvas/MainUI") == null; i++)
             p.Do("click Canvas/WarEndUI(Clone)/bg", "wait 1");
         p.Do("wait 1");
-        RankJson rank = Read<RankJson>(p, "Rank.json");
+        RankJson rank = p.Read<RankJson>("Rank.json");
         Assert.Equal(1, rank.rankList[0].type);
         Assert.Equal(p.Player.playerMaxIntegral, rank.rankList[0].integral);
         Assert.True(rank.rankList[0].integral > rank.rankList[1].integral);

@@ -10,7 +10,6 @@ using Xunit;
 /// </summary>
 public class HomeTwoTests
 {
-    const string Key = "ZTdkNTNm";
     const string Car = "Canvas/CarUI/";
     const string PropRow = "Canvas/PropUI/Mid/ScrollView/Viewport/Content/item(Clone)/";
     const string FlyRow = "Canvas/FlyGunUI/Mid/ScrollView/Viewport/Content/item(Clone)/";
@@ -33,15 +32,6 @@ public class HomeTwoTests
         return p;
     }
 
-    static T Read<T>(Play p, string name)
-    {
-        return JsonUtility.FromJson<T>(StringEncryption.DecryptDES(File.ReadAllText(p.File(name)), Key));
-    }
-
-    static void Write(Play p, string name, string json)
-    {
-        File.WriteAllText(p.File(name), StringEncryption.EncryptDES(json, Key));
-    }
 
     static long Now()
     {
@@ -82,7 +72,7 @@ public class HomeTwoTests
         Assert.Equal("0", p.Text("Canvas/TopUI/mond/Text"));
 
         Assert.Equal((700, 0), (p.Player.playerMoney, p.Player.playerMond));
-        RoleBase role = Read<RoleBaseJson>(p, "RoleBaseList.json").RoleBaseList[0];
+        RoleBase role = p.Read<RoleBaseJson>("RoleBaseList.json").RoleBaseList[0];
         Assert.Equal((2, 10, 2), (role.RoleMainGunId, role.RoleSceGunId, role.RoleHpId));
         Assert.DoesNotContain("Exception", p.Printed);
     }
@@ -104,7 +94,7 @@ public class HomeTwoTests
         Assert.Equal("1", p.Text(Car + "Mid/level/maingun/lvname/value"));
         Assert.Equal("0", p.Text(Car + "Mid/level/scegun/lvname/value"));
         Assert.Equal((0, 0), (p.Player.playerMoney, p.Player.playerMond));
-        RoleBase role = Read<RoleBaseJson>(p, "RoleBaseList.json").RoleBaseList[0];
+        RoleBase role = p.Read<RoleBaseJson>("RoleBaseList.json").RoleBaseList[0];
         Assert.Equal((1, 9, 3), (role.RoleMainGunId, role.RoleSceGunId, role.RoleHpId));
         Assert.DoesNotContain("Exception", p.Printed);
     }
@@ -124,7 +114,7 @@ public class HomeTwoTests
         Assert.True(p.Shown(Car + "Mid/level"));
         Assert.Equal("10", p.Text("Canvas/TopUI/mond/Text"));
         Assert.Equal((2, 10), (p.Player.playerRoleId, p.Player.playerMond));
-        Assert.Equal(2, Read<RoleBaseJson>(p, "RoleBaseList.json").RoleBaseList.Count);
+        Assert.Equal(2, p.Read<RoleBaseJson>("RoleBaseList.json").RoleBaseList.Count);
         p.Do("click Canvas/BuyCarUI/bg/flybg/btu", "wait 0.1");
         Assert.False(p.Shown("Canvas/BuyCarUI"));
 
@@ -145,7 +135,7 @@ public class HomeTwoTests
         p.Do("click " + Car + "Bot/noBuy/buyBut");
         Assert.Equal("钻石不足 无法支付", p.Text("Canvas/TipUI(Clone)/mid/value"));
         Assert.Equal((1, 20), (p.Player.playerRoleId, p.Player.playerMond));
-        Assert.Single(Read<RoleBaseJson>(p, "RoleBaseList.json").RoleBaseList);
+        Assert.Single(p.Read<RoleBaseJson>("RoleBaseList.json").RoleBaseList);
 
         p.Do("drag " + Car + "Top/role/car/role -40 0", "wait 0.4");
         Assert.Equal("需要解锁猛虎战车以及等级达到4级", p.Text(Car + "Bot/noBuy/not"));
@@ -169,13 +159,13 @@ public class HomeTwoTests
         Assert.True(On(p, PropRow + "lvBut/red"));
         Assert.Equal("吸取道具7秒", p.Text("Canvas/PropUI/Top/titlebg/title"));
         Assert.Equal(500, p.Player.playerMoney);
-        Assert.Equal(6, Read<PlayerPropJson>(p, "playerPropList.json").playerPropList[0].PropId);
+        Assert.Equal(6, p.Read<PlayerPropJson>("playerPropList.json").playerPropList[0].PropId);
 
         p.Do("click " + PropRow + "lvBut");
         Assert.Equal("3", p.Text(PropRow + "lv/value"));
         Assert.Contains("refused", p.Do("click " + PropRow + "lvBut"));
         Assert.Equal(0, p.Player.playerMoney);
-        Assert.Equal(7, Read<PlayerPropJson>(p, "playerPropList.json").playerPropList[0].PropId);
+        Assert.Equal(7, p.Read<PlayerPropJson>("playerPropList.json").playerPropList[0].PropId);
         Assert.DoesNotContain("Exception", p.Printed);
     }
 
@@ -187,7 +177,7 @@ public class HomeTwoTests
         Assert.Equal("金块不足 无法支付", p.Text("Canvas/PropUI/Mid/ScrollView/Viewport/Content/TipUI(Clone)/mid/value"));
         Assert.Equal("1", p.Text(PropRow + "lv/value"));
         Assert.Equal(100, p.Player.playerMoney);
-        Assert.Equal(5, Read<PlayerPropJson>(p, "playerPropList.json").playerPropList[0].PropId);
+        Assert.Equal(5, p.Read<PlayerPropJson>("playerPropList.json").playerPropList[0].PropId);
         Assert.DoesNotContain("Exception", p.Printed);
     }
 
@@ -205,7 +195,7 @@ public class HomeTwoTests
         Assert.Equal("10", p.Text("Canvas/FlyGunUI/Top/chip/valuebg/value"));
         Assert.False(On(p, FlyRow + "lock"));
         Assert.Equal((10, 1, 1), (p.Player.playerChip, p.Player.playerFlyBoxId, p.Player.playerFlyGunId));
-        PlayerFlyGun gun = Read<PlayerFlyGunJson>(p, "playerFlyGunList.json").playerFlyGunList[0];
+        PlayerFlyGun gun = p.Read<PlayerFlyGunJson>("playerFlyGunList.json").playerFlyGunList[0];
         Assert.Equal((1, 1, 5), (gun.GunId, gun.GunPick, gun.GunMaxLevel));
         p.Do("click Canvas/FlyGunBoxUI/bg/but", "wait 0.1");
         Assert.False(p.Shown("Canvas/FlyGunBoxUI"));
@@ -213,7 +203,7 @@ public class HomeTwoTests
         p.Do("click " + FlyRow + "lvBut");
         Assert.Equal("2", p.Text(FlyRow + "lv/value"));
         Assert.Equal(0, p.Player.playerMoney);
-        Assert.Equal(2, Read<PlayerFlyGunJson>(p, "playerFlyGunList.json").playerFlyGunList[0].GunId);
+        Assert.Equal(2, p.Read<PlayerFlyGunJson>("playerFlyGunList.json").playerFlyGunList[0].GunId);
 
         p.Do("click " + FlyRow + "item");
         Assert.Equal(2, p.Player.playerFlyGunId);
@@ -225,7 +215,7 @@ public class HomeTwoTests
     public void UnderFiftyChipsNoDroneBoxOpensAndAnUpgradeShortOfMoneyShowsTipUi()
     {
         Play p = Home(pl => { pl.playerChip = 40; pl.playerMoney = 50; pl.playerFlyGunId = 1; },
-            q => Write(q, "playerFlyGunList.json", "{\"playerFlyGunList\":[{\"GunId\":1,\"GunPick\":1,\"GunMaxLevel\":5},{\"GunId\":16,\"GunPick\":0,\"GunMaxLevel\":0}]}"));
+            q => q.Write("playerFlyGunList.json", "{\"playerFlyGunList\":[{\"GunId\":1,\"GunPick\":1,\"GunMaxLevel\":5},{\"GunId\":16,\"GunPick\":0,\"GunMaxLevel\":0}]}"));
         p.Do("click Canvas/MainUI/Bot/fly", "wait 0.1");
         Assert.False(p.Shown("Canvas/FlyGunBoxUI"));
 
@@ -233,7 +223,7 @@ public class HomeTwoTests
         Assert.Equal("金块不足 无法支付", p.Text("Canvas/FlyGunUI/Mid/ScrollView/Viewport/Content/TipUI(Clone)/mid/value"));
         Assert.Equal("1", p.Text(FlyRow + "lv/value"));
         Assert.Equal((40, 50), (p.Player.playerChip, p.Player.playerMoney));
-        Assert.Equal(1, Read<PlayerFlyGunJson>(p, "playerFlyGunList.json").playerFlyGunList[0].GunId);
+        Assert.Equal(1, p.Read<PlayerFlyGunJson>("playerFlyGunList.json").playerFlyGunList[0].GunId);
         Assert.DoesNotContain("Exception", p.Printed);
     }
 
@@ -270,7 +260,7 @@ public class HomeTwoTests
         string list = "{\"playerTaskOmList\":[{\"id\":1,\"type\":6,\"beginTime\":0,\"num\":1,\"isFinish\":2},"
             + "{\"id\":2,\"type\":11,\"beginTime\":" + (Now() - 10900) + ",\"num\":0,\"isFinish\":1},"
             + "{\"id\":3,\"type\":2,\"beginTime\":0,\"num\":4,\"isFinish\":3}]}";
-        Play p = Home(pl => { pl.playerMoney = 0; pl.playerMond = 0; }, q => Write(q, "playerTaskOmList.json", list));
+        Play p = Home(pl => { pl.playerMoney = 0; pl.playerMond = 0; }, q => q.Write("playerTaskOmList.json", list));
         p.Do("click Canvas/MainUI/Mid/task", "wait 0.1");
         Assert.False(p.Shown("Canvas/TaskUI/Top/taskimbg"));
         Assert.Equal("出征", p.Text("Canvas/TaskUI/Mid/level/item0/finish/title"));
@@ -286,7 +276,7 @@ public class HomeTwoTests
         Assert.True(p.Shown("Canvas/TaskUI/Mid/level/item0/timeout"));
         Assert.StartsWith("02:59:5", p.Text("Canvas/TaskUI/Mid/level/item0/timeout/time"));
 
-        PlayerTaskOm[] saved = Read<PlayerTaskOmJson>(p, "playerTaskOmList.json").playerTaskOmList.ToArray();
+        PlayerTaskOm[] saved = p.Read<PlayerTaskOmJson>("playerTaskOmList.json").playerTaskOmList.ToArray();
         Assert.Equal((1, 0), (saved[0].isFinish, saved[0].num));
         Assert.InRange(saved[0].beginTime, Now() - 60, Now());
         Assert.Equal(3, saved[1].isFinish);
@@ -300,7 +290,7 @@ public class HomeTwoTests
         string list = "{\"playerTaskImList\":[{\"id\":1,\"type\":1,\"beginTime\":" + Now() + ",\"num\":3,\"isFinish\":2},"
             + "{\"id\":2,\"type\":2,\"beginTime\":0,\"num\":0,\"isFinish\":0}]}";
         Play p = Home(pl => { pl.playerLevel = 15; pl.playerLastLevel = 15; pl.playerMoney = 0; pl.playerMond = 0; },
-            q => Write(q, "playerTaskImList.json", list));
+            q => q.Write("playerTaskImList.json", list));
         p.Do("click Canvas/MainUI/Mid/task", "wait 0.1");
         Assert.Equal("收集零件", p.Text("Canvas/TaskUI/Top/taskimbg/title"));
         Assert.Equal("3/3", p.Text("Canvas/TaskUI/Top/taskimbg/num"));
@@ -310,7 +300,7 @@ public class HomeTwoTests
         Assert.True(p.Shown("Canvas/TaskUI/Top/notaskimbg"));
         Assert.False(p.Shown("Canvas/TaskUI/Top/taskimbg"));
         Assert.Equal("200", p.Text("Canvas/TopUI/money/Text"));
-        Assert.Equal(1, Read<PlayerTaskImJson>(p, "playerTaskImList.json").playerTaskImList[0].isFinish);
+        Assert.Equal(1, p.Read<PlayerTaskImJson>("playerTaskImList.json").playerTaskImList[0].isFinish);
         Player saved = p.Player;
         Assert.Equal((1, 200, 5), (saved.isOpenTaskIm, saved.playerMoney, saved.playerMond));
         Assert.DoesNotContain("Exception", p.Printed);

@@ -9,6 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Play
 {
+    const string Key = "ZTdkNTNm";
     public readonly string Save = Directory.CreateTempSubdirectory("game").FullName;
     public GameHost Host;
     public string Printed = "";
@@ -37,6 +38,22 @@ public class Play
     public string File(string name)
     {
         return Path.Combine(Save, "Android", name);
+    }
+
+    /// <summary>
+    /// A save file other than player.json, which the game keeps in DES text (StreamFile's key).
+    /// </summary>
+    public T Read<T>(string name)
+    {
+        return JsonUtility.FromJson<T>(StringEncryption.DecryptDES(System.IO.File.ReadAllText(File(name)), Key));
+    }
+
+    /// <summary>
+    /// Writes a save file as the game does: data's JSON (or data itself, a JSON text) in DES text.
+    /// </summary>
+    public void Write(string name, object data)
+    {
+        System.IO.File.WriteAllText(File(name), StringEncryption.EncryptDES(data as string ?? JsonUtility.ToJson(data), Key));
     }
 
     public Player Player

@@ -11,7 +11,6 @@ using Xunit;
 /// </summary>
 public class SlipTests
 {
-    const string Key = "ZTdkNTNm";
 
     /// <summary>
     /// A save past the tutorial, on MainUI (the day's check-in, if offered, is taken first).
@@ -42,26 +41,17 @@ public class SlipTests
         Assert.True(p.Shown("Canvas/WarEndUI(Clone)"));
     }
 
-    static string Load(Play p, string name)
-    {
-        return StringEncryption.DecryptDES(File.ReadAllText(p.File(name)), Key);
-    }
-
-    static void Store(Play p, string name, string json)
-    {
-        File.WriteAllText(p.File(name), StringEncryption.EncryptDES(json, Key));
-    }
 
     static List<PlayerTaskOm> TaskOms(Play p)
     {
-        return JsonUtility.FromJson<PlayerTaskOmJson>(Load(p, "playerTaskOmList.json")).playerTaskOmList;
+        return p.Read<PlayerTaskOmJson>("playerTaskOmList.json").playerTaskOmList;
     }
 
     static void StoreTaskOms(Play p, Action<List<PlayerTaskOm>> edit)
     {
-        PlayerTaskOmJson json = JsonUtility.FromJson<PlayerTaskOmJson>(Load(p, "playerTaskOmList.json"));
+        PlayerTaskOmJson json = p.Read<PlayerTaskOmJson>("playerTaskOmList.json");
         edit(json.playerTaskOmList);
-        Store(p, "playerTaskOmList.json", JsonUtility.ToJson(json));
+        p.Write("playerTaskOmList.json", json);
     }
 
     static Transform Car
@@ -204,11 +194,11 @@ public class SlipTests
     public void MainGunDamageIsTheSameInTheSecondBattleOfASession()
     {
         Play p = Home(pl => pl.playerRoleId = 4);
-        RoleBaseJson roles = JsonUtility.FromJson<RoleBaseJson>(Load(p, "RoleBaseList.json"));
+        RoleBaseJson roles = p.Read<RoleBaseJson>("RoleBaseList.json");
         RoleBase car = JsonUtility.FromJson<RoleBase>(JsonUtility.ToJson(roles.RoleBaseList[0]));
         car.RoleId = 4; car.RoleType = 1004; car.RoleOSkillId = 7; car.RoleSSkillId = 8;
         roles.RoleBaseList.Add(car);
-        Store(p, "RoleBaseList.json", JsonUtility.ToJson(roles));
+        p.Write("RoleBaseList.json", roles);
         p.Restart();
 
         float[] atk = new float[2];
