@@ -42,9 +42,41 @@ public class GameHost
         throw new DirectoryNotFoundException("no Game.csproj above " + AppContext.BaseDirectory);
     }
 
+    /// <summary>
+    /// The object at PATH, one name a step from a root: NAME#N is the N-th active one of that name, in the order
+    /// `show` lists them; a bare NAME the first of that name that is active and on screen, else the first.
+    /// </summary>
     public GameObject Find(string path)
     {
-        return Engine.FindPath(path);
+        List<Transform> level = new List<Transform>();
+        foreach (GameObject root in Engine.Roots)
+            level.Add(root.transform);
+        Transform found = null;
+        foreach (string step in path.Split('/'))
+        {
+            found = Pick(level, step);
+            if (found == null)
+                return null;
+            level.Clear();
+            for (int i = 0; i < found.childCount; i++)
+                level.Add(found.GetChild(i));
+        }
+        return found.gameObject;
+    }
+
+    static Transform Pick(List<Transform> level, string step)
+    {
+        int hash = step.LastIndexOf('#');
+        int n = 0;
+        if (hash > 0 && int.TryParse(step.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out n) && n > 0)
+            step = step.Substring(0, hash);
+        List<Transform> named = level.FindAll(t => t != null && t.gameObject.name == step);
+        if (n > 0)
+        {
+            named = named.FindAll(t => t.gameObject.activeSelf);
+            return n <= named.Count ? named[n - 1] : null;
+        }
+        return named.Find(t => t.gameObject.activeSelf && !IsParked(t)) ?? (named.Count > 0 ? named[0] : null);
     }
 
     /// <summary>
@@ -129,7 +161,7 @@ public class GameHost
 
     void Click(string path)
     {
-        GameObject go = Engine.FindPath(path);
+        GameObject go = Find(path);
         string why = Refusal(go, path);
         GameObject target = go == null ? null : Target(go, c => c is Button || c is IPointerClickHandler || c is IPointerDownHandler || c is IPointerUpHandler);
         if (why == null && target == null)
@@ -161,7 +193,7 @@ public class GameHost
 
     void Drag(string path, float dx, float dy)
     {
-        GameObject go = Engine.FindPath(path);
+        GameObject go = Find(path);
         string why = Refusal(go, path);
         GameObject target = go == null ? null : Target(go, c => c is IDragHandler || c is IBeginDragHandler || c is IEndDragHandler);
         if (why == null && target == null)
@@ -287,7 +319,7 @@ public class GameHost
                 ShowTree(root.transform, 0);
             return;
         }
-        GameObject go = Engine.FindPath(path);
+        GameObject go = Find(path);
         if (go == null)
             output.AppendLine("no object at " + path);
         else if (!go.activeInHierarchy)
@@ -313,10 +345,22 @@ public class GameHost
         {
             if (c is Text text && text.enabled && !string.IsNullOrEmpty(text.text))
                 line.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
-            else if (c is Image image && image.enabled && image.sprite != null)
-                line.Append(" <").Append(image.sprite.name).Append('>');
-            else if (c is SpriteRenderer sr && sr.enabled && sr.sprite != null)
-                line.Append(" <").Append(sr.sprite.name).Append('>');
+            else if (c is Image image && image.enabled)
+            {
+                if (image.sprite != null)
+                    line.Append(" <").Append(image.sprite.name).Append('>');
+                if (image.fillAmount < 1f)
+                    line.Append(" fill ").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+            }
+            else if (c is TextMesh mesh && !string.IsNullOrEmpty(mesh.text))
+                line.Append(" \"").Append(mesh.text.Replace("\n", "\\n")).Append('"');
+            else if (c is SpriteRenderer sr && sr.enabled)
+            {
+                if (sr.sprite != null)
+                    line.Append(" <").Append(sr.sprite.name).Append('>');
+                if (!UnderCanvas(t))
+                    line.Append(World(t));
+            }
             else if (c is Slider slider)
                 line.Append(" [").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture)).Append('/')
                     .Append(slider.maxValue.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
@@ -324,5 +368,27 @@ public class GameHost
         output.AppendLine(line.ToString());
         for (int i = 0; i < t.childCount; i++)
             ShowTree(t.GetChild(i), depth + 1);
+    }
+
+    static bool UnderCanvas(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            if (Comp<Canvas>(t.gameObject) != null)
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// " at X,Y" in world units, and " scale X" where the x scale is not 1.
+    /// </summary>
+    static string World(Transform t)
+    {
+        Vector3 p = t.position;
+        string s = " at " + p.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + p.y.ToString("0.00", CultureInfo.InvariantCulture);
+        if (t.localScale.x != 1f)
+            s += " scale " + t.localScale.x.ToString("0.##", CultureInfo.InvariantCulture);
+        return s;
     }
 }

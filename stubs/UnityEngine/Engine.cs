@@ -93,17 +93,6 @@ namespace UnityEngine
             get { return objects.Where(o => !o.m_Destroyed && !o.IsAsset && o.m_Transform.m_Parent == null).ToList(); }
         }
 
-        public static GameObject FindPath(string path)
-        {
-            string[] parts = path.Split(new[] { '/' }, 2);
-            List<GameObject> roots = Roots.Where(r => r.name == parts[0]).ToList();
-            GameObject root = roots.FirstOrDefault(r => r.activeSelf) ?? roots.FirstOrDefault();
-            if (root == null || parts.Length == 1)
-                return root;
-            Transform t = root.m_Transform.FindChild(parts[1], false);
-            return t == null ? null : t.m_GameObject;
-        }
-
         public static void Step()
         {
             keysNow = keysNext;

@@ -250,7 +250,7 @@ namespace UnityEngine
         // Sees inactive children too. A missing path under UI (a RectTransform or a Canvas) is made of
         // empty (active) children: the UI content that is not written. The world objects are written
         // whole by the host, so there a missing child is null, as the scripts' checks expect; the
-        // host's Engine.FindPath makes none.
+        // host's paths make none.
         public Transform Find(string n)
         {
             Check();

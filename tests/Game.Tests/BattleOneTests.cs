@@ -499,7 +499,10 @@ public class BattleOneTests
 
         SteerTo(p, 3.1f);
         AwaitLoss(p, 20f);
-        Assert.Equal("30", All<UIWarRebirht>().FindLast(r => true).transform.Find("bg/but/value").GetComponent<Text>().text);
+        Assert.Equal("30", p.Text("Canvas/WarRebirthUI(Clone)/bg/but/value"));
+        p.Do("click Canvas/WarRebirthUI(Clone)/bg/but");
+        Assert.Equal(65, p.Player.playerMond);
+        Assert.Equal(1f, Hp(p));
         Assert.DoesNotContain("Exception", p.Printed);
     }
 

@@ -29,7 +29,7 @@ public class HomeOneTests
         Assert.Equal(30, p.Player.playerMond);
         p.Do("click " + Box + "/bg", "wait 0.5");
         Assert.Equal(3, p.Player.playerMakeGuide);
-        Assert.True(Parked(Make));
+        Assert.True(Parked(p, Make));
 
         Player player = p.Player;
         player.playerMakeGuide = 8;
@@ -38,7 +38,7 @@ public class HomeOneTests
         p.Do("click Canvas/MainUI/Mid/task", "wait 0.1");
         Assert.Equal("TaskUI", Front());
         Assert.Equal(9, p.Player.playerMakeGuide);
-        Assert.True(Parked(Make));
+        Assert.True(Parked(p, Make));
     }
 
     [Fact]
@@ -183,7 +183,7 @@ public class HomeOneTests
 
         p.Do("click Canvas/MainUI/Mid/setting", "key escape", "key escape");
         Assert.Equal("是否返回主页", p.Text(Back + "/bg/title"));
-        Assert.Single(Engine.FindPath("Canvas").GetComponentsInChildren<RectTransform>(), t => t.name == "BackUI(Clone)");
+        Assert.Single(p.Find("Canvas").GetComponentsInChildren<RectTransform>(), t => t.name == "BackUI(Clone)");
         p.Do("click " + Back + "/bg/cancel", "wait 0.1");
         Assert.Null(p.Find(Back));
         Assert.Equal("SettingUI", Front());
@@ -237,9 +237,9 @@ public class HomeOneTests
         return UICanvasSpawner.spawn.GetNowObj().name;
     }
 
-    static bool Parked(string path)
+    static bool Parked(Play p, string path)
     {
-        return Engine.FindPath(path).GetComponent<RectTransform>().anchoredPosition3D.x == -10000;
+        return p.Find(path).GetComponent<RectTransform>().anchoredPosition3D.x == -10000;
     }
 
     static bool BackShown(Play p)

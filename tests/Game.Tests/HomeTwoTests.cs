@@ -148,7 +148,7 @@ public class HomeTwoTests
     [Fact]
     public void PropLevelsUpForMoneyAndIsSavedItsRowShowsTheDescriptionAndTheTopLevelIsRefused()
     {
-        Play p = Home(pl => { pl.playerMoney = 700; });
+        Play p = Home(pl => { pl.playerMoney = 1000; });
         p.Do("click Canvas/MainUI/Bot/prop", "wait 0.1");
         Assert.Equal("1", p.Text(PropRow + "lv/value"));
         Assert.Equal("200", p.Text(PropRow + "lvBut/Text"));
@@ -158,14 +158,21 @@ public class HomeTwoTests
         Assert.Equal("500", p.Text(PropRow + "lvBut/Text"));
         Assert.True(On(p, PropRow + "lvBut/red"));
         Assert.Equal("吸取道具7秒", p.Text("Canvas/PropUI/Top/titlebg/title"));
-        Assert.Equal(500, p.Player.playerMoney);
+        Assert.Equal(800, p.Player.playerMoney);
         Assert.Equal(6, p.Read<PlayerPropJson>("playerPropList.json").playerPropList[0].PropId);
 
         p.Do("click " + PropRow + "lvBut");
         Assert.Equal("3", p.Text(PropRow + "lv/value"));
         Assert.Contains("refused", p.Do("click " + PropRow + "lvBut"));
-        Assert.Equal(0, p.Player.playerMoney);
+        Assert.Equal(300, p.Player.playerMoney);
         Assert.Equal(7, p.Read<PlayerPropJson>("playerPropList.json").playerPropList[0].PropId);
+
+        // the second row, 火力, through item(Clone)#2
+        string second = PropRow.Replace("item(Clone)/", "item(Clone)#2/");
+        p.Do("click " + second + "lvBut");
+        Assert.Equal(("火力", "2"), (p.Text(second + "name"), p.Text(second + "lv/value")));
+        Assert.Equal(0, p.Player.playerMoney);
+        Assert.Equal(9, p.Read<PlayerPropJson>("playerPropList.json").playerPropList[1].PropId);
         Assert.DoesNotContain("Exception", p.Printed);
     }
 
@@ -186,19 +193,22 @@ public class HomeTwoTests
     [Fact]
     public void TheDroneBoxUnlocksADroneFor50ChipsWhichIsThenUpgradedForMoneyAndEquippedByItsRow()
     {
-        Play p = Home(pl => { pl.playerChip = 60; pl.playerMoney = 100; });
+        Play p = Home(pl => { pl.playerChip = 110; pl.playerMoney = 100; });
         p.Do("click Canvas/MainUI/Bot/fly", "wait 0.1");
         Assert.Contains("refused", p.Do("click " + FlyRow + "lvBut"));
 
         p.Do("click Canvas/FlyGunBoxUI/bg/but", "wait 0.1");
         Assert.Equal("机枪无人机", p.Text("Canvas/FlyGunBoxUI/bg/flybg/info/name"));
-        Assert.Equal("10", p.Text("Canvas/FlyGunUI/Top/chip/valuebg/value"));
+        Assert.Equal("60", p.Text("Canvas/FlyGunUI/Top/chip/valuebg/value"));
         Assert.False(On(p, FlyRow + "lock"));
-        Assert.Equal((10, 1, 1), (p.Player.playerChip, p.Player.playerFlyBoxId, p.Player.playerFlyGunId));
+        Assert.Equal((60, 1, 1), (p.Player.playerChip, p.Player.playerFlyBoxId, p.Player.playerFlyGunId));
         PlayerFlyGun gun = p.Read<PlayerFlyGunJson>("playerFlyGunList.json").playerFlyGunList[0];
         Assert.Equal((1, 1, 5), (gun.GunId, gun.GunPick, gun.GunMaxLevel));
         p.Do("click Canvas/FlyGunBoxUI/bg/but", "wait 0.1");
+        Assert.Equal("火箭无人机", p.Text("Canvas/FlyGunBoxUI/bg/flybg/info/name"));
+        p.Do("click Canvas/FlyGunBoxUI/bg/but", "wait 0.1");
         Assert.False(p.Shown("Canvas/FlyGunBoxUI"));
+        Assert.Equal(10, p.Player.playerChip);
 
         p.Do("click " + FlyRow + "lvBut");
         Assert.Equal("2", p.Text(FlyRow + "lv/value"));
@@ -208,6 +218,13 @@ public class HomeTwoTests
         p.Do("click " + FlyRow + "item");
         Assert.Equal(2, p.Player.playerFlyGunId);
         Assert.True(On(p, FlyRow + "surei"));
+
+        // the second drone won, through item(Clone)#2
+        string second = FlyRow.Replace("item(Clone)/", "item(Clone)#2/");
+        p.Do("click " + second + "item");
+        Assert.Equal(16, p.Player.playerFlyGunId);
+        Assert.True(On(p, second + "surei"));
+        Assert.False(On(p, FlyRow + "surei"));
         Assert.DoesNotContain("Exception", p.Printed);
     }
 
