@@ -32,9 +32,9 @@ public class FlyBulletChildObj : MonoBehaviour {
             target = null;
             BulletDisable();
         }
-        else if (target != null)
+        else
         {
-            // With no target, this bullet never moves.
+            // With no target, this bullet flies straight up.
             transform.Translate(speedVec * gun.BulletSpeed*0.5f * Time.deltaTime);
         }
     }

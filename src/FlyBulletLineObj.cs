@@ -65,8 +65,8 @@ public class FlyBulletLineObj : MonoBehaviour {
 
 
     /// <summary>
-    /// Angle in degrees from a to b, measured from up with clockwise taken as positive, with axis
-    /// cases handled apart to avoid dividing by zero.
+    /// Angle in degrees from a to b, measured from up with counterclockwise taken as positive, with
+    /// axis cases handled apart to avoid dividing by zero.
     /// </summary>
     float GetAngle(Vector3 a,Vector3 b)
     {
@@ -85,7 +85,7 @@ public class FlyBulletLineObj : MonoBehaviour {
         }
         else if (b.x > 0 && b.y == 0)
         {
-            return 90;
+            return -90;
         }
         else if (b.x > 0 && b.y < 0)
         {
@@ -102,7 +102,7 @@ public class FlyBulletLineObj : MonoBehaviour {
         }
         else if (b.x < 0 && b.y == 0)
         {
-            return -90;
+            return 90;
         }
         else if (b.x < 0 && b.y > 0)
         {

@@ -72,14 +72,14 @@ public class FlyBulletObj : MonoBehaviour{
                 // The heading sweeps by _addAngel each frame from ±45 and snaps to the target
                 // angle when the sweep passes it or the target is less than 1 unit above.
                 _angel += _addAngel;
-                if (_angel > 0)
+                if (_addAngel > 0)
                 {
                     if (_angel >= t || target.transform.position.y - transform.position.y < 1)
                     {
                         _angel = t;
                     }
                 }
-                else if (_angel < 0)
+                else if (_addAngel < 0)
                 {
                     if (_angel <= t || target.transform.position.y - transform.position.y < 1)
                     {
@@ -265,6 +265,11 @@ public class FlyBulletObj : MonoBehaviour{
         }
 
         bulletState = BulletState.IDE;
+        if (target != null && target._FlyBulletObj == this)
+        {
+            target._FlyBulletObj = null;
+        }
+        target = null;
         part.transform.position = disablePos;
         if (anim != null)
         {
@@ -293,7 +298,7 @@ public class FlyBulletObj : MonoBehaviour{
         }
         else if(b.x > 0 && b.y == 0)
         {
-            return 90;
+            return -90;
         }
         else if(b.x > 0 && b.y <0)
         {
@@ -310,7 +315,7 @@ public class FlyBulletObj : MonoBehaviour{
         }
         else if(b.x < 0 && b.y ==0)
         {
-            return -90;
+            return 90;
         }
         else if(b.x < 0 && b.y >0)
         {

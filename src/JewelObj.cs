@@ -181,10 +181,11 @@ public class JewelObj : MonoBehaviour
             {
                 transform.GetComponent<Animation>().Play();
                 AnimationState animaState = transform.GetComponent<Animation>()["jewel_boss_die"];
-                // The boss win sequence starts only once; further lethal hits during the death
-                // animation do not start another.
-                if (Timer.timer.gameState != Timer.GameState.WIN)
+                // The boss win sequence starts only once: the first lethal hit turns the collider off,
+                // so no further hit, in this frame or during the death animation, starts another.
+                if (Timer.timer.gameState != Timer.GameState.WIN && boxCollider.enabled)
                 {
+                    boxCollider.enabled = false;
                     StartCoroutine(GameWinObj(animaState.length));
                 }
             }
@@ -207,8 +208,9 @@ public class JewelObj : MonoBehaviour
             {
                 transform.GetComponent<Animation>().Play();
                 AnimationState animaState = transform.GetComponent<Animation>()["jewel_boss_die"];
-                if (Timer.timer.gameState != Timer.GameState.WIN)
+                if (Timer.timer.gameState != Timer.GameState.WIN && boxCollider.enabled)
                 {
+                    boxCollider.enabled = false;
                     StartCoroutine(GameWinObj(animaState.length));
                 }
             }
@@ -286,6 +288,7 @@ public class JewelObj : MonoBehaviour
         _FlyBulletChildObj = null;
         _FlyBulletObj = null;
         powerVec = Vector3.zero;
+        CancelInvoke("CancelPowerVec");
         if (jewel.JewelType == 1109 || jewel.JewelType == 1111 || jewel.JewelType == 1114 || jewel.JewelType == 1115 || jewel.JewelType == 1117 || jewel.JewelType == 1051 || jewel.JewelType == 1052)
         {
             camera.CameraJitter();
@@ -414,8 +417,8 @@ public class JewelObj : MonoBehaviour
         }
         if (jewel.isBoss == 1)
         {
-            // A boss starts at the middle point on its first spawn; if it is reused, bossPosLength
-            // may go past the end of the array.
+            // A boss starts at the middle point and heads for the first one, also when it is reused.
+            bossPosLength = 0;
             parentTran.position = bossPos[bossPosLength+1];
         }
         if (jewel.JewelType == 1301 || jewel.isBoss == 2)

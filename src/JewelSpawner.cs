@@ -318,7 +318,8 @@ public class JewelSpawner : MonoBehaviour
         // 给JewelObj赋值
         jewelObj._Jewel = jewelBase;
         jewelObj.Init();
-        // Sets the state back to 0 after Init.
+        // Marks the gem as running after Init (setJewelState sets RUN whatever its argument), so the
+        // next slot does not reuse it.
         jewelObj.setJewelState(0);
     }
 

@@ -114,7 +114,7 @@ public class NpcGunObj : MonoBehaviour
         }
         else if (b.x > 0 && b.y == 0)
         {
-            return 90;
+            return -90;
         }
         else if (b.x > 0 && b.y < 0)
         {
@@ -130,7 +130,7 @@ public class NpcGunObj : MonoBehaviour
         }
         else if (b.x < 0 && b.y == 0)
         {
-            return -90;
+            return 90;
         }
         else if (b.x < 0 && b.y > 0)
         {
@@ -181,8 +181,9 @@ public class NpcGunObj : MonoBehaviour
     {
         CancelInvoke("CreateShoot");
         CancelInvoke("CreateShootNum");
-        // Turret timers and rendering stop here; the turn animation and the flash coroutine are
-        // not stopped.
+        // Turret timers, the pending volley and rendering stop here; the turn animation is not
+        // stopped.
+        StopAllCoroutines();
         render.enabled = false;
     }
 }

@@ -50,7 +50,7 @@ public class Paowuxian : MonoBehaviour {
 		}else if(b.x>0 && b.y>0){
 			num=0;
 		}else if(b.x>0 && b.y==0){
-			return (float)90;
+			return (float)-90;
 		}else if(b.x>0 && b.y<0){
 			num=180;
 		}else if(b.x==0 && b.y<0){
@@ -58,7 +58,7 @@ public class Paowuxian : MonoBehaviour {
 		}else if(b.x<0 && b.y<0){
 			num=-180;
 		}else if(b.x<0 && b.y==0){
-			return -90;
+			return 90;
 		}else if(b.x<0 && b.y>0){
 			num=0;
 		}

@@ -31,6 +31,8 @@ public class RoleFlyAniObj : MonoBehaviour {
                 // positive, so the reverse starts only once.
                 m_time = -1;
                 spriteLenght = flySprites.Length - 1;
+                // The forward playback stops first, so it no longer moves the shared frame index.
+                StopAllCoroutines();
                 StartCoroutine(PlayEndAnim());
             }
         }

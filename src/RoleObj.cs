@@ -78,6 +78,8 @@ public class RoleObj : GameTouch
 
 	private bool bFly;
 
+	private Coroutine cutBloodBack;
+
 	private WingGunObj leftWingObj;
 	private WingGunObj rightWingObj;
 
@@ -316,8 +318,10 @@ public class RoleObj : GameTouch
 				// A hit halves time for a moment. WaitForSeconds uses scaled time, so the 0.2 s
 				// wait in CutBloodBack lasts about 0.4 s of real time.
 				Time.timeScale = 0.5f;
-				StopCoroutine(CutBloodBack());
-				StartCoroutine(CutBloodBack());
+				if(cutBloodBack!=null){
+					StopCoroutine(cutBloodBack);
+				}
+				cutBloodBack = StartCoroutine(CutBloodBack());
 			}
 		}
 	}
@@ -571,8 +575,8 @@ public class RoleObj : GameTouch
 			animatorInfo = animtor.GetCurrentAnimatorStateInfo(0);
 			// The IsName check keeps the loop running until the animator has actually entered the
 			// jump state. Without it, a finished previous state with normalizedTime at or above 1
-			// would end the flight at once.
-			if (animatorInfo.normalizedTime >= 1.00f && animatorInfo.IsName("role_jump_new")) {
+			// would end the flight at once. A revive clears bFly and ends the flight too.
+			if (!bFly || animatorInfo.normalizedTime >= 1.00f && animatorInfo.IsName("role_jump_new")) {
 				break;
 			}
 		}
@@ -633,7 +637,8 @@ public class RoleObj : GameTouch
 				if(t_chongfeng<=0){
 					roleState = RoleState.PLAYING;
 					MapMove.map._AddSpeed = 0;		
-					
+					cameraObj.ToMinSize ();
+					StartCoroutine(RoleMoveDown());
 				}
 				break;
 			}
@@ -652,6 +657,7 @@ public class RoleObj : GameTouch
 		}
 		
 		// The delay of 0 makes the first tick run at once; each tick removes 0.02 s.
+		CancelInvoke("UpdateCitie");
 		InvokeRepeating("UpdateCitie",0,0.02f);
 	}
 	/// <summary>
@@ -750,6 +756,7 @@ public class RoleObj : GameTouch
 		string newName = p.PropAdd;
 		string nn = newName.Substring(0,newName.Length-1);
 		t_huoli = float.Parse(nn);
+		CancelInvoke("UpdateHuoLi");
 		InvokeRepeating("UpdateHuoLi",0,0.02f);
 	}
 	void UpdateHuoLi(){
@@ -805,7 +812,7 @@ public class RoleObj : GameTouch
 		roleState = RoleState.SUP;
 		RoleEffectSpawner.spawner.CreateRoleEffect(6008,"2");
 		yield return new WaitForSeconds (2);
-		if(roleState==RoleState.SUP){
+		if(roleState==RoleState.SUP&&t_qingtianzhu<=0){
 			roleState = RoleState.PLAYING;
 		}
 		
@@ -829,6 +836,7 @@ public class RoleObj : GameTouch
 		}
 		cameraObj.ToMaxSize ();
 		StartCoroutine(RoleMoveUp());
+		CancelInvoke("UpdateChongfeng");
 		InvokeRepeating("UpdateChongfeng",0,0.02f);
 	}
 	void UpdateChongfeng(){
@@ -947,6 +955,7 @@ public class RoleObj : GameTouch
 			if(flyPair.Value<=0){
 				flyGunChild[flyPair.Key] = float.Parse(nn);
 				fly = flyPair.Key;
+				xTime = 0;
 				break;
 			}else{
 				if(flyPair.Value<xTime){
@@ -959,7 +968,12 @@ public class RoleObj : GameTouch
 		}
 	
 		fly.Init (PlayerInfo.Info.GetPlayer().playerFlyGunId);
-		StartCoroutine(UpdateWurenji(fly));
+		if(xTime>0){
+			// The busy drone starts over with the new time on the countdown it already runs.
+			flyGunChild[fly] = float.Parse(nn);
+		}else{
+			StartCoroutine(UpdateWurenji(fly));
+		}
 	}
 	IEnumerator UpdateWurenji(FlyGunObj obj){
 		while(true){
@@ -978,6 +992,7 @@ public class RoleObj : GameTouch
 		string newName = p.PropAdd;
 		string nn = newName.Substring(0,newName.Length-1);
 		t_shuangbei = float.Parse(nn);
+		CancelInvoke("UpdateShuangbei");
 		InvokeRepeating("UpdateShuangbei",0,0.02f);
 	}
 	void UpdateShuangbei(){
@@ -994,6 +1009,7 @@ public class RoleObj : GameTouch
 		string newName = p.PropAdd;
 		string nn = newName.Substring(0,newName.Length-1);
 		t_tanlidun = float.Parse(nn);
+		CancelInvoke("UpdateTanliDun");
 		InvokeRepeating("UpdateTanliDun",0,0.02f);
 	}
 	void UpdateTanliDun(){

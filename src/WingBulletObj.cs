@@ -33,11 +33,11 @@ public class WingBulletObj : MonoBehaviour {
 			// follows the frame rate. It snaps to the target angle once passed, or when the target
 			// is less than 1 unit above.
 			_angel += _addAngel;
-			if (_angel > 0) {
+			if (_addAngel > 0) {
 				if (_angel >= curAngel || target.transform.position.y - this.transform.position.y < 1f) {
 					_angel = curAngel;
 				}
-			} else if (_angel < 0) {
+			} else if (_addAngel < 0) {
 				if (_angel <= curAngel || target.transform.position.y - this.transform.position.y < 1f) {
 					_angel = curAngel;
 				}
@@ -90,13 +90,10 @@ public class WingBulletObj : MonoBehaviour {
 				float distance = Vector3.Distance (jewelObj.transform.position, part.transform.position);
 				// Skips jewels that already have more than three missiles assigned.
 				if (iJewelState != 0 && jewelObj._WingBulletObj.Count<=3) {
-					// break ends the scan of this list only, so a later list can still replace the
-					// target with a nearer jewel.
 					if (jewelObj.transform.position.y > part.transform.position.y && distance < minDistance) {
 						target = jewelObj;
 						minDistance = distance;
 						iSate = 1;
-						break;
 					}
 				}
 			}
@@ -135,6 +132,7 @@ public class WingBulletObj : MonoBehaviour {
 		part.transform.position = disablePos;
 		if (target != null) {
 			target.RemoveWingBulletObj (this);
+			target = null;
 		}
 	}
 
@@ -170,7 +168,7 @@ public class WingBulletObj : MonoBehaviour {
 		if (p2.x > 0 && p2.y > 0)
 			angle = 0;
 		else if (p2.x > 0 && p2.y == 0)
-			return 90;
+			return -90;
 		else if (p2.x > 0 && p2.y < 0)
 			angle = 180;
 		else if (p2.x == 0 && p2.y < 0)
@@ -178,7 +176,7 @@ public class WingBulletObj : MonoBehaviour {
 		else if (p2.x< 0 && p2.y < 0)
 			angle = -180;
 		else if (p2.x < 0 && p2.y == 0)
-			return -90;
+			return 90;
 		else if (p2.x < 0 && p2.y > 0)
 			angle = 0;
 

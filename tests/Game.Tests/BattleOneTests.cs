@@ -371,6 +371,54 @@ public class BattleOneTests
     }
 
     [Fact]
+    public void HomingDroneShotsSweepInFromTheDronesSideAndFreeTheRockTheyClaimed()
+    {
+        Play p = Battle(2, pl => pl.playerFlyGunId = 46);
+        p.Do("touch 360 300", "up", "wait 0.5");
+        // One drone (the first, whose shots start turned 45° left and turn right 3° a frame) from a drop put on the car.
+        PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 0.3f, 0f), 28);
+        Dictionary<FlyBulletObj, int> frames = new Dictionary<FlyBulletObj, int>();
+        List<float> firstTurns = new List<float>();
+        for (int i = 0; i < 250; i++)
+        {
+            p.Do("wait 0.02");
+            List<JewelObj> rocks = All<JewelObj>();
+            foreach (FlyBulletObj shot in All<FlyBulletObj>().FindAll(b => b.gun.GunType == 7004))
+            {
+                if (shot.getBulletState() == 0)
+                {
+                    frames.Remove(shot);
+                    continue;
+                }
+                frames[shot] = frames.TryGetValue(shot, out int n) ? n + 1 : 0;
+                JewelObj target = rocks.Find(j => j._FlyBulletObj == shot);
+                // after its first frame, a shot at a rock up and to its right
+                if (frames[shot] == 1 && target != null && target.transform.position.y > shot.transform.position.y + 1.2f && target.transform.position.x > shot.transform.position.x)
+                    firstTurns.Add(shot.transform.parent.eulerAngles.z);
+            }
+            // A shot that has ended holds no rock: the next shot may take it.
+            Assert.DoesNotContain(rocks, j => j.getJewelState() != 0 && j._FlyBulletObj != null && j._FlyBulletObj.getBulletState() == 0);
+        }
+        Assert.NotEmpty(firstTurns);
+        Assert.All(firstTurns, z => Assert.Equal(42f, z, 2));
+    }
+
+    [Fact]
+    public void ATurretRockBrokenWhileItsTurretTurnsFiresNoMore()
+    {
+        Play p = Battle(2);
+        p.Do("touch 360 300", "up");
+        JewelObj rock = Await<JewelObj>(p, 10f, j => j.getJewelState() != 0 && j._Jewel.JewelType == 1114 && j.transform.Find("gun").GetComponent<Animation>().IsPlaying("rato"));
+        NpcGunObj turret = rock.transform.Find("gun").GetComponent<NpcGunObj>();
+        rock.JewelDisable();   // as a ram breaks it
+        for (int i = 0; i < 50; i++)
+        {
+            p.Do("wait 0.02");
+            Assert.False(turret.IsInvoking("CreateShootNum"));
+        }
+    }
+
+    [Fact]
     public void HealStopsAtFullHpAndWingPartsBeforePointTwoAreIgnored()
     {
         Play p = Battle(1);

@@ -156,6 +156,18 @@ public class BattleTwoTests
     }
 
     [Fact]
+    public void TwoShotsIntoTheDyingBossAtOnceStillWinTheLevelOnce()
+    {
+        Play p = Battle();
+        p.Do("touch 360 1000");
+        Assert.True(Until(p, () => p.Find("bigBoss") != null && p.Find("bigBoss").GetComponentInChildren<JewelObj>().enabled, 25));
+        // Firepower (9 s) from a drop put on the car: the main gun fires two shots at a time, both into the boss.
+        PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 0.3f, 0f), 10);
+        Assert.True(Until(p, () => OnScreen(p, "Canvas/WarWinUI"), 20));
+        Assert.Single(GameController.controller.GetPlayerJewelList(), j => j.name == "巨石怪");
+    }
+
+    [Fact]
     public void ClickingTheWinPanelBeforeTheRewardBoxDoesNothing()
     {
         Play p = Battle();
@@ -193,16 +205,26 @@ public class BattleTwoTests
         Assert.False(Firing(p));
         PlayerMainTask task = SavedMainTask(p);
         Assert.Equal((9, 1, 2), (task.type, task.num, task.isFinish));
-
-        p.Do("wait 3.5");
+        // A charge (3 s) picked up now, as a rock breaking on the car drops it, runs out before the pillar.
+        PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 0.3f, 0f), 68);
+        p.Do("wait 0.1");
+        // Meanwhile the car rams the rocks and pushes them away. One that ends early, as the pillar's end ends them all,
+        // is not ended again once reused.
+        Func<bool> pushLeft = () => JewelSpawner.spawn.JewelScriptDic.Values.SelectMany(l => l).Any(j => j.getJewelState() == 0 && j.IsInvoking("CancelPowerVec"));
+        Assert.False(DriveUntil(p, car => Lowest(JewelSpawner.spawn.JewelScriptDic.Values.SelectMany(l => l).Where(j => j.getJewelState() != 0), car.y, 99f)?.transform.position.x ?? car.x, pushLeft, 3.5f));
         Assert.Equal(5f, MapMove.map._AddSpeed);
         int score = Score(p);
         Assert.True(Running() > 0);
         Assert.True(Until(p, () => MapMove.map._AddSpeed == 0, 1));
         Assert.Equal(0, Running());
+        Assert.False(pushLeft());
         Assert.True(Score(p) > score);
         Assert.True(Firing(p));
         Assert.False(p.Find("roleParent/role/bg").GetComponent<SpriteRenderer>().enabled);
+        // The charge is undone with the pillar: the camera and the car come back down.
+        p.Do("wait 1.5");
+        Assert.Equal(6.4f, Camera.main.orthographicSize, 2);
+        Assert.Equal(-4f, p.Find("roleParent").transform.position.y, 2);
     }
 
     [Fact]
@@ -319,6 +341,9 @@ public class BattleTwoTests
         int score = Score(p);
         Assert.True(Until(p, () => Missiles().Any(), 3));
         Assert.True(Until(p, () => Score(p) > score, 3));
+        // A missile that has hit stays parked off the screen.
+        Assert.False(Until(p, () => Live(r => r.name == "wingBullet(Clone)" ? r.transform : null)
+            .Any(m => m.GetComponentInChildren<WingBulletObj>().getBulletState() == 0 && m.position != new Vector3(-1000f, -1000f, 0f)), 2));
         Assert.True(Until(p, () => PropSpawner.spawn.GetAllPropObj().Any(o => o._State == 2), 3));
 
         Assert.True(DriveUntil(p, car => car.x, () => !Flying(p), 20));
@@ -353,6 +378,41 @@ public class BattleTwoTests
         // The flight ends and the three parts start the next one: the fourth is gone.
         Assert.True(Flying(p));
         Assert.Equal("0/3", p.Text("Canvas/wingbg/value"));
+    }
+
+    // ---- 6 timed drops picked up again ----
+
+    [Fact]
+    public void ATimedDropPickedUpAgainWhileItRunsLastsItsWholeTimeFromThen()
+    {
+        Play p = Battle(pl => { pl.playerPoint = 3; pl.playerFlyGunId = 1; });
+        p.Do("touch 360 1000", "wait 0.5");
+        RoleObj role = p.Find("roleParent/role").GetComponent<RoleObj>();
+        SpriteRenderer drone = p.Find("roleParent/role/FlyGun1/flyGun").GetComponent<SpriteRenderer>();
+        // Each drop is put on the car, as a rock breaking there would: a drone (10 s), a magnet (5 s), a charge (3 s).
+        Action<int> pick = id =>
+        {
+            PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 0.3f, 0f), id);
+            p.Do("wait 0.1");
+        };
+        pick(28);
+        pick(5);
+        pick(68);
+        p.Do("wait 1");
+        pick(28);
+        p.Do("wait 1");
+        // Both drones fly: the first has the least time left and starts over, as do the magnet and the charge.
+        pick(28);
+        pick(5);
+        pick(68);
+        DriveUntil(p, car => car.x, () => false, 2.6f);
+        Assert.True(role.IsInvoking("UpdateChongfeng"));
+        DriveUntil(p, car => car.x, () => false, 2f);
+        Assert.True(role.IsInvoking("UpdateCitie"));
+        DriveUntil(p, car => car.x, () => false, 4.8f);
+        Assert.True(drone.enabled);
+        DriveUntil(p, car => car.x, () => false, 1f);
+        Assert.False(drone.enabled);
     }
 
     // The saved counts of the war props 65 (magnet), 66 (charge), 67 (firepower).
