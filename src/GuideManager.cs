@@ -27,6 +27,9 @@ public class GuideManager : MonoBehaviour {
 
     private Vector3 actVec3 = new Vector3(-10000, -10000, 0);
 
+    // The listener the highlighted button was given; CancelHightLight removes it after its click.
+    private UnityAction hightLightCall;
+
     /// <summary>
     /// 获取单例
     /// </summary>
@@ -209,10 +212,11 @@ public class GuideManager : MonoBehaviour {
             {
                 CancelHightLight(go);
             });
-            go.GetComponent<Button>().onClick.AddListener(delegate()
+            hightLightCall = delegate()
             {
                 CancelHightLight(go);
-            });         
+            };
+            go.GetComponent<Button>().onClick.AddListener(hightLightCall);
 
         }
 
@@ -234,11 +238,7 @@ public class GuideManager : MonoBehaviour {
         // Removing both components puts the button back under normal sorting.
         Destroy(go.GetComponent<GraphicRaycaster>());
         Destroy(go.GetComponent<Canvas>());
-        go.GetComponent<Button>().onClick.RemoveListener(delegate()
-        {//移除按钮
-            CancelHightLight(go);
-
-        });
+        go.GetComponent<Button>().onClick.RemoveListener(hightLightCall);//移除按钮
         Next();
     }
 
@@ -402,10 +402,11 @@ public class GuideManager : MonoBehaviour {
         {//移除按钮
             CancelHightLight(go);
         });
-        go.GetComponent<Button>().onClick.AddListener(delegate()
+        hightLightCall = delegate()
         {//注册
             CancelHightLight(go);
-        });
+        };
+        go.GetComponent<Button>().onClick.AddListener(hightLightCall);
     }
 
     /// <summary>
