@@ -13,7 +13,7 @@ public class ImageAnimation : MonoBehaviour {
 		// Fill amount goes from 0.66 to 1 over one second and loops, so the image never looks less
 		// than two thirds full.
 		AnimationCurve curve = AnimationCurve.Linear(0.0F, 0.66F, 1, 1);
-		linearClip.SetCurve(string.Empty, typeof(Image), "Fill Amount", curve);
+		linearClip.SetCurve(string.Empty, typeof(Image), "m_FillAmount", curve);
 		
 		anim.wrapMode = WrapMode.Loop;
 		

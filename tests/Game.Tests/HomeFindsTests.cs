@@ -37,4 +37,15 @@ public class HomeFindsTests
         Assert.Equal(9, p.Player.playerMakeGuide);
         Assert.Equal(-10000f, p.Find(Make).transform.localPosition.x);
     }
+
+    // Find 4: ImageAnimation's clip runs the fill of the Image it sits on from 0.66 to 1.
+    [Fact]
+    public void ImageAnimationRunsTheFillOfItsImage()
+    {
+        Play p = Play.Boot();
+        GameObject bar = new GameObject("bar", typeof(RectTransform), typeof(Image), typeof(Animation), typeof(ImageAnimation));
+        bar.transform.SetParent(p.Find("Canvas").transform);
+        p.Do("wait 0.5");
+        Assert.Equal(0.83f, bar.GetComponent<Image>().fillAmount, 1);
+    }
 }
