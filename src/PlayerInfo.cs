@@ -293,9 +293,9 @@ public class PlayerInfo : MonoBehaviour
     }
     public void PlayerLevelReward()
     {//玩家升级奖励
-        // The loop includes both ends. playerLastLevel is then set to the current level, so the
-        // next call pays that level a second time.
-        for (int i = player.playerLastLevel; i <= player.playerLevel; i++)
+        // Pays each level above playerLastLevel up to the current one; playerLastLevel is then set
+        // to the current level, so the next call starts above it.
+        for (int i = player.playerLastLevel + 1; i <= player.playerLevel; i++)
         {
             PlayerBase pb = PlayerBaseManager.getInstance().GetPlayerBaseById(i);
             if (pb.PlayerPropId == 1 || pb.PlayerPropId == 2)
