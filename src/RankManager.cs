@@ -126,7 +126,7 @@ public class RankManager : MonoBehaviour {
 			}
 		}	
 			
-		if (rankList [rankList.Count - 1].type == 0) {
+		if (rankList.Count > 30 && rankList [rankList.Count - 1].type == 0) {
 			rankList.RemoveAt (rankList.Count - 1);
 		}
 

@@ -55,6 +55,7 @@ public class UIMainScrollItem : ScrollRectItem
             if (Index == 30)
             {
                 rankImage.enabled = false;
+                rankValue.enabled = true;
                 rankValue.text = "未上榜";
             }
             else if (Index < 3)

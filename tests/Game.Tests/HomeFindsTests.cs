@@ -48,4 +48,31 @@ public class HomeFindsTests
         p.Do("wait 0.5");
         Assert.Equal(0.83f, bar.GetComponent<Image>().fillAmount, 1);
     }
+
+    // Finds 15 and 8: a fling to the end of the rank list hands the first row (rank 1, no number)
+    // to the unranked player, who reads "未上榜"; and a day's rank change on a list of 30 where the
+    // player ranks keeps all 30.
+    [Fact]
+    public void UnrankedPlayersRowShowsItsLabelAfterAFlingAndADailyChangeKeepsThirtyRanks()
+    {
+        Play p = Play.Boot(pl => pl.playerMakeGuide = 1);
+        const string view = "Canvas/MainUI/Mid/ScrollView";
+        p.Find(view).GetComponent<ScrollRect>().verticalNormalizedPosition = 0;
+        p.Do("wait 0.1");
+        UIMainScrollItem row = p.Find(view).GetComponentsInChildren<UIMainScrollItem>().Single(r => r.Index == 30);
+        Text label = row.transform.Find("rank/value").GetComponent<Text>();
+        Assert.True(label.enabled);
+        Assert.Equal("未上榜", label.text);
+
+        RankJson rank = p.Read<RankJson>("Rank.json");
+        Assert.Equal(31, rank.rankList.Count);
+        rank.rankList.RemoveAt(0);
+        rank.rankList.Last().integral = 100000;
+        rank.time -= 2 * 86400;
+        p.Write("Rank.json", rank);
+        p.Restart();
+        rank = p.Read<RankJson>("Rank.json");
+        Assert.Equal(30, rank.rankList.Count);
+        Assert.Equal(1, rank.rankList[0].type);
+    }
 }
