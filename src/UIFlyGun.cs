@@ -209,6 +209,7 @@ public class UIFlyGun : UIBase {
 			UITop.ui.EnableBackBut(true);
 			//销毁boxUI
 			GameObject.Destroy (obj);
+			butTouch = 0;
 		}
 	}
 

@@ -75,4 +75,19 @@ public class HomeFindsTests
         Assert.Equal(30, rank.rankList.Count);
         Assert.Equal(1, rank.rankList[0].type);
     }
+
+    // Find 14: a drone box closed with chips under 50 opens and grants a drone again once 50 chips
+    // are back.
+    [Fact]
+    public void ADroneBoxClosedUnderFiftyChipsGrantsADroneWhenFiftyAreBack()
+    {
+        Play p = Play.Boot(pl => { pl.playerMakeGuide = 1; pl.playerChip = 60; });
+        const string box = "Canvas/FlyGunBoxUI/bg/but";
+        p.Do("click Canvas/MainUI/Bot/fly", "wait 0.1", "click " + box, "wait 0.1", "click " + box, "wait 0.1");
+        Assert.Null(p.Find("Canvas/FlyGunBoxUI"));
+        PlayerInfo.Info.AddPlayerChip(40);
+        p.Do("click Canvas/TopUI/backbut", "click Canvas/MainUI/Bot/fly", "wait 0.1", "click " + box, "wait 0.1");
+        Assert.Equal(0, p.Player.playerChip);
+        Assert.Equal("火箭无人机", p.Text("Canvas/FlyGunBoxUI/bg/flybg/info/name"));
+    }
 }
