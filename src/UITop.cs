@@ -118,9 +118,9 @@ public class UITop : UIBase {
             // Caps the points granted at once to the stamina missing, however long the player was
             // away.
             count = count > PlayerInfo.Info.GetPlayer().playerMaxPhy - PlayerInfo.Info.GetPlayer().playerPhy ? PlayerInfo.Info.GetPlayer().playerMaxPhy - PlayerInfo.Info.GetPlayer().playerPhy : count; 
-            // Moves the stamp forward by whole intervals instead of setting it to now, so partial
-            // progress is kept.
-            PlayerInfo.Info.GetPlayer().playerPhyTime += phyTime * count;
+            // Moves the stamp forward by every whole interval passed, capped ones too, instead of
+            // setting it to now, so partial progress is kept and no capped interval is paid later.
+            PlayerInfo.Info.GetPlayer().playerPhyTime += phyTime * (subT / phyTime);
             PlayerInfo.Info.AddPlayerPhy(count);
         }
         else 

@@ -90,4 +90,17 @@ public class HomeFindsTests
         Assert.Equal(0, p.Player.playerChip);
         Assert.Equal("火箭无人机", p.Text("Canvas/FlyGunBoxUI/bg/flybg/info/name"));
     }
+
+    // Find 16: fuel refilled while away (4 of 5, five hours) banks none of the capped hours: the
+    // tank bought next (maximum 10) starts at 5 of 10.
+    [Fact]
+    public void FuelRefilledWhileAwayBanksNoCappedIntervalsForARaisedMaximum()
+    {
+        Play p = Play.Boot(pl => { pl.playerMakeGuide = 1; pl.playerMond = 50; pl.playerPhy = 4; pl.playerPhyTime = Utils.ConvertDateTimeLong(DateTime.Now) - 5 * 3600; });
+        Assert.Equal("5/5", p.Text("Canvas/TopUI/phy/Text"));
+        p.Do("click Canvas/MainUI/Bot/shop", "click Canvas/ShopUI/Mid/ScrollView/Viewport/Content/item6/child/but", "wait 0.1",
+            "click Canvas/RewardBoxUI(Clone)/bg", "wait 5");
+        Assert.Equal("5/10", p.Text("Canvas/TopUI/phy/Text"));
+        Assert.Equal(5, p.Player.playerPhy);
+    }
 }
