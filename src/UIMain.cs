@@ -215,8 +215,7 @@ public class UIMain : UIBase
             {
                 Transform feixing = transform.Find("feixing");
                 feixing.gameObject.SetActive(true);
-                // Listeners are added without clearing, so each new run of this branch adds
-                // another handler to the same button.
+                feixing.GetComponent<Button>().onClick.RemoveAllListeners();
                 feixing.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     StartCoroutine(DelayBossSpeak(feixing));
@@ -226,6 +225,7 @@ public class UIMain : UIBase
             {
                 Transform qingtianzhu = transform.Find("qingtianzhu");
                 qingtianzhu.gameObject.SetActive(true);
+                qingtianzhu.GetComponent<Button>().onClick.RemoveAllListeners();
                 qingtianzhu.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     StartCoroutine(DelayBossSpeak(qingtianzhu));
@@ -365,9 +365,6 @@ public class UIMain : UIBase
         }
         if (playerMainTask.isFinish == 2)
         {
-            // Records that a reward can be claimed, so closing the popup offers the next quest
-            // instead of rebuilding the menu.
-            mainTaskNext = 1;
             Transform but = maintask.Find("bg/but");
             but.GetComponent<Image>().enabled = (true);
             but.GetComponent<Button>().onClick.RemoveAllListeners();
@@ -406,7 +403,7 @@ public class UIMain : UIBase
         Transform _maintask = transform.Find("Top/maintask");
         MainTaskRed(_maintask);
         // This is reached both from the reward box callback and from the close button. When a
-        // reward was ready, a tip opens and reopens the quest popup. Otherwise Init rebuilds the
+        // reward was claimed, a tip opens and reopens the quest popup. Otherwise Init rebuilds the
         // whole menu.
         if (mainTaskNext == 1)
         {
@@ -433,6 +430,9 @@ public class UIMain : UIBase
         _ui.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
         _ui.GetComponent<RectTransform>().localScale = Vector3.one;
         UnityAction fun = new UnityAction(MainTaskCloseBack);
+        // Records the claim, so closing the reward box offers the next quest instead of
+        // rebuilding the menu.
+        mainTaskNext = 1;
         _ui.GetComponent<UIRewardBox>().Init(3, propDic, fun);
         // The quest id moves forward as soon as the reward box opens, not when it is closed.
         PlayerInfo.Info.AddMainTaskId();
