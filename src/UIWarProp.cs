@@ -54,6 +54,11 @@ public class UIWarProp : MonoBehaviour
             {
                 return;
             }
+            // A chosen prop keeps its tick and its cancel button.
+            if (propIdList.Contains(propItem.propId))
+            {
+                continue;
+            }
             Text num = go.Find("num").GetComponent<Text>();
             num.text = propItem.propNum.ToString();
             Image gou = go.Find("gou").GetComponent<Image>();

@@ -103,4 +103,24 @@ public class HomeFindsTests
         Assert.Equal("5/10", p.Text("Canvas/TopUI/phy/Text"));
         Assert.Equal(5, p.Player.playerPhy);
     }
+
+    // Find 25: a war prop chosen before the war shop is opened from an empty one stays chosen when
+    // the shop closes, and its button then gives it back.
+    [Fact]
+    public void AWarPropChosenBeforeTheWarShopStaysChosenAndIsGivenBackByItsButton()
+    {
+        Play p = Play.Boot();
+        Player player = p.Player;
+        player.playerMakeGuide = 12;
+        File.WriteAllText(p.File("player.json"), JsonUtility.ToJson(player));
+        p.Write("playerWarPropList.json", "{\"warPropList\":[{\"propId\":65,\"propNum\":2},{\"propId\":66,\"propNum\":0},{\"propId\":67,\"propNum\":0}]}");
+        p.Restart();
+        const string level = "Canvas/WarPropUI/level/";
+        p.Do("click Canvas/CheckInUI/bot/but", "click Canvas/MainUI/Bot/start", "wait 3", "click " + level + "0/but", "click " + level + "1/but", "click Canvas/WarShopUI/Bot", "wait 1");
+        Assert.True(p.Find(level + "0/gou").GetComponent<Image>().enabled);
+        Assert.Equal("cancel", p.Find(level + "0/but").GetComponent<Image>().sprite.name);
+        p.Do("click " + level + "0/but");
+        Assert.Equal(2, p.Read<PlayerWarProp>("playerWarPropList.json").warPropList[0].propNum);
+        Assert.Equal("2", p.Text(level + "0/num"));
+    }
 }
