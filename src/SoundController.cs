@@ -15,6 +15,8 @@ using System.Collections.Generic;
 
 			private AudioSource butSound;
 
+			private Coroutine bgFade;
+
 	
 			bool isMusic = true;
 			bool isSound = true;
@@ -157,15 +159,17 @@ using System.Collections.Generic;
 					{
 						bgSound.Play();
 						
-						// StopCoroutine with a fresh enumerator does not stop a fade already
-						// running, so an earlier fade-in can keep raising the volume.
-						StopCoroutine(AddBgValue(bgSound));
 						if(name=="inmenu")
 						{
 							// Menu music starts at 0.3 and rises 0.05 every 0.05 s, reaching full
-							// volume after about 14 steps (0.7 s).
+							// volume after about 14 steps (0.7 s). A fade still running is stopped
+							// first, so only one raises the volume.
 							bgSound.volume = 0.3f;
-							StartCoroutine(AddBgValue(bgSound));
+							if(bgFade != null)
+							{
+								StopCoroutine(bgFade);
+							}
+							bgFade = StartCoroutine(AddBgValue(bgSound));
 						}
 					}
 					else
@@ -201,13 +205,13 @@ using System.Collections.Generic;
 				{
 					return;
 				}
-				// Assumes butSound already has a clip; a null clip throws. Requesting the clip
-				// already loaded does not replay it.
+				// Assumes butSound already has a clip; a null clip throws. The clip is swapped
+				// only when another is asked for, and played on each request.
 				if(!butSound.clip.name.Equals(name))
 				{
 					butSound.clip = audioClipDic[name];
-					butSound.Play();
 				}
+				butSound.Play();
 			}
 			public void ButSoundPlay()
 			{
