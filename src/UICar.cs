@@ -419,8 +419,7 @@ public class UICar : UIBase
                 }
             }
             else {
-                // Unlike the owned case, the main gun image's enabled flag isn't set here, so it
-                // keeps whatever state it had from an earlier refresh.
+                roleHp.Find("role/maingun").GetComponent<Image>().enabled = true;
                 Gun gun = GunManager.getInstance().GetGunById(rolebase.RoleMainGunId);
                 Sprite maingun = Resources.Load<Sprite>("Textures/MainGun/" + gun.GunImageName);
                 roleHp.Find("role/maingun").GetComponent<Image>().sprite = maingun;
