@@ -23,6 +23,7 @@ public class UITask : UIBase
     private GameObject imBut;
 
     private int minOmItem;
+    private Coroutine imDelay;
     private Animation animation;
 
 
@@ -170,7 +171,7 @@ public class UITask : UIBase
         imTarget.GetComponent<Image>().SetNativeSize();
         imTitle.text = taskIm.TaskTitle;
         imTitleValue.text = taskIm.TaskTitle;
-        StartCoroutine(TaskImDelayTime(imTime,imTimeValue,convNow));
+        imDelay = StartCoroutine(TaskImDelayTime(imTime,imTimeValue,convNow));
 
         // TaskCondition must parse as an integer or int.Parse throws here.
         imNum.text = pIm.num + "/" + int.Parse(taskIm.TaskCondition);
@@ -265,7 +266,9 @@ public class UITask : UIBase
             string[] rStr = rewardStr[i].Split(',');
             rewardDic[int.Parse(rStr[0])] = int.Parse(rStr[1]);
         }
-        // Rebuilding switches the section to the waiting countdown and hides the claim button.
+        // Rebuilding switches the section to the waiting countdown and hides the claim button; the
+        // task's own countdown is stopped first.
+        StopCoroutine(imDelay);
         InitTaskIm();
         GameObject rewardGo = Resources.Load("Prefabs/UI/RewardBoxUI") as GameObject;
         GameObject rewardUIGo = Instantiate(rewardGo);
