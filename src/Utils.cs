@@ -120,7 +120,7 @@ public class Utils
         string[] s0 = str.Split(',');
         float[] point = new float[s0.Length];
         for (int i=0; i<s0.Length; i++) {
-            point[i] = float.Parse(s0[i]);
+            point[i] = float.Parse(s0[i], System.Globalization.CultureInfo.InvariantCulture);
         }
         return point;
     }
