@@ -5,6 +5,7 @@ public class RotateTest : MonoBehaviour {
 	public Transform target;
 	// Use this for initialization
 	void Start () {
+		anim = GetComponent<Animation>();
 	}
 	
 	// Update is called once per frame
@@ -28,7 +29,7 @@ public class RotateTest : MonoBehaviour {
 		anim.Play("rato");
 	}
 	/// <summary>
-	/// Same as Paowuxian.GetAngle: signed degrees from a to b, 0 when they are at the same point.
+	/// Signed degrees from a to b, 0 when they are at the same point.
 	/// </summary>
 	float GetAngle(Vector3 a,Vector3 b){
 		b.x -= a.x;
@@ -40,7 +41,7 @@ public class RotateTest : MonoBehaviour {
 		}else if(b.x>0 && b.y>0){
 			num=0;
 		}else if(b.x>0 && b.y==0){
-			return (float)90;
+			return (float)-90;
 		}else if(b.x>0 && b.y<0){
 			num=180;
 		}else if(b.x==0 && b.y<0){
@@ -48,7 +49,7 @@ public class RotateTest : MonoBehaviour {
 		}else if(b.x<0 && b.y<0){
 			num=-180;
 		}else if(b.x<0 && b.y==0){
-			return -90;
+			return 90;
 		}else if(b.x<0 && b.y>0){
 			num=0;
 		}
