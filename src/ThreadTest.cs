@@ -32,9 +32,9 @@ public class ThreadTest : MonoBehaviour {
 		for( int i=0; i<10; ++i ) {
 			Debug.Log(i);
 			Thread.Sleep(1000);
-			if (i == 8) {
-				// ResetAbort only acts while an abort is pending, so at other times this call
-				// throws.
+			if (i == 8 && (Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) != 0) {
+				// ResetAbort only acts while an abort is pending and throws at other times, so it is
+				// called only then.
 				Thread.ResetAbort ();
 			}
 		}
