@@ -10,12 +10,10 @@ class GribXml {
 	private XmlDocument xmlDoc;
 	private XmlNode xmlRoot;
 	private XmlElement xmlBundle;
-	private string path = "/Android/grib.xml";
+	private string path;
 
 	public  void Open(){
-		// Open prefixes the path each time it runs, so a second Open on the same instance doubles
-		// the folder part.
-		path=Application.streamingAssetsPath+path;
+		path=Application.streamingAssetsPath+"/Android/grib.xml";
 		xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
 		if (File.Exists( path )) {
