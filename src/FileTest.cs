@@ -71,6 +71,7 @@ public class FileTest : MonoBehaviour {
 				str8=read.text;
 			}
 		}
+		read.Dispose();
 	}
 	void OnGUI(){
 		GUI.Label(new Rect(10,10,100,30),str1);

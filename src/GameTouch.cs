@@ -15,8 +15,7 @@ public class GameTouch : MonoBehaviour {
     public static bool IsTouching(Touch touch) {
         if(touch.phase == TouchPhase.Began ||
            touch.phase == TouchPhase.Moved ||
-           touch.phase == TouchPhase.Stationary ||
-           touch.phase == TouchPhase.Ended) {
+           touch.phase == TouchPhase.Stationary) {
             return true;
         }
         return false;   

@@ -48,7 +48,7 @@ public class StreamFile
     /// <returns>The inset.</returns>
     /// <param name="str">String.要进行操作的字符</param>
     public static string StringInsert(string str){
-        str.Replace("p","{\\n");
+        str = str.Replace("p","{\\n");
         return str;
     }
 
