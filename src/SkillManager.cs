@@ -63,13 +63,13 @@ public class SkillManager : MonoBehaviour {
 		float f = 0;
 
 		if (skill.SkillType == 1) {
-			float v = float.Parse (skillAdd);
+			float v = float.Parse (skillAdd, System.Globalization.CultureInfo.InvariantCulture);
 			f = num * v;
 		} else if(skill.SkillType == 2){
-			float v = float.Parse (skillAdd);
+			float v = float.Parse (skillAdd, System.Globalization.CultureInfo.InvariantCulture);
 			f = num * v;
 		}else if(skill.SkillType == 4){
-			f = float.Parse (skillAdd);
+			f = float.Parse (skillAdd, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		return f;

@@ -6,7 +6,8 @@ using Xunit;
 /// </summary>
 public class ToolFindsTests
 {
-    // Find 30: Utils.PointToPointAbleFloat reads the point table's float lists (here the road speed).
+    // Find 30: Utils.PointToPointAbleFloat reads the point table's float lists (here the road speed); the
+    // same for the car's skills (here the first car's money bonus, "0.1").
     [Fact]
     public void TheRoadSpeedOfAPointIsReadFromItsDotDecimalDataOnADeviceThatWritesDecimalCommas()
     {
@@ -20,6 +21,7 @@ public class ToolFindsTests
         {
             p.Do("click Canvas/MainUI/Bot/start", "wait 3", "touch 360 300", "wait 1");
             Assert.Equal(4.5f, MapMove.map._Speed);
+            Assert.Equal(0.1f, SkillSpawner.spawn._AddMoney);
         }
         finally
         {
