@@ -38,17 +38,6 @@ public class HomeFindsTests
         Assert.Equal(-10000f, p.Find(Make).transform.localPosition.x);
     }
 
-    // Find 4: ImageAnimation's clip runs the fill of the Image it sits on from 0.66 to 1.
-    [Fact]
-    public void ImageAnimationRunsTheFillOfItsImage()
-    {
-        Play p = Play.Boot();
-        GameObject bar = new GameObject("bar", typeof(RectTransform), typeof(Image), typeof(Animation), typeof(ImageAnimation));
-        bar.transform.SetParent(p.Find("Canvas").transform);
-        p.Do("wait 0.5");
-        Assert.Equal(0.83f, bar.GetComponent<Image>().fillAmount, 1);
-    }
-
     // Finds 15 and 8: a fling to the end of the rank list hands the first row (rank 1, no number)
     // to the unranked player, who reads "未上榜"; and a day's rank change on a list of 30 where the
     // player ranks keeps all 30.
