@@ -656,8 +656,8 @@ public class RoleObj : GameTouch
 			t_citie+=SkillSpawner.spawn._AddCitie;
 		}
 		
-		// The delay of 0 makes the first tick run at once; each tick removes 0.02 s.
 		CancelInvoke("UpdateCitie");
+		// The delay of 0 makes the first tick run at once; each tick removes 0.02 s.
 		InvokeRepeating("UpdateCitie",0,0.02f);
 	}
 	/// <summary>
