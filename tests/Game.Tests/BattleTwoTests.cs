@@ -53,6 +53,8 @@ public class BattleTwoTests
     static int Score(Play p) => int.Parse(p.Text("Canvas/Player/IntegralText"));
     static bool Firing(Play p) => p.Find("roleParent/role/MainGun").GetComponent<GunObj>().IsInvoking("CreateShoot");
     static bool Flying(Play p) => p.Find("roleParent/role").GetComponent<RoleObj>().GetBfly();
+    // A drop put on the car, as a rock breaking there would leave it: the car picks it up.
+    static void Drop(Play p, int id) => PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 0.3f, 0f), id);
     static int Running() => JewelSpawner.spawn.JewelScriptDic.Values.Sum(l => l.Count(j => j.getJewelState() != 0));
     static IEnumerable<JewelObj> Rocks(int id) => JewelSpawner.spawn.JewelScriptDic.Values.SelectMany(l => l).Where(j => j.getJewelState() != 0 && j.jewel.JewelId == id);
     static IEnumerable<T> Live<T>(Func<GameObject, T> pick) where T : class => Engine.Roots.Select(pick).Where(t => t != null);
@@ -162,7 +164,7 @@ public class BattleTwoTests
         p.Do("touch 360 1000");
         Assert.True(Until(p, () => p.Find("bigBoss") != null && p.Find("bigBoss").GetComponentInChildren<JewelObj>().enabled, 25));
         // Firepower (9 s) from a drop put on the car: the main gun fires two shots at a time, both into the boss.
-        PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 0.3f, 0f), 10);
+        Drop(p, 10);
         Assert.True(Until(p, () => OnScreen(p, "Canvas/WarWinUI"), 20));
         Assert.Single(GameController.controller.GetPlayerJewelList(), j => j.name == "巨石怪");
     }
@@ -206,7 +208,7 @@ public class BattleTwoTests
         PlayerMainTask task = SavedMainTask(p);
         Assert.Equal((9, 1, 2), (task.type, task.num, task.isFinish));
         // A charge (3 s) picked up now, as a rock breaking on the car drops it, runs out before the pillar.
-        PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 0.3f, 0f), 68);
+        Drop(p, 68);
         p.Do("wait 0.1");
         // Meanwhile the car rams the rocks and pushes them away. One that ends early, as the pillar's end ends them all,
         // is not ended again once reused.
@@ -392,7 +394,7 @@ public class BattleTwoTests
         // Each drop is put on the car, as a rock breaking there would: a drone (10 s), a magnet (5 s), a charge (3 s).
         Action<int> pick = id =>
         {
-            PropSpawner.spawn.CreateProp(p.Find("roleParent").transform.position + new Vector3(0f, 0.3f, 0f), id);
+            Drop(p, id);
             p.Do("wait 0.1");
         };
         pick(28);
