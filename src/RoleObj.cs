@@ -15,7 +15,7 @@ public class RoleObj : GameTouch
 	private GunObj sceGunObj;
 	//坦克的动画对象
 	private Animation anim;
-	private Animator animtor;
+	private Animator animator;
 	private Camera camera;
 	private CameraObj cameraObj;
 	private SpriteRenderer bgRender;
@@ -86,7 +86,7 @@ public class RoleObj : GameTouch
 
 	void Awake(){
 		anim = GetComponent<Animation>();
-		animtor = GetComponent<Animator>();
+		animator = GetComponent<Animator>();
 		camera = GameObject.Find("MainCamera").GetComponent<Camera>();
 		cameraObj = GameObject.Find("MainCamera").GetComponent<CameraObj>();
 		roleBase = PlayerInfo.Info.GetRoleBase(-1);
@@ -147,8 +147,8 @@ public class RoleObj : GameTouch
 		// Revive puts the vehicle back at the centre, on the current row.
 		parent.position = new Vector3(0,midY,0);
 		bFly = false;
-		animtor.SetInteger("sta",0);
-		StopCoroutine (RoleFlyDalay (0));
+		animator.SetInteger("sta",0);
+		StopCoroutine (RoleFlyDelay (0));
 	}
 
 	public int GetReady(){
@@ -371,8 +371,8 @@ public class RoleObj : GameTouch
 					roleState = RoleState.SUP;
 					bgRender.enabled = true;
 
-					animtor.SetInteger("sta",2);
-					RuntimeAnimatorController rac=animtor.runtimeAnimatorController;
+					animator.SetInteger("sta",2);
+					RuntimeAnimatorController rac=animator.runtimeAnimatorController;
 					float toTime = AnimatorRunTime ("role_move_other");
 					StartCoroutine(RoleAnimBack(toTime,"role_move_other"));
 					StartCoroutine(GetQingtianzhu());
@@ -494,7 +494,7 @@ public class RoleObj : GameTouch
 
 	private IEnumerator RoleAnimBack(float t,string name){
 		yield return new WaitForSeconds(t);
-		animtor.SetInteger("sta",0);
+		animator.SetInteger("sta",0);
 		// Only the level-end clip leads to a win; other clips just return the animator to state 0.
 		if(name=="role_move_end"){
 			Timer.timer.GameWin();
@@ -505,7 +505,7 @@ public class RoleObj : GameTouch
 	 * */
 	private float AnimatorRunTime(string name){
 		// Returns 0 when the clip is not found, so a wait on it ends almost at once.
-		RuntimeAnimatorController rac=animtor.runtimeAnimatorController;
+		RuntimeAnimatorController rac=animator.runtimeAnimatorController;
 		AnimationClip[] clips=rac.animationClips;
 		if(clips==null || clips.Length<=0)
 			return 0f;
@@ -531,10 +531,10 @@ public class RoleObj : GameTouch
 			}
 			UIController.ui.SetEffectTitle(3);
 			
-			animtor.SetInteger("sta",1);
-			RuntimeAnimatorController rac=animtor.runtimeAnimatorController;
+			animator.SetInteger("sta",1);
+			RuntimeAnimatorController rac=animator.runtimeAnimatorController;
 			float toTime = AnimatorRunTime ("role_jump_new");
-			StartCoroutine(RoleFlyDalay(toTime));
+			StartCoroutine(RoleFlyDelay(toTime));
 			GameController.controller.AddJewelNum(14);
 			TaskSpawner.spawn.AddMainTask(10,1);
 		}
@@ -545,7 +545,7 @@ public class RoleObj : GameTouch
 	/// props within 5 units are pulled toward the vehicle. Everything is undone when the jump clip
 	/// finishes.
 	/// </summary>
-	IEnumerator RoleFlyDalay(float t){
+	IEnumerator RoleFlyDelay(float t){
 		leftWingObj.Init();
 		rightWingObj.Init();
 		int newLayer=LayerMask.NameToLayer("Default");
@@ -558,7 +558,7 @@ public class RoleObj : GameTouch
 		bFly = true;
 		float shiye = 5;
 
-		AnimatorStateInfo animatorInfo = animtor.GetCurrentAnimatorStateInfo(0);
+		AnimatorStateInfo animatorInfo = animator.GetCurrentAnimatorStateInfo(0);
 		while(true) {
 			yield return new WaitForSeconds (0.02f);
 			List<PropObj> ps = PropSpawner.spawn.GetAllPropObj ();
@@ -572,7 +572,7 @@ public class RoleObj : GameTouch
 					prop.SetNomalVec(pp.normalized);
 				}
 			}
-			animatorInfo = animtor.GetCurrentAnimatorStateInfo(0);
+			animatorInfo = animator.GetCurrentAnimatorStateInfo(0);
 			// The IsName check keeps the loop running until the animator has actually entered the
 			// jump state. Without it, a finished previous state with normalizedTime at or above 1
 			// would end the flight at once. A revive clears bFly and ends the flight too.
@@ -591,7 +591,7 @@ public class RoleObj : GameTouch
 		
 		bFly = false;
 		MapMove.map._AddSpeed = 0;
-		animtor.SetInteger("sta",0);
+		animator.SetInteger("sta",0);
 		mainGunObj.AgainBulletShot();
 		sceGunObj.AgainBulletShot();
 		UIController.ui.AddWingPropCount(0);
@@ -1110,8 +1110,8 @@ public class RoleObj : GameTouch
 		// has passed.
 		parent.position = new Vector3 (0, parent.position.y, parent.position.z);
 		cameraObj.GameEnd ();
-		animtor.SetInteger("sta",3);
-		RuntimeAnimatorController rac=animtor.runtimeAnimatorController;
+		animator.SetInteger("sta",3);
+		RuntimeAnimatorController rac=animator.runtimeAnimatorController;
 		float toTime = AnimatorRunTime ("role_move_end");
 		StartCoroutine(RoleAnimBack(toTime,"role_move_end"));
 	}
