@@ -218,19 +218,19 @@ public class RoleObj : GameTouch
 				}
 				
 			}
-			Vector3 screenPosOld = Camera.main.ScreenToWorldPoint(new Vector3(oldTouch.x,oldTouch.y,0));
-			Vector3 screenPosNow = Camera.main.ScreenToWorldPoint(new Vector3(gesture.position.x,gesture.position.y,0));
+			Vector3 worldPosOld = Camera.main.ScreenToWorldPoint(new Vector3(oldTouch.x,oldTouch.y,0));
+			Vector3 worldPosNow = Camera.main.ScreenToWorldPoint(new Vector3(gesture.position.x,gesture.position.y,0));
 			
 			// oldTouch is advanced on every event, so each move uses the drag since the last event
 			// rather than since the touch began.
 			oldTouch = gesture.position;
-			Vector2 sceenPos = camera.WorldToScreenPoint(parent.position);
+			Vector2 screenPosBefore = camera.WorldToScreenPoint(parent.position);
 			// The vehicle moves 10% more than the finger: a drag of 1 world unit moves it 1.1.
-			parent.position += (screenPosNow-screenPosOld)*1.1f;
+			parent.position += (worldPosNow-worldPosOld)*1.1f;
 			// With width 6.2, x stays within ±3.1. Both y bounds are midY, so vertical drags are
 			// dropped and y stays on the current row.
 			parent.position = new Vector3(Mathf.Clamp(parent.position.x,-width*0.5f,width*0.5f),Mathf.Clamp(parent.position.y,midY,midY),0);
-			Vector2 sceenPos1 = camera.WorldToScreenPoint(parent.position);
+			Vector2 screenPosAfter = camera.WorldToScreenPoint(parent.position);
 		}
 		
 	}
@@ -254,7 +254,7 @@ public class RoleObj : GameTouch
 			if(roleState!=RoleState.SUP){
 				roleState = RoleState.ANIMATION;
 			}
-			AnimationState state = (AnimationState)anim["role_left"];
+			AnimationState state = anim["role_left"];
 			StartCoroutine(EndAnimation(state.length));
 		}
 
@@ -271,7 +271,7 @@ public class RoleObj : GameTouch
 			if(roleState!=RoleState.SUP){
 				roleState = RoleState.ANIMATION;
 			}
-			AnimationState state = (AnimationState)anim["role_right"];
+			AnimationState state = anim["role_right"];
 			StartCoroutine(EndAnimation(state.length));
 		}
 	}
