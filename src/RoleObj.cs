@@ -565,11 +565,11 @@ public class RoleObj : GameTouch
 			for(int i=0;i<ps.Count;i++){
 				PropObj prop = ps[i];
 				int state = prop._State;
-				float temp = Vector3.Distance(transform.position,prop.transform.position);
-				if(state!=0&&temp<=shiye){
+				float distance = Vector3.Distance(transform.position,prop.transform.position);
+				if(state!=0&&distance<=shiye){
 					prop._State=2;
-					Vector3 pp = transform.position-prop.transform.position;
-					prop.SetNomalVec(pp.normalized);
+					Vector3 toRole = transform.position-prop.transform.position;
+					prop.SetNomalVec(toRole.normalized);
 				}
 			}
 			animatorInfo = animator.GetCurrentAnimatorStateInfo(0);
@@ -678,11 +678,11 @@ public class RoleObj : GameTouch
 		for(int i=0;i<ps.Count;i++){
 			PropObj prop = ps[i];
 			int state = prop._State;
-			float temp = Vector3.Distance(transform.position,prop.transform.position);
-			if(state!=0&&temp<=shiye){
+			float distance = Vector3.Distance(transform.position,prop.transform.position);
+			if(state!=0&&distance<=shiye){
 				prop._State=2;
-				Vector3 pp = transform.position-prop.transform.position;
-				prop.SetNomalVec(pp.normalized);
+				Vector3 toRole = transform.position-prop.transform.position;
+				prop.SetNomalVec(toRole.normalized);
 			}
 		}
 		if(t_citie<=0){
@@ -700,11 +700,11 @@ public class RoleObj : GameTouch
 		for(int i=0;i<ps.Count;i++){
 			PropObj prop = ps[i];
 			int state = prop._State;
-			float temp = Vector3.Distance(transform.position,prop.transform.position);
-			if(state!=0&&temp<=shiye){
+			float distance = Vector3.Distance(transform.position,prop.transform.position);
+			if(state!=0&&distance<=shiye){
 				prop._State=2;
-				Vector3 pp = transform.position-prop.transform.position;
-				prop.SetNomalVec(pp.normalized);
+				Vector3 toRole = transform.position-prop.transform.position;
+				prop.SetNomalVec(toRole.normalized);
 			}
 		}
 		if(t_citie<=0){
@@ -738,11 +738,11 @@ public class RoleObj : GameTouch
 		for(int i=0;i<ps.Count;i++){
 			PropObj prop = ps[i];
 			int state = prop._State;
-			float temp = Vector3.Distance(transform.position,prop.transform.position);
-			if(state!=0&&temp<=shiye){
+			float distance = Vector3.Distance(transform.position,prop.transform.position);
+			if(state!=0&&distance<=shiye){
 				prop._State=2;
-				Vector3 pp = transform.position-prop.transform.position;
-				prop.SetNomalVec(pp.normalized);
+				Vector3 toRole = transform.position-prop.transform.position;
+				prop.SetNomalVec(toRole.normalized);
 			}
 		}
 		if(newt_citie<=0){
