@@ -482,11 +482,11 @@ public class RoleObj : GameTouch
 				}
 				propObj.PropDisable();
 				if (!bFly) {
-					string pro = propObj.GetProp ().PropAdd;
+					string propAdd = propObj.GetProp ().PropAdd;
 					// PropAdd holds a number followed by one trailing character, which is cut off
 					// before parsing. An empty PropAdd makes Substring throw.
-					string profloat = pro.Substring (0, pro.Length - 1);
-					RoleEffectSpawner.spawner.CreateRoleEffect (propObj.GetProp ().PropType, profloat);
+					string amount = propAdd.Substring (0, propAdd.Length - 1);
+					RoleEffectSpawner.spawner.CreateRoleEffect (propObj.GetProp ().PropType, amount);
 				}
 			}
 		}
@@ -600,11 +600,10 @@ public class RoleObj : GameTouch
 	
 	void AddBlood(Prop p){
 		
-		string newName = p.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
+		string propAdd = p.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
 		// The parsed value is a percentage: 50 becomes 0.5 of full health.
-		float temp = float.Parse(nn)*0.01f;
-		UIController.ui.RoleAddBlood(temp);
+		UIController.ui.RoleAddBlood(float.Parse(amount)*0.01f);
 	}
 	
 	IEnumerator GetQingtianzhu(){
@@ -648,10 +647,10 @@ public class RoleObj : GameTouch
 	
 	
 	void AddCiTie(Prop p){
-		string newName = p.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
+		string propAdd = p.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
 		
-		t_citie = float.Parse(nn);
+		t_citie = float.Parse(amount);
 		if(SkillSpawner.spawn!=null){
 			t_citie+=SkillSpawner.spawn._AddCitie;
 		}
@@ -717,11 +716,11 @@ public class RoleObj : GameTouch
 	//新手引导
 	public void NewAddCiTie(int propId){
 		Prop prop = PropManager.getInstance().GetPropById(propId);
-		string newName = prop.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
-		RoleEffectSpawner.spawner.CreateRoleEffect(prop.PropType,nn);
+		string propAdd = prop.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
+		RoleEffectSpawner.spawner.CreateRoleEffect(prop.PropType,amount);
 		
-		newt_citie = float.Parse(nn);
+		newt_citie = float.Parse(amount);
 		if(SkillSpawner.spawn!=null){
 			newt_citie+=SkillSpawner.spawn._AddCitie;
 		}
@@ -753,9 +752,9 @@ public class RoleObj : GameTouch
 	void AddHuoLi(Prop p){
 		mainGunObj.SetShootChilds("2");
 		
-		string newName = p.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
-		t_huoli = float.Parse(nn);
+		string propAdd = p.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
+		t_huoli = float.Parse(amount);
 		CancelInvoke("UpdateHuoLi");
 		InvokeRepeating("UpdateHuoLi",0,0.02f);
 	}
@@ -781,10 +780,10 @@ public class RoleObj : GameTouch
 		Prop prop = PropManager.getInstance().GetPropById(propId);
 		mainGunObj.SetShootChilds("2");
 
-		string newName = prop.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
-		RoleEffectSpawner.spawner.CreateRoleEffect(prop.PropType,nn);
-		newt_huoli = float.Parse(nn);
+		string propAdd = prop.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
+		RoleEffectSpawner.spawner.CreateRoleEffect(prop.PropType,amount);
+		newt_huoli = float.Parse(amount);
 		InvokeRepeating("NewUpdateHuoLi",0,0.02f);
 	}
 	void NewUpdateHuoLi(){
@@ -827,10 +826,10 @@ public class RoleObj : GameTouch
 		cameraObj.CameraJitter();
 		UIController.ui.SetEffectTitle(1);
 
-		string newName = p.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
+		string propAdd = p.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
 		
-		t_chongfeng = float.Parse(nn);
+		t_chongfeng = float.Parse(amount);
 		if(SkillSpawner.spawn!=null){
 			t_chongfeng+=SkillSpawner.spawn._AddWudi;
 		}
@@ -869,10 +868,10 @@ public class RoleObj : GameTouch
 	//新手引导
 	public void NewAddChongfeng(int propId){
 		Prop prop = PropManager.getInstance().GetPropById(propId);
-		string newName = prop.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
-		RoleEffectSpawner.spawner.CreateRoleEffect(prop.PropType,nn);
-		newt_chongfeng = float.Parse(nn);
+		string propAdd = prop.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
+		RoleEffectSpawner.spawner.CreateRoleEffect(prop.PropType,amount);
+		newt_chongfeng = float.Parse(amount);
 		if(SkillSpawner.spawn!=null){
 			newt_chongfeng+=SkillSpawner.spawn._AddWudi;
 		}
@@ -945,15 +944,15 @@ public class RoleObj : GameTouch
 		if(PlayerInfo.Info.GetPlayer().playerFlyGunId ==0){
 			return ;
 		}
-		string newName = p.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
+		string propAdd = p.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
 		FlyGunObj fly = null;
 		// The first free drone gets the prop's duration. Otherwise the drone with the least time
 		// left is chosen.
 		float xTime = 10000;
 		foreach(var flyPair in flyGunChild){
 			if(flyPair.Value<=0){
-				flyGunChild[flyPair.Key] = float.Parse(nn);
+				flyGunChild[flyPair.Key] = float.Parse(amount);
 				fly = flyPair.Key;
 				xTime = 0;
 				break;
@@ -970,7 +969,7 @@ public class RoleObj : GameTouch
 		fly.Init (PlayerInfo.Info.GetPlayer().playerFlyGunId);
 		if(xTime>0){
 			// The busy drone starts over with the new time on the countdown it already runs.
-			flyGunChild[fly] = float.Parse(nn);
+			flyGunChild[fly] = float.Parse(amount);
 		}else{
 			StartCoroutine(UpdateWurenji(fly));
 		}
@@ -989,9 +988,9 @@ public class RoleObj : GameTouch
 	
 	//添加双倍
 	void AddShuangbei(Prop p){
-		string newName = p.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
-		t_shuangbei = float.Parse(nn);
+		string propAdd = p.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
+		t_shuangbei = float.Parse(amount);
 		CancelInvoke("UpdateShuangbei");
 		InvokeRepeating("UpdateShuangbei",0,0.02f);
 	}
@@ -1006,9 +1005,9 @@ public class RoleObj : GameTouch
 	
 	//有闪烁动画
 	void AddTanliDun(Prop p){
-		string newName = p.PropAdd;
-		string nn = newName.Substring(0,newName.Length-1);
-		t_tanlidun = float.Parse(nn);
+		string propAdd = p.PropAdd;
+		string amount = propAdd.Substring(0,propAdd.Length-1);
+		t_tanlidun = float.Parse(amount);
 		CancelInvoke("UpdateTanliDun");
 		InvokeRepeating("UpdateTanliDun",0,0.02f);
 	}
