@@ -358,13 +358,13 @@ public class RoleObj : GameTouch
 
 			//金刚不坏
 			if(t_qingtianzhu<=0){
-				float xx = collision.transform.position.x - transform.position.x;
-				float yy = collision.transform.position.y - transform.position.y;
+				float offsetX = collision.transform.position.x - transform.position.x;
+				float offsetY = collision.transform.position.y - transform.position.y;
 
 				// A type 1111 jewel hit from the front (less than 1 unit apart horizontally and
 				// above the vehicle) starts pillar mode: guns stop, the vehicle becomes
 				// invulnerable and the jewel is consumed.
-				if(jewelObj.jewel.JewelType==1111&&Mathf.Abs(xx)<1&&yy>0){
+				if(jewelObj.jewel.JewelType==1111&&Mathf.Abs(offsetX)<1&&offsetY>0){
 					UIController.ui.SetEffectTitle(2);
 					mainGunObj.CancelBulletShot();
 					sceGunObj.CancelBulletShot();
@@ -949,17 +949,17 @@ public class RoleObj : GameTouch
 		FlyGunObj fly = null;
 		// The first free drone gets the prop's duration. Otherwise the drone with the least time
 		// left is chosen.
-		float xTime = 10000;
+		float leastTime = 10000;
 		foreach(var flyPair in flyGunChild){
 			if(flyPair.Value<=0){
 				flyGunChild[flyPair.Key] = float.Parse(amount);
 				fly = flyPair.Key;
-				xTime = 0;
+				leastTime = 0;
 				break;
 			}else{
-				if(flyPair.Value<xTime){
+				if(flyPair.Value<leastTime){
 					fly = flyPair.Key;
-					xTime = flyPair.Value ;
+					leastTime = flyPair.Value ;
 				}
 				
 			}
@@ -967,20 +967,20 @@ public class RoleObj : GameTouch
 		}
 	
 		fly.Init (PlayerInfo.Info.GetPlayer().playerFlyGunId);
-		if(xTime>0){
+		if(leastTime>0){
 			// The busy drone starts over with the new time on the countdown it already runs.
 			flyGunChild[fly] = float.Parse(amount);
 		}else{
 			StartCoroutine(UpdateWurenji(fly));
 		}
 	}
-	IEnumerator UpdateWurenji(FlyGunObj obj){
+	IEnumerator UpdateWurenji(FlyGunObj flyGunObj){
 		while(true){
 			yield return new WaitForSeconds (0.02f);
-			flyGunChild[obj] -= 0.02f;
+			flyGunChild[flyGunObj] -= 0.02f;
 			
-			if(flyGunChild[obj]<=0){
-				obj.FlyGunDisable();
+			if(flyGunChild[flyGunObj]<=0){
+				flyGunObj.FlyGunDisable();
 				break;
 			}
 		}
