@@ -29,7 +29,7 @@ using UnityEngine.Events;
 			private Transform propBut;
 			private List<int> propIdList = new List<int>();
 		
-			private int rebirhtCount = 0;
+			private int rebirthCount = 0;
 
 int wingCount = 0;
 			private Transform wingbg;
@@ -299,7 +299,7 @@ int wingCount = 0;
 					Timer.timer.GameLost();
 				}
 			}
-			public void RoleRebirhtBlood()
+			public void RoleRebirthBlood()
 			{
 				roleBlood.fillAmount = 1;
 				nowBlood = maxBlood;
@@ -682,10 +682,10 @@ int wingCount = 0;
 				irick.GetComponent<UIWarEnd>().Init(iMoney,iMond,(int)integral,iDistance,end);
 			}
 
-			public int RebirhtCount
+			public int RebirthCount
 			{
-				get{return rebirhtCount;}
-				set{rebirhtCount = value;}
+				get{return rebirthCount;}
+				set{rebirthCount = value;}
 			}
 
 			public void GameLost()
@@ -697,7 +697,7 @@ int wingCount = 0;
 				irick.GetComponent<RectTransform>().localPosition = Vector3.zero;
 				irick.GetComponent<RectTransform>().localScale = Vector3.one;
 
-				irick.GetComponent<UIWarRebirht>().Init(rebirhtCount);
+				irick.GetComponent<UIWarRebirht>().Init(rebirthCount);
 			}
 			void TryAgain()
 			{

@@ -59,8 +59,8 @@ public class UIWarRebirht : MonoBehaviour
        
         PlayerInfo.Info.CutPlayerMond(price[count]);
         GameController.controller.RemoveObj();
-        UIController.ui.RebirhtCount++;
-        UIController.ui.RoleRebirhtBlood();
+        UIController.ui.RebirthCount++;
+        UIController.ui.RoleRebirthBlood();
         Timer.timer.GameGoOn();
         transform.localPosition = new Vector3(-10000, -10000, 0);
         bClose = true;
