@@ -340,7 +340,7 @@ int wingCount = 0;
 				bossIn.SetIntegral(integral);
 
 				// isBoss guards the boss sequence so it starts only once; spawners are stopped
-				// before the warning and CreatBoss runs two seconds later.
+				// before the warning and CreateBoss runs two seconds later.
 				if(integral > GameController.controller.pointAble.PointBossValue && !Timer.timer.isBoss)
 				{
 					Timer.timer.isBoss = true;
@@ -381,7 +381,7 @@ int wingCount = 0;
 				
 				BossWarning.GetComponent<Animation>().Play();
 				
-				Invoke("CreatBoss",2);
+				Invoke("CreateBoss",2);
 			}
 
 			public void BossWarningUI(string pName, Sprite pIcon = null)
@@ -425,7 +425,7 @@ int wingCount = 0;
 			}
 
 
-			void CreatBoss()
+			void CreateBoss()
 			{
 				BossWarning.localPosition = new Vector3(-10000,-10000,0);
 
@@ -461,7 +461,7 @@ int wingCount = 0;
 
 				JewelObj jObj = JewelSpawner.spawn.CreateJewelBossObj();
 				// Cancels any remaining pending boss spawn so only one boss is created.
-				CancelInvoke("CreatBoss");
+				CancelInvoke("CreateBoss");
 
 				bossIn.CloseSpeak();
 				return jObj;
