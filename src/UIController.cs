@@ -309,8 +309,7 @@ int wingCount = 0;
 			public void RoleAddBlood(float add)
 			{
 				// add is a fraction of max health; 0.25 restores 25%, capped at full.
-				float add1 = maxBlood*add;
-				nowBlood += add1;
+				nowBlood += maxBlood*add;
 				nowBlood = nowBlood > maxBlood?maxBlood:nowBlood;
 				roleBlood.fillAmount = nowBlood / maxBlood;
 			}
@@ -633,13 +632,13 @@ int wingCount = 0;
 					PlayerInfo.Info.AddPlayerPoint();
 				}
 
-				GameObject ick = Resources.Load("Prefabs/UI/WarEndUI")as GameObject;
-				GameObject irick =Instantiate(ick);
+				GameObject prefab = Resources.Load("Prefabs/UI/WarEndUI")as GameObject;
+				GameObject warEndUI =Instantiate(prefab);
 				
-				irick.transform.SetParent(transform,true);
+				warEndUI.transform.SetParent(transform,true);
 				
-				irick.GetComponent<RectTransform>().localPosition = Vector3.zero;
-				irick.GetComponent<RectTransform>().localScale = Vector3.one;
+				warEndUI.GetComponent<RectTransform>().localPosition = Vector3.zero;
+				warEndUI.GetComponent<RectTransform>().localScale = Vector3.one;
 
 				int iskillt = SkillManager.getInstance().GetSkillTypeById(PlayerInfo.Info.GetRoleBase().RoleOSkillId);
 				int iTotalMoney1 = 0;
@@ -659,7 +658,7 @@ int wingCount = 0;
 				PlayerInfo.Info.AddPlayerMoney(iMoney);
 				PlayerInfo.Info.AddPlayerMond(iMond);
 
-				Transform expb = irick.transform.Find("bg/exp");
+				Transform expb = warEndUI.transform.Find("bg/exp");
 				// If both experience values are integers, this division truncates and the bar
 				// shows 0 until full.
 				expb.GetComponent<Image>().fillAmount = PlayerInfo.Info.GetPlayer().playerExp / PlayerBaseManager.getInstance().GetPlayerBaseById(PlayerInfo.Info.GetPlayer().playerLevel).PlayerExp;
@@ -679,7 +678,7 @@ int wingCount = 0;
 
 				int iDistance = (int)GameController.controller._RoleDistance;
 				
-				irick.GetComponent<UIWarEnd>().Init(iMoney,iMond,(int)integral,iDistance,end);
+				warEndUI.GetComponent<UIWarEnd>().Init(iMoney,iMond,(int)integral,iDistance,end);
 			}
 
 			public int RebirthCount
@@ -690,14 +689,14 @@ int wingCount = 0;
 
 			public void GameLost()
 			{
-				GameObject ick = Resources.Load("Prefabs/UI/WarRebirthUI")as GameObject;
+				GameObject prefab = Resources.Load("Prefabs/UI/WarRebirthUI")as GameObject;
 
-				GameObject irick =Instantiate(ick);
-				irick.transform.SetParent(transform,true);
-				irick.GetComponent<RectTransform>().localPosition = Vector3.zero;
-				irick.GetComponent<RectTransform>().localScale = Vector3.one;
+				GameObject warRebirthUI =Instantiate(prefab);
+				warRebirthUI.transform.SetParent(transform,true);
+				warRebirthUI.GetComponent<RectTransform>().localPosition = Vector3.zero;
+				warRebirthUI.GetComponent<RectTransform>().localScale = Vector3.one;
 
-				irick.GetComponent<UIWarRebirht>().Init(rebirthCount);
+				warRebirthUI.GetComponent<UIWarRebirht>().Init(rebirthCount);
 			}
 			void TryAgain()
 			{
