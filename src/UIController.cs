@@ -420,13 +420,13 @@ int wingCount = 0;
 			IEnumerator UIDisable(Transform trans)
 			{
 				yield return new WaitForSeconds(1);
-				trans.localPosition = new Vector3(-10000,-10000,0);
+				trans.localPosition = disablePos;
 			}
 
 
 			void CreateBoss()
 			{
-				BossWarning.localPosition = new Vector3(-10000,-10000,0);
+				BossWarning.localPosition = disablePos;
 
 				JewelObj jObj = CreateBossDelay();
 				// Boss and its gun stay frozen until the boss speech closes, then are enabled and
