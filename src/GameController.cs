@@ -156,15 +156,15 @@ public class GameController : MonoBehaviour {
 		// index 0 for 1-50, 1 for 51-80 and 2 for 81-100. A roll above the last threshold falls
 		// back to index 0.
 		int index = 0;
-		int num = UnityEngine.Random.Range (1, 101);
+		int roll = UnityEngine.Random.Range (1, 101);
 		for (int i = 0; i < pointAble.PointJewelMay [iStage].Count; i++) {
-			if (i == 0 && num <= pointAble.PointJewelMay [iStage] [i]) {
+			if (i == 0 && roll <= pointAble.PointJewelMay [iStage] [i]) {
 				index = i;
 				break;
 			} else {
 				if (i != 0 && 
-					num > pointAble.PointJewelMay [iStage] [i-1]
-					&& num <= pointAble.PointJewelMay [iStage] [i]) {
+					roll > pointAble.PointJewelMay [iStage] [i-1]
+					&& roll <= pointAble.PointJewelMay [iStage] [i]) {
 					index = i;
 					break;
 				}
