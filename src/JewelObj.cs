@@ -65,8 +65,8 @@ public class JewelObj : MonoBehaviour
     /// The boss patrols among these three points, moving back and forth.
     /// </summary>
     private Vector3[] bossPos = new Vector3[] { new Vector3(-1.5f, 5f, 0f), new Vector3(0, 3f, 0), new Vector3(1.5f, 5f, 0) };
-    private int bossPosLength;
-    private int leng = 1;
+    private int bossPosIndex;
+    private int bossPosStep = 1;
 
     private void Awake()
     {
@@ -87,20 +87,20 @@ public class JewelObj : MonoBehaviour
             {
                 // This only changes when MoveTowards lands exactly on the point, which it does
                 // once the remaining distance is under one step.
-                if (parentTran.position == bossPos[bossPosLength])
+                if (parentTran.position == bossPos[bossPosIndex])
                 {
-                    if (bossPosLength == 0)
+                    if (bossPosIndex == 0)
                     {
-                        leng = 1;
+                        bossPosStep = 1;
                     }
-                    else if (bossPosLength == 2)
+                    else if (bossPosIndex == 2)
                     {
-                        leng = -1;
+                        bossPosStep = -1;
                     }
-                    // With leng flipping at 0 and 2, the order is 0,1,2,1,0,...
-                    bossPosLength += leng;
+                    // With bossPosStep flipping at 0 and 2, the order is 0,1,2,1,0,...
+                    bossPosIndex += bossPosStep;
                 }
-                parentTran.position = Vector3.MoveTowards(parentTran.position, bossPos[bossPosLength], 2f * Time.deltaTime);
+                parentTran.position = Vector3.MoveTowards(parentTran.position, bossPos[bossPosIndex], 2f * Time.deltaTime);
             }
             else
             {
@@ -418,8 +418,8 @@ public class JewelObj : MonoBehaviour
         if (jewel.isBoss == 1)
         {
             // A boss starts at the middle point and heads for the first one, also when it is reused.
-            bossPosLength = 0;
-            parentTran.position = bossPos[bossPosLength+1];
+            bossPosIndex = 0;
+            parentTran.position = bossPos[bossPosIndex+1];
         }
         if (jewel.JewelType == 1301 || jewel.isBoss == 2)
         {
