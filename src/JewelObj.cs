@@ -322,13 +322,13 @@ public class JewelObj : MonoBehaviour
     // 悠冠车死亡
     private void youguancheOut()
     {
-        var tes = JewelSpawner.spawn.GetJewelScriptDic(true).GetEnumerator();
-        while (tes.MoveNext())
+        var entries = JewelSpawner.spawn.GetJewelScriptDic(true).GetEnumerator();
+        while (entries.MoveNext())
         {
-            int count = tes.Current.Value.Count;
+            int count = entries.Current.Value.Count;
             for (int j = 0; j < count; j++)
             {
-                JewelObj jewel = tes.Current.Value[j];
+                JewelObj jewel = entries.Current.Value[j];
                 int state = jewel.getJewelState();
                 float dist = Vector3.Distance(jewel.transform.position, transform.position);
                 // getJewelState is 0 when idle; rocks within 4.5 units are disabled with points
@@ -362,13 +362,13 @@ public class JewelObj : MonoBehaviour
     private void JewelPropCreate(string id)
     {
         string[] ids = id.Split(',');
-        int num = Random.Range(0, ids.Length);
+        int index = Random.Range(0, ids.Length);
         // A player without a fly gun gets item 2 instead of item 28.
-        if (PlayerInfo.Info.GetPlayer().playerFlyGunId == 0 && ids[num] == "28")
+        if (PlayerInfo.Info.GetPlayer().playerFlyGunId == 0 && ids[index] == "28")
         {
-            ids[num] = "2";
+            ids[index] = "2";
         }
-        PropSpawner.spawn.CreateProp(parentTran.position, int.Parse(ids[num]));
+        PropSpawner.spawn.CreateProp(parentTran.position, int.Parse(ids[index]));
         // 0–199: item 68 has a 9/200 chance at gun level 3 or below, 7/200 at levels 4–6 and 6/200
         // at level 7 or above, and only when playerPoint is at least 2.
         int canCreateImmunity = Random.Range(0, 200);
@@ -435,15 +435,15 @@ public class JewelObj : MonoBehaviour
     {
         // Random.Range with int arguments excludes the maximum, so the role is 1001–1010 and the
         // icon is 0–11.
-        int num = Random.Range(1001, 1011);
-        Sprite pSprite = Resources.Load<Sprite>("Textures/Role/role_" + num);
-        render.sprite = pSprite;
+        int roleType = Random.Range(1001, 1011);
+        Sprite roleSprite = Resources.Load<Sprite>("Textures/Role/role_" + roleType);
+        render.sprite = roleSprite;
         int icon = Random.Range(0, 12);
-        Sprite pSprite1 = Resources.Load<Sprite>("Textures/UI/Common/icon" + icon);
-        transform.Find("icon").GetComponent<SpriteRenderer>().sprite = pSprite1;
-        string str = NameManager.getInstance().GetRandName();
-        transform.Find("icon/name").GetComponent<TextMesh>().text = str;
-        UIController.ui.BossWarningUI(str, pSprite1);
+        Sprite iconSprite = Resources.Load<Sprite>("Textures/UI/Common/icon" + icon);
+        transform.Find("icon").GetComponent<SpriteRenderer>().sprite = iconSprite;
+        string playerName = NameManager.getInstance().GetRandName();
+        transform.Find("icon/name").GetComponent<TextMesh>().text = playerName;
+        UIController.ui.BossWarningUI(playerName, iconSprite);
     }
 
     public string GetPlayerIconName()
@@ -512,10 +512,10 @@ public class JewelObj : MonoBehaviour
     {
         if (jewelState == JewelState.RUN)
         {
-            Vector3 mainCameraPos = Camera.main.WorldToScreenPoint(parentTran.position);
+            Vector3 screenPos = Camera.main.WorldToScreenPoint(parentTran.position);
             // This checks the screen y in pixels, so it trips only once the rock is fully below
             // the bottom edge; it is disabled with no points and no effect.
-            if (mainCameraPos.y < -0.7 && gameObject.activeSelf == true)
+            if (screenPos.y < -0.7 && gameObject.activeSelf == true)
             {
                 JewelDisable(false, false);
             }
@@ -566,26 +566,26 @@ public class JewelObj : MonoBehaviour
         {
             yield break;
         }
-        SpriteRenderer sprite;
+        SpriteRenderer spriteRenderer;
         if (!trans.GetComponent<SpriteRenderer>())
         {
-            sprite = trans.gameObject.AddComponent<SpriteRenderer>();
+            spriteRenderer = trans.gameObject.AddComponent<SpriteRenderer>();
         }
         else
         {
-            sprite = trans.GetComponent<SpriteRenderer>();
+            spriteRenderer = trans.GetComponent<SpriteRenderer>();
         }
-        sprite.enabled = true;
+        spriteRenderer.enabled = true;
         Sprite[] fires = EffectSpawner.spawn.GetJewelGuang();
-        int iLength = 0;
+        int frame = 0;
         while (true)
         {
             yield return new WaitForSeconds(0.01f);
-            sprite.sprite = fires[iLength];
-            iLength++;
-            if (iLength >= fires.Length)
+            spriteRenderer.sprite = fires[frame];
+            frame++;
+            if (frame >= fires.Length)
             {
-                iLength = 0;
+                frame = 0;
             }
         }
     }
