@@ -145,14 +145,14 @@ public class GribSpawner : MonoBehaviour
     /// </summary>
     private void RangeBornId()
     {
-        int creatId = Random.Range(0, GribBorns.Length);
-        if (this.createBornIdList.Contains(creatId))
+        int bornId = Random.Range(0, GribBorns.Length);
+        if (this.createBornIdList.Contains(bornId))
         {
             RangeBornId();
         }
         else
         {
-            this.createBornIdList.Add(creatId);
+            this.createBornIdList.Add(bornId);
         }
         if(this.createBornIdList.Count<this.maxCreateCount){
             RangeBornId();
@@ -169,10 +169,10 @@ public class GribSpawner : MonoBehaviour
         {
             UIController.ui.MaskShow();
         }
-        List<GribWarnObj> xz=CreateGribWarnObj(xn);
-        for(int i = 0; i < xz.Count; i++)
+        List<GribWarnObj> warnList=CreateGribWarnObj(xn);
+        for(int i = 0; i < warnList.Count; i++)
         {
-            xz[i].Init(transform);
+            warnList[i].Init(transform);
         }
         foreach (XmlElement xe in xn.ChildNodes)
         {
@@ -240,7 +240,7 @@ public class GribSpawner : MonoBehaviour
     private void CreateGribObj(float x, float y, string spriteName)
     {
         Sprite sprite = gribSpriteDic[spriteName];
-        bool cretae = false;
+        bool create = false;
         GribObj script = null;
         for (int i = 0; i < this.GribScriptList.Count; i++)
         {
@@ -251,11 +251,11 @@ public class GribSpawner : MonoBehaviour
                 // Pooled nets are moved through their parent, since the script sits on the
                 // prefab's first child.
                 script.transform.parent.position = new Vector3(x, y);
-                cretae = true;
+                create = true;
                 break;
             }
         }
-        if (cretae == false)
+        if (create == false)
         {
             GameObject go = Instantiate(this.prefab);
             go.transform.position = new Vector3(x, y);
@@ -299,8 +299,8 @@ public class GribSpawner : MonoBehaviour
         }
         else
         {
-            int formaId = GameController.controller.GetBombFormationId();
-            XmlElement xn = bombXml[formaId];
+            int formationId = GameController.controller.GetBombFormationId();
+            XmlElement xn = bombXml[formationId];
             foreach (XmlElement xe in xn.ChildNodes)
             {
                 float x = float.Parse(xe.GetAttribute("x"));
@@ -337,8 +337,8 @@ public class GribSpawner : MonoBehaviour
         for (int i = 0; i < BombScriptList.Count; i++)
         {
             script = BombScriptList[i];
-            int sta = script.GetBombState();
-            if (sta == 0)
+            int state = script.GetBombState();
+            if (state == 0)
             {
                 script.transform.position = new Vector3(bombWarnObj.transform.position.x, 7f);
                 create = true;
@@ -419,8 +419,8 @@ public class GribSpawner : MonoBehaviour
         for (int i = 0; i < BombScriptList.Count; i++)
         {
             script = BombScriptList[i];
-            int sta = script.GetBombState();
-            if (sta == 0)
+            int state = script.GetBombState();
+            if (state == 0)
             {
                 script.transform.position = new Vector3(x, y);
                 create = true;
