@@ -367,10 +367,10 @@ public class GribSpawner : MonoBehaviour
     /// <summary>
     /// 延时创建队形
     /// </summary>
-    /// <param name="xx"></param>
-    /// <param name="yy"></param>
+    /// <param name="x"></param>
+    /// <param name="y"></param>
     /// <returns></returns>
-    private IEnumerator CreateBombObjDelay(float xx, float yy)
+    private IEnumerator CreateBombObjDelay(float x, float y)
     {
         if (PlayerInfo.Info.GetPlayer().playerMakeGuide == 1)
         {
@@ -378,14 +378,14 @@ public class GribSpawner : MonoBehaviour
         }
         BombWarnObj warn = null;
         float start = 2f;
-        // Waits in 0.05 s steps until yy*0.25 is down to 2, lowering the drop height 0.2 per step;
+        // Waits in 0.05 s steps until y*0.25 is down to 2, lowering the drop height 0.2 per step;
         // y=12 gives max_t 3, so 20 steps end at max_t 2 and y 8.
-        float max_t = yy*0.25f;
+        float max_t = y*0.25f;
         while (true)
         {
             yield return new WaitForSeconds(0.05f);
             max_t -= 0.05f;
-            yy -= 0.2f;
+            y -= 0.2f;
             if(max_t <= start)
             {
                 break;
@@ -397,7 +397,7 @@ public class GribSpawner : MonoBehaviour
             {
                 warn = bombWarnObjList[i];
                 warn.Init(false);
-                warn.transform.position = new Vector3(xx, bombWarnObjList[i].transform.position.y);
+                warn.transform.position = new Vector3(x, bombWarnObjList[i].transform.position.y);
                 break;
             }
         }
@@ -410,9 +410,6 @@ public class GribSpawner : MonoBehaviour
         }
         // Picked but not used for the bomb position.
         int bornId = Random.Range(0, createBornIdList.Count);
-
-        float x = xx;
-        float y = yy;
 
         bool create = false;
         BombObj script = null;
