@@ -161,28 +161,28 @@ public class JewelSpawner : MonoBehaviour
         for (int j = 0; j < length; j++)
         {
             // 该formation对应的宝石id。
-            int chance = GameController.controller.GetJewelId(length);
+            int jewelId = GameController.controller.GetJewelId(length);
             // 该formation对应的宝石类型。
-            JewelBase jewelBase = JewelBaseManager.getInstance().GetJewelBaseById(chance);
+            JewelBase jewelBase = JewelBaseManager.getInstance().GetJewelBaseById(jewelId);
             // 宝石组类型，0：首次NEW组；1：重复组；2：boss组；3：必出组。
             if (jewelBase.JewelGroup == 0)
             {
                 // Only gems from group 0 can be swapped for the current task's target gem.
-                chance = CreateTaskImJewel(chance);
+                jewelId = CreateTaskImJewel(jewelId);
             }
             
             // 添加弹珠
-            chance = CreateMondJewel(chance);
+            jewelId = CreateMondJewel(jewelId);
             // The base is looked up again because either substitution above may have changed the
             // id.
-            jewelBase = JewelBaseManager.getInstance().GetJewelBaseById(chance);
+            jewelBase = JewelBaseManager.getInstance().GetJewelBaseById(jewelId);
             if (jewelBase.JewelType == 1301 || jewelBase.isBoss == 1)
             {
                 now_formation = i;
                 StartCoroutine(DelayNowFormation());
             }
             
-            CreateJewelObj(JewelFormation[i].GetChild(j), chance);
+            CreateJewelObj(JewelFormation[i].GetChild(j), jewelId);
             
         }
     }
@@ -210,8 +210,8 @@ public class JewelSpawner : MonoBehaviour
             {
                 if (taskIm.TaskPropId >= 58 && taskIm.TaskPropId <= 63)
                 {
-                    int i = Random.Range(0, 100);
-                    if (i < 5)
+                    int roll = Random.Range(0, 100);
+                    if (roll < 5)
                     {
                         return taskIm.TaskTarget;
                     }
@@ -231,8 +231,8 @@ public class JewelSpawner : MonoBehaviour
     {
         // Each slot has a 0.5% chance (5 in 1000) to become id 68. Once that happens, the batch
         // version below is switched off.
-        int i = Random.Range(0, 1000);
-        if (i < 5)
+        int roll = Random.Range(0, 1000);
+        if (roll < 5)
         {
             bMondJewel = true;
             return 68;
@@ -254,8 +254,7 @@ public class JewelSpawner : MonoBehaviour
         
         for (int j = 0; j < length; j++)
         {
-            int chance = 68;
-            CreateJewelObj(JewelFormation[randomIndex].GetChild(j), chance);
+            CreateJewelObj(JewelFormation[randomIndex].GetChild(j), 68);
             
         }
         bMondJewel = true;
