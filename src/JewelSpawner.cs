@@ -48,8 +48,7 @@ public class JewelSpawner : MonoBehaviour
                 // type.
                 if (!jewelPrefab.ContainsKey(jewelBase.JewelType)) 
                 {
-                    GameObject gameObj = Resources.Load("Prefabs/Jewel/Jewel_" + jewelBase.JewelType, typeof(GameObject)) as GameObject;
-                    jewelPrefab[jewelBase.JewelType] = gameObj;
+                    jewelPrefab[jewelBase.JewelType] = Resources.Load("Prefabs/Jewel/Jewel_" + jewelBase.JewelType, typeof(GameObject)) as GameObject;
                 }
             }
         }
@@ -58,18 +57,15 @@ public class JewelSpawner : MonoBehaviour
         JewelBase bossJewelBase = JewelBaseManager.getInstance().GetJewelBaseById(GameController.controller.pointAble.PointBossId);
         if (!jewelPrefab.ContainsKey(bossJewelBase.JewelType))
         {
-            GameObject gameObj = Resources.Load("Prefabs/Jewel/Jewel_" + bossJewelBase.JewelType, typeof(GameObject)) as GameObject;
-            jewelPrefab[bossJewelBase.JewelType] = gameObj;
+            jewelPrefab[bossJewelBase.JewelType] = Resources.Load("Prefabs/Jewel/Jewel_" + bossJewelBase.JewelType, typeof(GameObject)) as GameObject;
         }
         // Types 1401 to 1406 and 1118 are loaded whatever the level data says. The id 68 used by
         // CreateMondJewel has to resolve to one of the loaded types.
         for (int i = 1401; i <= 1406; i++)
         {
-            GameObject gameObj = Resources.Load("Prefabs/Jewel/Jewel_" + i, typeof(GameObject)) as GameObject;
-            jewelPrefab[i] = gameObj;
+            jewelPrefab[i] = Resources.Load("Prefabs/Jewel/Jewel_" + i, typeof(GameObject)) as GameObject;
         }
-        GameObject MondgameObj = Resources.Load("Prefabs/Jewel/Jewel_1118", typeof(GameObject)) as GameObject;
-        jewelPrefab[1118] = MondgameObj;
+        jewelPrefab[1118] = Resources.Load("Prefabs/Jewel/Jewel_1118", typeof(GameObject)) as GameObject;
 
         JewelScriptDic = new Dictionary<int, List<JewelObj>>();
 
