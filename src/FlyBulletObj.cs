@@ -32,8 +32,8 @@ public class FlyBulletObj : MonoBehaviour{
 
     readonly Vector3 disablePos = new Vector3(-1000, -1000, 0);  //禁用坐标
 
-    float _angel = 45;      //追踪角度
-    float _addAngel = 2;    //追踪角度的速度
+    float _angle = 45;      //追踪角度
+    float _addAngle = 2;    //追踪角度的速度
 
     void Awake()
     {
@@ -69,25 +69,25 @@ public class FlyBulletObj : MonoBehaviour{
                 // the target.
                 t = t < 0 ? t + 360 - 180 : t - 180;
 
-                // The heading sweeps by _addAngel each frame from ±45 and snaps to the target
+                // The heading sweeps by _addAngle each frame from ±45 and snaps to the target
                 // angle when the sweep passes it or the target is less than 1 unit above.
-                _angel += _addAngel;
-                if (_addAngel > 0)
+                _angle += _addAngle;
+                if (_addAngle > 0)
                 {
-                    if (_angel >= t || target.transform.position.y - transform.position.y < 1)
+                    if (_angle >= t || target.transform.position.y - transform.position.y < 1)
                     {
-                        _angel = t;
+                        _angle = t;
                     }
                 }
-                else if (_addAngel < 0)
+                else if (_addAngle < 0)
                 {
-                    if (_angel <= t || target.transform.position.y - transform.position.y < 1)
+                    if (_angle <= t || target.transform.position.y - transform.position.y < 1)
                     {
-                        _angel = t;
+                        _angle = t;
                     }
                 }
 
-                part.transform.rotation = Quaternion.Euler(0, 0, _angel);
+                part.transform.rotation = Quaternion.Euler(0, 0, _angle);
                 part.transform.Translate(Vector3.up * 10 * Time.deltaTime);
             }
 
@@ -146,13 +146,13 @@ public class FlyBulletObj : MonoBehaviour{
                 // and -3, so shots from the two sides curve in opposite directions.
                 if (left == 2)
                 {
-                    _angel = -45;
-                    _addAngel = 3;
+                    _angle = -45;
+                    _addAngle = 3;
                 }
                 else
                 {
-                    _angel = 45;
-                    _addAngel = -3;
+                    _angle = 45;
+                    _addAngle = -3;
                 }
             }
         }
