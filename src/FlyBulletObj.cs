@@ -64,26 +64,26 @@ public class FlyBulletObj : MonoBehaviour{
                     return;
                 }
 
-                float t = GetAngle(target.transform.position, transform.position);
+                float targetAngle = GetAngle(target.transform.position, transform.position);
                 // Turns GetAngle's result into a rotation about z that points the bullet toward
                 // the target.
-                t = t < 0 ? t + 360 - 180 : t - 180;
+                targetAngle = targetAngle < 0 ? targetAngle + 360 - 180 : targetAngle - 180;
 
                 // The heading sweeps by _addAngle each frame from ±45 and snaps to the target
                 // angle when the sweep passes it or the target is less than 1 unit above.
                 _angle += _addAngle;
                 if (_addAngle > 0)
                 {
-                    if (_angle >= t || target.transform.position.y - transform.position.y < 1)
+                    if (_angle >= targetAngle || target.transform.position.y - transform.position.y < 1)
                     {
-                        _angle = t;
+                        _angle = targetAngle;
                     }
                 }
                 else if (_addAngle < 0)
                 {
-                    if (_angle <= t || target.transform.position.y - transform.position.y < 1)
+                    if (_angle <= targetAngle || target.transform.position.y - transform.position.y < 1)
                     {
-                        _angle = t;
+                        _angle = targetAngle;
                     }
                 }
 
@@ -172,7 +172,7 @@ public class FlyBulletObj : MonoBehaviour{
     {
         // Same nearest-jewel search as the child bullet, but claims through _FlyBulletObj, so the
         // two kinds of bullet keep separate claims.
-        float t = 10000;
+        float nearest = 10000;
         Dictionary<int, List<JewelObj>>.Enumerator enumerator = JewelSpawner.spawn.JewelScriptDic.GetEnumerator();
         while (enumerator.MoveNext())
         {
@@ -180,13 +180,13 @@ public class FlyBulletObj : MonoBehaviour{
             {
                 JewelObj tar = enumerator.Current.Value[i];
                 int jewelState = tar.getJewelState();
-                float d = Vector3.Distance(tar.transform.position, part.transform.position);
+                float distance = Vector3.Distance(tar.transform.position, part.transform.position);
                 if (jewelState != 0 && tar._FlyBulletObj == null)
                 {
-                    if (tar.transform.position.y > part.transform.position.y && d < t)
+                    if (tar.transform.position.y > part.transform.position.y && distance < nearest)
                     {
                         target = tar;
-                        t = d;
+                        nearest = distance;
                     }
                 }
             }
@@ -286,7 +286,7 @@ public class FlyBulletObj : MonoBehaviour{
         b.x -= a.x;
         b.y -= a.y;
 
-        float far = 0;
+        float offset = 0;
 
         if (b.x == 0 && b.y == 0)
         {
@@ -294,7 +294,7 @@ public class FlyBulletObj : MonoBehaviour{
         }
         if(b.x > 0 && b.y>0)
         {
-            far = 0;
+            offset = 0;
         }
         else if(b.x > 0 && b.y == 0)
         {
@@ -302,7 +302,7 @@ public class FlyBulletObj : MonoBehaviour{
         }
         else if(b.x > 0 && b.y <0)
         {
-            far = 180;
+            offset = 180;
         }
         else if(b.x == 0 && b.y < 0)
         {
@@ -311,7 +311,7 @@ public class FlyBulletObj : MonoBehaviour{
 
         else if(b.x <0 && b.y < 0)
         {
-            far = -180;
+            offset = -180;
         }
         else if(b.x < 0 && b.y ==0)
         {
@@ -319,12 +319,12 @@ public class FlyBulletObj : MonoBehaviour{
         }
         else if(b.x < 0 && b.y >0)
         {
-            far = 0;
+            offset = 0;
         }
 
-        float s = Mathf.Atan(b.x / b.y) * Mathf.Rad2Deg + far ;
+        float angle = Mathf.Atan(b.x / b.y) * Mathf.Rad2Deg + offset ;
 
-        return -s;
+        return -angle;
     }
 
 
