@@ -70,7 +70,7 @@ public class UIWarEnd : MonoBehaviour {
 
         // Fraction of the current level's experience requirement already earned. This is the final
         // fill of the bar.
-        fillvalue = (float)PlayerInfo.Info.GetPlayer().playerExp / (float)PlayerBaseManager.getInstance().GetPlayerBaseById(PlayerInfo.Info.GetPlayer().playerLevel).PlayerExp;
+        fillvalue = PlayerInfo.Info.GetPlayer().playerExp / PlayerBaseManager.getInstance().GetPlayerBaseById(PlayerInfo.Info.GetPlayer().playerLevel).PlayerExp;
         // Number of level-ups to animate before the final partial fill.
         difflevel = PlayerInfo.Info.GetPlayer().playerLevel - PlayerInfo.Info.GetPlayer().playerLastLevel;
 
