@@ -65,8 +65,8 @@ public class UIWarEnd : MonoBehaviour {
         bg.GetComponent<Button>().onClick.RemoveAllListeners();
         bg.GetComponent<Button>().onClick.AddListener(ClickBack);
 
-        Transform ee = bg.Find("exp");
-        expImage = ee.GetComponent<Image>();
+        Transform exp = bg.Find("exp");
+        expImage = exp.GetComponent<Image>();
 
         // Fraction of the current level's experience requirement already earned. This is the final
         // fill of the bar.
@@ -76,32 +76,22 @@ public class UIWarEnd : MonoBehaviour {
 
         bExp = true;
         level = PlayerInfo.Info.GetPlayer().playerLastLevel;
-        Transform lvT = ee.Find("value");
+        Transform lvT = exp.Find("value");
         lvValue = lvT.GetComponent<Text>();
         lvValue.text = level.ToString();
         lvChildValue = lvT.Find("value").GetComponent<Text>();
         lvChildValue.text = level.ToString();
-        Transform mT = bg.Find("top/money/value");
-        string mS = "+" + iMoney;
-        mT.GetComponent<Text>().text = mS;
-        Transform moT = bg.Find("top/mond/value");
-        string moS = "+" + iMond;
-        moT.GetComponent<Text>().text = moS;
+        bg.Find("top/money/value").GetComponent<Text>().text = "+" + iMoney;
+        bg.Find("top/mond/value").GetComponent<Text>().text = "+" + iMond;
 
-        Transform inT = bg.Find("mid/Integral");
-        string inS = "+" + integral;
-        inT.GetComponent<Text>().text = inS;
-        Transform diT = bg.Find("mid/dis");
-        string diS = "+" + dis;
-        diT.GetComponent<Text>().text = diS;
-        Transform jeT = bg.Find("mid/jewelCount");
-        string jeS = "+" + JewelSpawner.spawn._JewelCount;
-        jeT.GetComponent<Text>().text = jeS;
+        bg.Find("mid/Integral").GetComponent<Text>().text = "+" + integral;
+        bg.Find("mid/dis").GetComponent<Text>().text = "+" + dis;
+        bg.Find("mid/jewelCount").GetComponent<Text>().text = "+" + JewelSpawner.spawn._JewelCount;
 
-        Image carI = bg.Find("mid/car").GetComponent<Image>();
+        Image carImage = bg.Find("mid/car").GetComponent<Image>();
         Sprite sprite = Resources.Load<Sprite>("Textures/Role/role_" + PlayerInfo.Info.GetRoleBase(-1).RoleType);
-        carI.sprite = sprite;
-        carI.SetNativeSize();
+        carImage.sprite = sprite;
+        carImage.SetNativeSize();
 
         if (end == 1)
         {
