@@ -274,16 +274,16 @@ public class UIWarEnd : MonoBehaviour {
 
 
 
-    IEnumerator ExpAction(Image exp, int num, float value)
+    IEnumerator ExpAction(Image exp, int levels, float value)
     {
-        if (num < 0)
+        if (levels < 0)
         {
             yield break;
         }
-        float v = value;
-        if (num > 1) 
+        float target = value;
+        if (levels > 1) 
         {
-            v = 1;
+            target = 1;
         }
 
         while (true)
@@ -294,10 +294,10 @@ public class UIWarEnd : MonoBehaviour {
                 exp.fillAmount += 0.01f;
                 t_real = Time.realtimeSinceStartup;
             }
-            if (exp.fillAmount >= v)
+            if (exp.fillAmount >= target)
             {
-                num--;
-                StartCoroutine(ExpAction(exp, num, value));
+                levels--;
+                StartCoroutine(ExpAction(exp, levels, value));
                 yield break;
             }
         }
