@@ -46,10 +46,10 @@ public class BackgroundObj : MonoBehaviour {
 	}
 
 	public void SetSprite () {
-		int[] arr = GameController.controller.pointAble.PointBg;
-		int n = UnityEngine.Random.Range (0, arr.Length);
-		int m = arr [n];
-		Sprite sprite = Resources.Load<Sprite> (spritePath + m);
+		int[] ids = GameController.controller.pointAble.PointBg;
+		int bgIndex = UnityEngine.Random.Range (0, ids.Length);
+		int bgId = ids [bgIndex];
+		Sprite sprite = Resources.Load<Sprite> (spritePath + bgId);
 		render.sprite = sprite;
 	}
 }
