@@ -7,7 +7,7 @@ public class CameraObj : MonoBehaviour{
     bool bMove;
 
     Vector3 leftVec = new Vector3(-0.5f, 0, -10);
-    Vector3 minVec = new Vector3(0, 0, -10);
+    Vector3 midVec = new Vector3(0, 0, -10);
     Vector3 rightVec = new Vector3(0.5f, 0, -10);
     Vector3 vec = new Vector3(0, 0, -10);
 
@@ -47,7 +47,7 @@ public class CameraObj : MonoBehaviour{
         else if (roleObj.transform.position.x > -1f && roleObj.transform.position.x < 1f)
         {
             bMove = true;
-            vec = minVec;
+            vec = midVec;
         }
         else
         {
