@@ -101,11 +101,11 @@ public class BulletObj : MonoBehaviour {
 
 		speedVec = localVec3.normalized;
 		//子弹朝向角度
-		float t = Mathf.Atan(speedVec.x/speedVec.y)/Mathf.PI*180;
+		float angle = Mathf.Atan(speedVec.x/speedVec.y)/Mathf.PI*180;
 		if (gun.GunArms == 3) {
 			transform.Rotate(new Vector3 (0, 0, euler.z + 180));
 		}else{
-			transform.Rotate(new Vector3 (0, 0, -t));
+			transform.Rotate(new Vector3 (0, 0, -angle));
 		}
 	}
 

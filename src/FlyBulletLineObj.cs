@@ -22,8 +22,8 @@ public class FlyBulletLineObj : MonoBehaviour {
     }
 
 	void Start () {
-        float far = GetAngle(target2.position, target1.position);
-        float far2 = GetAngle(target1.position, target2.position);
+        float angle = GetAngle(target2.position, target1.position);
+        float angle2 = GetAngle(target1.position, target2.position);
     }
 	
 	void Update () {
@@ -56,11 +56,11 @@ public class FlyBulletLineObj : MonoBehaviour {
         // world units, so a distance of 0.7 gives a scale of 10.
         transform.localScale = new Vector3(dis *100 / 7, 1, 1);
 
-        float far = GetAngle(target2.position, target1.position);
+        float angle = GetAngle(target2.position, target1.position);
 
-        far -= 90;
+        angle -= 90;
 
-        transform.localEulerAngles = new Vector3(0, 0, far);
+        transform.localEulerAngles = new Vector3(0, 0, angle);
     }
 
 
@@ -73,7 +73,7 @@ public class FlyBulletLineObj : MonoBehaviour {
         b.x -= a.x;
         b.y -= a.y;
 
-        float far = 0;
+        float addAngle = 0;
 
         if (b.x == 0 && b.y == 0)
         {
@@ -81,7 +81,7 @@ public class FlyBulletLineObj : MonoBehaviour {
         }
         if (b.x > 0 && b.y > 0)
         {
-            far = 0;
+            addAngle = 0;
         }
         else if (b.x > 0 && b.y == 0)
         {
@@ -89,7 +89,7 @@ public class FlyBulletLineObj : MonoBehaviour {
         }
         else if (b.x > 0 && b.y < 0)
         {
-            far = 180;
+            addAngle = 180;
         }
         else if (b.x == 0 && b.y < 0)
         {
@@ -98,7 +98,7 @@ public class FlyBulletLineObj : MonoBehaviour {
 
         else if (b.x < 0 && b.y < 0)
         {
-            far = -180;
+            addAngle = -180;
         }
         else if (b.x < 0 && b.y == 0)
         {
@@ -106,11 +106,11 @@ public class FlyBulletLineObj : MonoBehaviour {
         }
         else if (b.x < 0 && b.y > 0)
         {
-            far = 0;
+            addAngle = 0;
         }
 
-        float s = Mathf.Atan(b.x / b.y) * Mathf.Rad2Deg + far;
+        float angle = Mathf.Atan(b.x / b.y) * Mathf.Rad2Deg + addAngle;
 
-        return -s;
+        return -angle;
     }
 }
