@@ -61,14 +61,14 @@ public class FlyBulletChildObj : MonoBehaviour {
 
         // Atan(x/y) gives the tilt away from straight up; for example, a direction of (1,1) gives
         // 45°, and rotating by -45 turns the sprite toward the target.
-        float far = Mathf.Atan(speedVec.x / speedVec.y) / 3.1415927f * 180;
-        transform.Rotate(new Vector3(0,0, -far));
+        float angle = Mathf.Atan(speedVec.x / speedVec.y) / Mathf.PI * 180;
+        transform.Rotate(new Vector3(0,0, -angle));
     }
 
     //查找飘动目标
     void FindTarget()
     {
-        float t = 10000;
+        float minDistance = 10000;
         Dictionary<int, List<JewelObj>>.Enumerator enumerator = JewelSpawner.spawn.JewelScriptDic.GetEnumerator();
         while (enumerator.MoveNext())
         {
@@ -76,15 +76,15 @@ public class FlyBulletChildObj : MonoBehaviour {
             {
                 JewelObj tar = enumerator.Current.Value[i];
                 int jewelState = tar.getJewelState();
-                float d = Vector3.Distance(tar.transform.position, transform.position);
+                float distance = Vector3.Distance(tar.transform.position, transform.position);
                 // Skips jewels with state 0 and jewels already claimed, so each jewel is targeted
                 // by at most one child bullet.
                 if (jewelState != 0 && tar._FlyBulletChildObj == null)
                 {
-                    if (tar.transform.position.y > transform.position.y && d < t)
+                    if (tar.transform.position.y > transform.position.y && distance < minDistance)
                     {
                         target = tar;
-                        t = d;
+                        minDistance = distance;
                     }
                 }
             }
