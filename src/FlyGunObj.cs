@@ -86,9 +86,8 @@ public class FlyGunObj : MonoBehaviour {
         {
             // Columns are spread 0.2 apart around the shoot point; odd counts centre on 0 (3 gives
             // -0.2, 0, 0.2), even counts shift by 0.1 (2 gives -0.1, 0.1).
-            float num = (i - m) * 0.2f + x;
-            Vector3 num3 = new Vector3(num, 0, 0);
-            shoots.Add(num3);
+            float offsetX = (i - m) * 0.2f + x;
+            shoots.Add(new Vector3(offsetX, 0, 0));
         }
     }
 
