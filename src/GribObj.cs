@@ -35,7 +35,7 @@ public class GribObj : MonoBehaviour {
         enabled = true;
         render.sprite = pSprite;
 
-        Vector3 viewPointLeftDown = transform.GetComponent<SpriteRenderer>().sprite.bounds.size;
+        Vector3 spriteSize = transform.GetComponent<SpriteRenderer>().sprite.bounds.size;
     }
 
     public int _State
