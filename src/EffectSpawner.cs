@@ -101,7 +101,7 @@ public class EffectSpawner : MonoBehaviour
     /// <summary>
     /// 创建宝石打中后飘的文本
     /// </summary>
-    public void CreateJewelDieInEffect(int intragel, Vector3 pos, Transform par)
+    public void CreateJewelDieInEffect(int integral, Vector3 pos, Transform par)
     {
         bool create = false;
         JewelDieInObj script = null;
@@ -115,7 +115,7 @@ public class EffectSpawner : MonoBehaviour
             prefab = jewelDieInYePrefab;
             // The doubled value is only passed to the text; the caller's score is not changed
             // here.
-            intragel *= 2;
+            integral *= 2;
         }
         for (int i = 0; i < _List.Count; i++)
         {
@@ -133,7 +133,7 @@ public class EffectSpawner : MonoBehaviour
             script = go.GetComponent<JewelDieInObj>();
             _List.Add(script);
         }
-        script.Init(intragel, pos, par);
+        script.Init(integral, pos, par);
     }
     public Sprite[] GetRoleGunFire()
     {

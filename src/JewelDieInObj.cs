@@ -42,11 +42,11 @@ public class JewelDieInObj : MonoBehaviour
     /// <summary>
     /// par is not used; the text is placed in world space only.
     /// </summary>
-    public void Init(int intragel, Vector3 pos, Transform par)
+    public void Init(int integral, Vector3 pos, Transform par)
     {
         iSta = 1;
         t_time = 0;
-        textMesh.text = "+" + intragel;
+        textMesh.text = "+" + integral;
         transform.localScale = Vector3.zero;
         transform.position = pos;
     }
