@@ -79,12 +79,11 @@ public class NpcGunObj : MonoBehaviour
         AnimationClip anima = new AnimationClip();
         anima.legacy = true;
         // 目标角度
-        float old = GetAngle(role.transform.position, transform.position);
+        float end = GetAngle(role.transform.position, transform.position);
         // 当前角度
         float cur = transform.localEulerAngles.z;
         // Maps the current angle into (-180, 180] so the curve starts from a signed value.
         cur = cur > 180 ? cur - 360 : cur;
-        float end = old;
         // 创建一个动画曲线
         AnimationCurve curve = AnimationCurve.Linear(0, cur, 0.25f, end);
         // 设置动画曲线
