@@ -6,7 +6,7 @@ public class Paowuxian : MonoBehaviour {
 	public Transform target;
 	private float distanceToTarget;
 	private float speed=5;
-	private float _angel=45;
+	private float _angle=45;
 	void Start () {
 		targetPos=target.position;
 		float angle=GetAngle(targetPos,transform.position);
@@ -28,12 +28,12 @@ public class Paowuxian : MonoBehaviour {
 		Debug.Log("angel=++++++"+angle);
 
 		// Turns 2 degrees per frame and stops at the target heading.
-		_angel-=2;
-		if(_angel<=angle){
-			_angel=angle;
+		_angle-=2;
+		if(_angle<=angle){
+			_angle=angle;
 		}
-		transform.rotation=Quaternion.Euler(0,0,_angel);
-		Vector3 newDirection = new Vector3(Mathf.Cos(_angel/180), Mathf.Sin(_angel/180), 0);
+		transform.rotation=Quaternion.Euler(0,0,_angle);
+		Vector3 newDirection = new Vector3(Mathf.Cos(_angle/180), Mathf.Sin(_angle/180), 0);
 		float newDistance = Vector3.Distance(transform.position, targetPos);
 
 		// Translate is in local space, so the body always moves along its own rotated up axis.
@@ -43,28 +43,28 @@ public class Paowuxian : MonoBehaviour {
 	float GetAngle(Vector3 a,Vector3 b){
 		b.x -= a.x;
 		b.y -= a.y;
-		float num=0;
+		float addAngle=0;
 		if(b.x==0 && b.y==0){
 			return 0;
 			
 		}else if(b.x>0 && b.y>0){
-			num=0;
+			addAngle=0;
 		}else if(b.x>0 && b.y==0){
-			return (float)-90;
+			return -90;
 		}else if(b.x>0 && b.y<0){
-			num=180;
+			addAngle=180;
 		}else if(b.x==0 && b.y<0){
 			return 180;
 		}else if(b.x<0 && b.y<0){
-			num=-180;
+			addAngle=-180;
 		}else if(b.x<0 && b.y==0){
 			return 90;
 		}else if(b.x<0 && b.y>0){
-			num=0;
+			addAngle=0;
 		}
-		// 57.29578 turns radians into degrees; num sets the quadrant, since Atan alone only covers
-		// -90..90.
-		float angle=Mathf.Atan(b.x/b.y)*57.29578f+num;
+		// Mathf.Rad2Deg turns radians into degrees; addAngle sets the quadrant, since Atan alone
+		// only covers -90..90.
+		float angle=Mathf.Atan(b.x/b.y)*Mathf.Rad2Deg+addAngle;
 		
 		return -angle;
 	}
