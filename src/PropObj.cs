@@ -16,7 +16,7 @@ public class PropObj : MonoBehaviour {
     //0:等待，1:正常飄動，2:吸收
     int iState;
 
-    Vector3 nomalVec;
+    Vector3 normalVec;
 
     Animation ani;
 
@@ -49,10 +49,10 @@ public class PropObj : MonoBehaviour {
             case 2:
                 // State 2 moves along the same heading at speed + 10, so with speed 3 an absorbed
                 // prop travels 13 units per second instead of 3.
-                transform.parent.localPosition += nomalVec * Time.deltaTime * (speed + 10);
+                transform.parent.localPosition += normalVec * Time.deltaTime * (speed + 10);
                 break;
             default:
-                transform.parent.localPosition += nomalVec * Time.deltaTime * speed;
+                transform.parent.localPosition += normalVec * Time.deltaTime * speed;
                 break;
         }
      
@@ -73,7 +73,7 @@ public class PropObj : MonoBehaviour {
         {
             // A new random heading may still point outward, which is then clamped and redrawn on
             // the next frame.
-            nomalVec = RangeNormalize();
+            normalVec = RangeNormalize();
         }
 
         OutScreenLeft();
@@ -89,22 +89,22 @@ public class PropObj : MonoBehaviour {
         // Stores a new Prop built from the matching player entry.
         prop = new Prop(PropManager.getInstance().GetPlayerPropById(id, PlayerInfo.Info.GetPlayerPropList()));
         // PropNum must hold at least two comma-separated integers, or Parse and the index throw.
-        // "2,5" gives n1 = 2, n2 = 6, so propNum falls in 2..5 since the integer Random.Range
+        // "2,5" gives min = 2, max = 6, so propNum falls in 2..5 since the integer Random.Range
         // excludes its upper bound.
-        string[] n = prop.PropNum.Split(',');
-        int n1 = int.Parse(n[0]);
-        int n2 = int.Parse(n[1]) + 1;
-        propNum = Random.Range(n1, n2);
+        string[] bounds = prop.PropNum.Split(',');
+        int min = int.Parse(bounds[0]);
+        int max = int.Parse(bounds[1]) + 1;
+        propNum = Random.Range(min, max);
         SetSprite();
         // Clears any spin left over from an earlier use of this object.
         transform.parent.eulerAngles = Vector3.zero;
-        nomalVec = RangeNormalize();
+        normalVec = RangeNormalize();
         ani.Play();
     }
 
-    public void SetNomalVec(Vector3 vec)
+    public void SetNormalVec(Vector3 vec)
     {
-        nomalVec = vec;
+        normalVec = vec;
     }
 
     void SetSprite()
@@ -149,7 +149,7 @@ public class PropObj : MonoBehaviour {
     {
         if (Camera.main.WorldToScreenPoint(transform.position).x < 0.5f && gameObject.activeSelf)
         {
-            nomalVec = RangeNormalize();
+            normalVec = RangeNormalize();
         }
     }
 
@@ -158,7 +158,7 @@ public class PropObj : MonoBehaviour {
     {
         if (Camera.main.WorldToScreenPoint(transform.position).x > Screen.width - 0.5f && gameObject.activeSelf)
         {
-            nomalVec = RangeNormalize();
+            normalVec = RangeNormalize();
         }
     }
 
@@ -167,7 +167,7 @@ public class PropObj : MonoBehaviour {
     {
         if (Camera.main.WorldToScreenPoint(transform.position).y > Screen.height - 0.5f && gameObject.activeSelf)
         {
-            nomalVec = RangeNormalize();
+            normalVec = RangeNormalize();
         }
     }
 
@@ -193,14 +193,12 @@ public class PropObj : MonoBehaviour {
         {
             if (prop.PropType == 6001 || prop.PropType == 6002)
             {
-                AudioClip m_clip = SoundController.controller.GetAduioClip("tgems");
-                sound.clip = m_clip;
+                sound.clip = SoundController.controller.GetAduioClip("tgems");
                 sound.Play();
             }
             else
             {
-                AudioClip m_clip = SoundController.controller.GetAduioClip("ttools");
-                sound.clip = m_clip;
+                sound.clip = SoundController.controller.GetAduioClip("ttools");
                 sound.Play();
             }
         }

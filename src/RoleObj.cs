@@ -569,7 +569,7 @@ public class RoleObj : GameTouch
 				if(state!=0&&temp<=shiye){
 					prop._State=2;
 					Vector3 pp = transform.position-prop.transform.position;
-					prop.SetNomalVec(pp.normalized);
+					prop.SetNormalVec(pp.normalized);
 				}
 			}
 			animatorInfo = animtor.GetCurrentAnimatorStateInfo(0);
@@ -682,7 +682,7 @@ public class RoleObj : GameTouch
 			if(state!=0&&temp<=shiye){
 				prop._State=2;
 				Vector3 pp = transform.position-prop.transform.position;
-				prop.SetNomalVec(pp.normalized);
+				prop.SetNormalVec(pp.normalized);
 			}
 		}
 		if(t_citie<=0){
@@ -704,7 +704,7 @@ public class RoleObj : GameTouch
 			if(state!=0&&temp<=shiye){
 				prop._State=2;
 				Vector3 pp = transform.position-prop.transform.position;
-				prop.SetNomalVec(pp.normalized);
+				prop.SetNormalVec(pp.normalized);
 			}
 		}
 		if(t_citie<=0){
@@ -742,7 +742,7 @@ public class RoleObj : GameTouch
 			if(state!=0&&temp<=shiye){
 				prop._State=2;
 				Vector3 pp = transform.position-prop.transform.position;
-				prop.SetNomalVec(pp.normalized);
+				prop.SetNormalVec(pp.normalized);
 			}
 		}
 		if(newt_citie<=0){
