@@ -33,16 +33,16 @@ public class RoleEffectObj : MonoBehaviour
     }
 
     /// <summary>
-    /// layer 0 selects material2600, and any other value selects material2800. p true loops until t
-    /// runs out, and false plays the frames once.
+    /// layer 0 selects material2600, and any other value selects material2800. isLoop true loops
+    /// until t runs out, and false plays the frames once.
     /// </summary>
-    public void Init(Sprite[] pSprites,float t,int layer ,bool p = true)
+    public void Init(Sprite[] pSprites,float t,int layer ,bool isLoop = true)
     {
         iLength = 0;      
         sprite = pSprites;
         t_time = t;
         iMaxLength = sprite.Length;
-        loop = p;
+        loop = isLoop;
         render.enabled = true;
         bRun = true;
 

@@ -89,22 +89,22 @@ public class RoleEffectSpawner : MonoBehaviour {
             roleEffects.Add(roleEffectObj);
         }
         Sprite[] sprites = null;
-        bool isUp = true;
-        int speed = 0;
+        bool isLoop = true;
+        int layer = 0;
 
-        // The charge types also start the danqijiasu effect on every idle "mal" object, always at
-        // speed 1.
+        // The charge types also start the danqijiasu effect on every idle "mal" object, always on
+        // layer 1.
         if (propType == 6006 || propType == 8002)
         {
             sprites = chongfengSprites;
-            speed = 1;
+            layer = 1;
 
             for (int i = 0; i < roleMalEffects.Count; i++) 
             {
                 if (!roleMalEffects[i].GetRun()) 
                 {
                     RoleEffectObj script = roleMalEffects[i];
-                    script.Init(danqijiasuSprites, float.Parse(t), 1 ,isUp);
+                    script.Init(danqijiasuSprites, float.Parse(t), 1 ,isLoop);
                 }
             }
         }
@@ -117,14 +117,14 @@ public class RoleEffectSpawner : MonoBehaviour {
         else if (propType == 6005 || propType == 8003)
         {
             sprites = huoliSprites;
-            speed = 1;
+            layer = 1;
         }
 
         else if (propType == 6009)
         {
             sprites = jingyanSprites;
-            speed = 1;
-            isUp = false;
+            layer = 1;
+            isLoop = false;
         }
         else if (propType == 6008)
         {
@@ -134,23 +134,23 @@ public class RoleEffectSpawner : MonoBehaviour {
         else if (propType == 6003)
         {
             sprites = xuebaoSprites;
-            speed = 1;
-            isUp = false;
+            layer = 1;
+            isLoop = false;
         }
         else if (propType == 5001)
         {
             sprites = quanpingSprites;
-            isUp = false;
+            isLoop = false;
         }
         else if (propType == 5006)
         {
             // 道具伤害
             sprites = dachongfengSprites;
-            speed = 1;
+            layer = 1;
         }
         if (sprites != null && roleEffectObj != null) 
         {
-            roleEffectObj.Init(sprites, float.Parse(t), speed, isUp);
+            roleEffectObj.Init(sprites, float.Parse(t), layer, isLoop);
         }
     }
 }
