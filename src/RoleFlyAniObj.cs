@@ -11,7 +11,7 @@ public class RoleFlyAniObj : MonoBehaviour {
     private SpriteRenderer render;
     float t_time = 0;
     float m_time = 0;
-    int spriteLenght = 0;
+    int spriteIndex = 0;
 
 
     void Awake()
@@ -30,7 +30,7 @@ public class RoleFlyAniObj : MonoBehaviour {
                 // With m_time at -1, the check above can never pass again while t_time is
                 // positive, so the reverse starts only once.
                 m_time = -1;
-                spriteLenght = flySprites.Length - 1;
+                spriteIndex = flySprites.Length - 1;
                 // The forward playback stops first, so it no longer moves the shared frame index.
                 StopAllCoroutines();
                 StartCoroutine(PlayEndAnim());
@@ -43,7 +43,7 @@ public class RoleFlyAniObj : MonoBehaviour {
     {
         t_time = t;
         m_time = t_time * 0.35f;
-        spriteLenght = 0;
+        spriteIndex = 0;
         Debug.Log("t_time=" + t_time);
         // Stops any forward or reverse playback still running before the frame index restarts at
         // 0.
@@ -61,10 +61,10 @@ public class RoleFlyAniObj : MonoBehaviour {
         {
             // A delay of 0.0833 s gives about 12 frames per second.
             yield return new WaitForSeconds(0.0833333333f);
-            Debug.Log("lenght ===" + spriteLenght);
-            render.sprite = flySprites[spriteLenght];
-            spriteLenght++;
-            if (spriteLenght >= flySprites.Length)
+            Debug.Log("lenght ===" + spriteIndex);
+            render.sprite = flySprites[spriteIndex];
+            spriteIndex++;
+            if (spriteIndex >= flySprites.Length)
             {
                 break;
             }
@@ -76,10 +76,10 @@ public class RoleFlyAniObj : MonoBehaviour {
         while (true)
         {
             yield return new WaitForSeconds(0.0833333333f);
-            Debug.Log("endlenght ===" + spriteLenght);
-            render.sprite = flySprites[spriteLenght];
-            spriteLenght--;
-            if (spriteLenght < 0)
+            Debug.Log("endlenght ===" + spriteIndex);
+            render.sprite = flySprites[spriteIndex];
+            spriteIndex--;
+            if (spriteIndex < 0)
             {
                 break;
             }
