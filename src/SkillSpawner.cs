@@ -39,14 +39,14 @@ public class SkillSpawner : MonoBehaviour
         // Substring(0, Length) copies the whole string, so SkillAdd must parse as a float by
         // itself. A value such as "10%" throws here.
         string str1Excluded = str1.Substring(0, str1.Length);
-        float num1 = float.Parse(str1Excluded, System.Globalization.CultureInfo.InvariantCulture);
-        Add(skill.SkillType, num1);
+        float skillAdd = float.Parse(str1Excluded, System.Globalization.CultureInfo.InvariantCulture);
+        Add(skill.SkillType, skillAdd);
 
         Skill skill2 = SkillManager.getInstance().GetSkillDicById(PlayerInfo.Info.GetRoleBase(-1).RoleSSkillId);
         string str2 = skill2.SkillAdd;
         string str2Excluded = str2.Substring(0, str2.Length);
-        float num2 = float.Parse(str2Excluded, System.Globalization.CultureInfo.InvariantCulture);
-        Add(skill2.SkillType, num2);
+        float skill2Add = float.Parse(str2Excluded, System.Globalization.CultureInfo.InvariantCulture);
+        Add(skill2.SkillType, skill2Add);
 
     }
 
