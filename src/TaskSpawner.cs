@@ -138,15 +138,15 @@ public class TaskSpawner
     /// </summary>
     public void AddMainTask(int type, int num = 1)
     {
-        int mainTask = PlayerInfo.Info.GetMainTaskId();
-        MainTask _MainTask = TaskManager.getInstance().GetMainTaskById(mainTask);
+        int mainTaskId = PlayerInfo.Info.GetMainTaskId();
+        MainTask mainTask = TaskManager.getInstance().GetMainTaskById(mainTaskId);
         PlayerMainTask playerMainTask = PlayerInfo.Info.GetPlayerMainTask();
         // Progress counts only when the current main task has the same type. Once it reaches the
         // condition, it is set to 2 with no check of its previous state.
         if (playerMainTask.type == type)
         {
             playerMainTask.num += num;
-            if (playerMainTask.num >= _MainTask.TaskCondition)
+            if (playerMainTask.num >= mainTask.TaskCondition)
             {
                 playerMainTask.isFinish = 2;
             }
