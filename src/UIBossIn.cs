@@ -31,13 +31,13 @@ public class UIBossIn : MonoBehaviour
 		_name.GetComponent<Text>().text = GameController.controller.pointAble.PointBossName;
 
 
-		Transform _Byintegral = transform.Find("integral");
-		integralText = _Byintegral.GetComponent<Text>();
+		Transform _integral = transform.Find("integral");
+		integralText = _integral.GetComponent<Text>();
 
 		integralText.text = GameController.controller.pointAble.PointBossValue.ToString();
 
 
-		Transform _icon = this.transform.Find("icon") as Transform;
+		Transform _icon = this.transform.Find("icon");
 		Sprite _sprite=Resources.Load<Sprite>("Textures/UI/Point/boss_"+PlayerInfo.Info.GetPlayer().playerPoint+"_1");
 		_icon.GetComponent<Image>().sprite = _sprite;
 
