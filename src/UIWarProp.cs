@@ -18,17 +18,17 @@ public class UIWarProp : MonoBehaviour
         Transform level = transform.Find("level");
         for (int i = 0; i < level.childCount; i++)
         {
-            Transform go = level.GetChild(i);
+            Transform item = level.GetChild(i);
             WarProp propItem = PlayerInfo.Info.GerPlayerWarProp(i + id);
             if (propItem == null)
             {
                 return;
             }
-            Text num = go.Find("num").GetComponent<Text>();
+            Text num = item.Find("num").GetComponent<Text>();
             num.text = propItem.propNum.ToString();
-            Image gou = go.Find("gou").GetComponent<Image>();
+            Image gou = item.Find("gou").GetComponent<Image>();
             gou.enabled = false;
-            Transform buyTran = go.Find("but");
+            Transform buyTran = item.Find("but");
             if (propItem.propNum <= 0)
             {
                 buyTran.GetComponent<Image>().sprite = get;
@@ -37,7 +37,7 @@ public class UIWarProp : MonoBehaviour
             but.onClick.RemoveAllListeners();
             but.onClick.AddListener(() =>
             {
-                GetCallBack(go, propItem);
+                GetCallBack(item, propItem);
             });
         }
     }
@@ -48,7 +48,7 @@ public class UIWarProp : MonoBehaviour
         Transform level = transform.Find("level");
         for (int i = 0; i < level.childCount; i++)
         {
-            Transform go = level.GetChild(i);
+            Transform item = level.GetChild(i);
             WarProp propItem = PlayerInfo.Info.GerPlayerWarProp(i + id);
             if (propItem == null)
             {
@@ -59,11 +59,11 @@ public class UIWarProp : MonoBehaviour
             {
                 continue;
             }
-            Text num = go.Find("num").GetComponent<Text>();
+            Text num = item.Find("num").GetComponent<Text>();
             num.text = propItem.propNum.ToString();
-            Image gou = go.Find("gou").GetComponent<Image>();
+            Image gou = item.Find("gou").GetComponent<Image>();
             gou.enabled = false;
-            Transform buyTran = go.Find("but");
+            Transform buyTran = item.Find("but");
             if (propItem.propNum <= 0)
             {
                 buyTran.GetComponent<Image>().sprite = get;
@@ -81,7 +81,7 @@ public class UIWarProp : MonoBehaviour
         
             but.onClick.AddListener(() =>
             {
-                GetCallBack(go, propItem);
+                GetCallBack(item, propItem);
             });
         }
     }
@@ -172,18 +172,18 @@ public class UIWarProp : MonoBehaviour
         Transform level = transform.Find("level");
         for (int i = 0; i < level.childCount; i++)
         {
-            Transform go = level.GetChild(i);
+            Transform item = level.GetChild(i);
             WarProp propItem = PlayerInfo.Info.GerPlayerWarProp(i + id);
             if (propItem == null)
             {
                 return;
             }
-            Text num = go.Find("num").GetComponent<Text>();
+            Text num = item.Find("num").GetComponent<Text>();
             num.enabled = true;
             num.text = propItem.propNum.ToString();
-            Image gou = go.Find("gou").GetComponent<Image>();
+            Image gou = item.Find("gou").GetComponent<Image>();
             gou.enabled = false;
-            Transform buyTran = go.Find("but");
+            Transform buyTran = item.Find("but");
             buyTran.GetComponent<Image>().sprite = sure;
             buyTran.GetComponent<Image>().enabled = true;
             if (propItem.propNum <= 0)
@@ -198,7 +198,7 @@ public class UIWarProp : MonoBehaviour
             but.onClick.RemoveAllListeners();
             but.onClick.AddListener(() =>
             {
-                GetCallBack(go, propItem);
+                GetCallBack(item, propItem);
             });
         }
         propIdList.Clear();
