@@ -18,7 +18,7 @@ public class UIWarRebirht : MonoBehaviour
         Transform but= transform.Find("bg/but");
         but.GetComponent<Button>().onClick.AddListener(() =>
         {
-            RebirhtCallBack(count);
+            RebirthCallBack(count);
         });
         Transform value = but.Find("value");
         value.GetComponent<Text>().text = price[count].ToString();
@@ -45,7 +45,7 @@ public class UIWarRebirht : MonoBehaviour
             LostCallBack();
         }
     }
-    void RebirhtCallBack(int count)
+    void RebirthCallBack(int count)
     {
         SoundController.controller.ButSoundPlay();
         if (PlayerInfo.Info.GetPlayer().playerMond < price[count])
