@@ -48,22 +48,22 @@ public class UIWarTask : MonoBehaviour
             }
             Transform reward = finish.Find("reward");
           
-            string[] rwordStr = tom.TaskReward.Split(';');
+            string[] rewardStr = tom.TaskReward.Split(';');
             for (int j = 0; j < reward.childCount; j++)
             {
-                Transform rwordIcon = reward.GetChild(j);
-                if (j < rwordStr.Length)
+                Transform rewardIcon = reward.GetChild(j);
+                if (j < rewardStr.Length)
                 {
-                    rwordIcon.gameObject.SetActive(true);
-                    string[] str = rwordStr[j].Split(',');
+                    rewardIcon.gameObject.SetActive(true);
+                    string[] str = rewardStr[j].Split(',');
                     Prop prop = PropManager.getInstance().GetPropById(int.Parse(str[0]));
-                    Sprite rwordSprite = Resources.Load<Sprite>("Textures/Prop/" + prop.PropImageName);
-                    rwordIcon.GetComponent<Image>().sprite = rwordSprite;
-                    rwordIcon.Find("value").GetComponent<Text>().text = str[1];
+                    Sprite rewardSprite = Resources.Load<Sprite>("Textures/Prop/" + prop.PropImageName);
+                    rewardIcon.GetComponent<Image>().sprite = rewardSprite;
+                    rewardIcon.Find("value").GetComponent<Text>().text = str[1];
                 }
                 else
                 {
-                    rwordIcon.gameObject.SetActive(false);
+                    rewardIcon.gameObject.SetActive(false);
                 }
             }
          
