@@ -62,10 +62,10 @@ public class ViewSpawner : MonoBehaviour
         {
             // The prefab path is the view id, so each id needs Prefabs/View/<id>.
             GameObject viewPrefab = Resources.Load("Prefabs/View/" + id) as GameObject;
-            GameObject gg = Instantiate(viewPrefab);
-            _viewObj = gg.GetComponent<ViewObj>();
+            GameObject go = Instantiate(viewPrefab);
+            _viewObj = go.GetComponent<ViewObj>();
             _viewObj.Init();
-            gg.transform.SetParent(this.transform);
+            go.transform.SetParent(this.transform);
             outlookObjList.Add(_viewObj);
 
         }
@@ -75,8 +75,8 @@ public class ViewSpawner : MonoBehaviour
 
     IEnumerator CreateViewObjAgain()
     {
-        int ro = Random.Range(0, 10);
-        if (ro < 4)
+        int roll = Random.Range(0, 10);
+        if (roll < 4)
         {
             yield return new WaitForSeconds(1.0f);
             CreateViewObjs();
