@@ -18,31 +18,31 @@ public class WingBulletObj : MonoBehaviour {
 	void Start () {
 
 	}
-	float _angel = 45;
-	float _addAngel = 2;
+	float _angle = 45;
+	float _addAngle = 2;
 	void Update () {
 		if (target != null) {
 			if (target.getJewelState () == 0) {
 				BulletDisable ();
 				return;
 			}
-			float curAngel = GetAngle (target.transform.position, this.transform.position);
+			float curAngle = GetAngle (target.transform.position, this.transform.position);
 			// Shifts GetAngle's result by 180 degrees, lifting negatives by 360 first.
-			curAngel = curAngel < 0 ? curAngel + 360 - 180 : curAngel - 180;
+			curAngle = curAngle < 0 ? curAngle + 360 - 180 : curAngle - 180;
 			// The turn is a fixed step per frame, not scaled by deltaTime, so the turn rate
 			// follows the frame rate. It snaps to the target angle once passed, or when the target
 			// is less than 1 unit above.
-			_angel += _addAngel;
-			if (_addAngel > 0) {
-				if (_angel >= curAngel || target.transform.position.y - this.transform.position.y < 1f) {
-					_angel = curAngel;
+			_angle += _addAngle;
+			if (_addAngle > 0) {
+				if (_angle >= curAngle || target.transform.position.y - this.transform.position.y < 1f) {
+					_angle = curAngle;
 				}
-			} else if (_addAngel < 0) {
-				if (_angel <= curAngel || target.transform.position.y - this.transform.position.y < 1f) {
-					_angel = curAngel;
+			} else if (_addAngle < 0) {
+				if (_angle <= curAngle || target.transform.position.y - this.transform.position.y < 1f) {
+					_angle = curAngle;
 				}
 			}
-			part.transform.rotation = Quaternion.Euler (0f, 0f, _angel);
+			part.transform.rotation = Quaternion.Euler (0f, 0f, _angle);
 			part.transform.Translate (Vector3.up * 10f * Time.deltaTime);
 		}
 	}
@@ -51,7 +51,7 @@ public class WingBulletObj : MonoBehaviour {
 	/// </summary>
 	/// <returns>The bullet state.</returns>
 	public int getBulletState(){
-		return iSate;
+		return iState;
 	}
 
 	/// <summary>
@@ -67,11 +67,11 @@ public class WingBulletObj : MonoBehaviour {
 			// The right gun (2) starts at -45 degrees and turns +3 per frame. The left gun starts
 			// at 45 and turns -3.
 			if(left==2){
-				_angel = -45f;
-				_addAngel = 3f;
+				_angle = -45f;
+				_addAngle = 3f;
 			}else{
-				_angel = 45f;
-				_addAngel = -3f;
+				_angle = 45f;
+				_addAngle = -3f;
 			}
 		}
 	}
@@ -93,7 +93,7 @@ public class WingBulletObj : MonoBehaviour {
 					if (jewelObj.transform.position.y > part.transform.position.y && distance < minDistance) {
 						target = jewelObj;
 						minDistance = distance;
-						iSate = 1;
+						iState = 1;
 					}
 				}
 			}
@@ -102,13 +102,13 @@ public class WingBulletObj : MonoBehaviour {
 			target.AddWingBulletObj (this);
 		}
 	}
-	int iSate;
+	int iState;
 
 	/// <summary>
 	/// 子弹是否出可见视野
 	/// </summary>
 	void OnBecameInvisible(){
-		if (iSate == 1 && part.gameObject.activeSelf) {
+		if (iState == 1 && part.gameObject.activeSelf) {
 			StartCoroutine (InitialState ());
 		}
 	}
@@ -127,8 +127,8 @@ public class WingBulletObj : MonoBehaviour {
 	/// </summary>
 	public void BulletDisable(){
 		StopAllCoroutines ();
-		iSate = 0;
-		// The missile is parked off-screen rather than deactivated. iSate 0 marks it as free.
+		iState = 0;
+		// The missile is parked off-screen rather than deactivated. iState 0 marks it as free.
 		part.transform.position = disablePos;
 		if (target != null) {
 			target.RemoveWingBulletObj (this);
@@ -142,7 +142,7 @@ public class WingBulletObj : MonoBehaviour {
 	/// <param name="collision">Collision.</param>
 	void OnTriggerEnter2D(Collider2D collision){
 		if (collision.name.Contains ("jewel") || collision.name.Contains ("boss")) {
-			JewelObj jewelObj = (JewelObj)collision.GetComponent<JewelObj> ();
+			JewelObj jewelObj = collision.GetComponent<JewelObj> ();
 			if (jewelObj) {
 				// Each hit deals 70% of max HP, e.g. maxHp 100 gives 70.
 				float fHp = jewelObj.maxHp*0.7f;
@@ -180,9 +180,9 @@ public class WingBulletObj : MonoBehaviour {
 		else if (p2.x < 0 && p2.y > 0)
 			angle = 0;
 
-		// Every case with p2.y == 0 returns earlier, so this never divides by zero. 57.29578
+		// Every case with p2.y == 0 returns earlier, so this never divides by zero. Mathf.Rad2Deg
 		// converts radians to degrees.
-		float jiaodu = Mathf.Atan(p2.x / p2.y) * 57.29578f+angle;
+		float jiaodu = Mathf.Atan(p2.x / p2.y) * Mathf.Rad2Deg+angle;
 		return -jiaodu;
 	}
 }
