@@ -569,7 +569,7 @@ public class RoleObj : GameTouch
 				if(state!=0&&distance<=shiye){
 					prop._State=2;
 					Vector3 toRole = transform.position-prop.transform.position;
-					prop.SetNomalVec(toRole.normalized);
+					prop.SetNormalVec(toRole.normalized);
 				}
 			}
 			animatorInfo = animator.GetCurrentAnimatorStateInfo(0);
@@ -681,7 +681,7 @@ public class RoleObj : GameTouch
 			if(state!=0&&distance<=shiye){
 				prop._State=2;
 				Vector3 toRole = transform.position-prop.transform.position;
-				prop.SetNomalVec(toRole.normalized);
+				prop.SetNormalVec(toRole.normalized);
 			}
 		}
 		if(t_citie<=0){
@@ -703,7 +703,7 @@ public class RoleObj : GameTouch
 			if(state!=0&&distance<=shiye){
 				prop._State=2;
 				Vector3 toRole = transform.position-prop.transform.position;
-				prop.SetNomalVec(toRole.normalized);
+				prop.SetNormalVec(toRole.normalized);
 			}
 		}
 		if(t_citie<=0){
@@ -741,7 +741,7 @@ public class RoleObj : GameTouch
 			if(state!=0&&distance<=shiye){
 				prop._State=2;
 				Vector3 toRole = transform.position-prop.transform.position;
-				prop.SetNomalVec(toRole.normalized);
+				prop.SetNormalVec(toRole.normalized);
 			}
 		}
 		if(newt_citie<=0){
