@@ -55,7 +55,7 @@ public class UIShop : UIBase
         shopphy.SetActive(false);
 
         CreateO();
-        CreatS();
+        CreateS();
     }
 
     void CreateShopprop()
@@ -146,7 +146,7 @@ public class UIShop : UIBase
     }
 
     long diff_t5;
-    Text itemTiem5;
+    Text itemTime5;
 
     void Item5(Transform item)
     {
@@ -175,28 +175,28 @@ public class UIShop : UIBase
 
         diff_t5 = last_day - now;
 
-        itemTiem5 = item.Find("child/time").GetComponent<Text>();
+        itemTime5 = item.Find("child/time").GetComponent<Text>();
 
         CancelInvoke("ItemTime5");
         InvokeRepeating("ItemTime5", 0f, 1f);
     }
 
-    void CreatS()
+    void CreateS()
     {
         Transform item3 = transform.Find("Mid/ScrollView/Viewport/Content/item3");
         int shop_id = 3;
         for (int i = 0; i < item3.childCount; i++)
         {
-            Shop temp_item = ShopManager.getInstance().GetShopById(shop_id);
-            CreateSchild(item3.GetChild(i), temp_item);
+            Shop shop = ShopManager.getInstance().GetShopById(shop_id);
+            CreateSchild(item3.GetChild(i), shop);
             shop_id++;
         }
 
         Transform item4 = transform.Find("Mid/ScrollView/Viewport/Content/item4");
         for (int i = 0; i < item4.childCount; i++)
         {
-            Shop temp_item = ShopManager.getInstance().GetShopById(shop_id);
-            CreateSchild(item4.GetChild(i), temp_item);
+            Shop shop = ShopManager.getInstance().GetShopById(shop_id);
+            CreateSchild(item4.GetChild(i), shop);
             shop_id++;
         }
     }
@@ -261,8 +261,7 @@ public class UIShop : UIBase
     #region item1 item5的独立计时 达到时间之后那么表示可以领取一次 重置倒计时时间到当天
     void ItemTime1() //倒计时控制器
     {
-        string temp = Utils.ConvertDateTimeToStr(diff_t);
-        itemTime.text = temp;
+        itemTime.text = Utils.ConvertDateTimeToStr(diff_t);
         diff_t--;
 
         if (diff_t <= 0)
@@ -277,8 +276,7 @@ public class UIShop : UIBase
 
     void ItemTime5() //倒计时控制器
     {
-        string temp = Utils.ConvertDateTimeToStr(diff_t5);
-        itemTiem5.text = temp;
+        itemTime5.text = Utils.ConvertDateTimeToStr(diff_t5);
         diff_t5--;
 
         if (diff_t5 <= 0)
