@@ -159,7 +159,7 @@ public class BulletObj : MonoBehaviour {
 			}
 			role.CutRoleBlood (gun.GunAtk);
 			if (source.clip.name != "hit1") {
-				source.clip = SoundController.controller.GetAduioClip ("shot");
+				source.clip = SoundController.controller.GetAudioClip ("shot");
 			}
 			if (SoundController.controller._IsSound && Timer.timer.gameState == Timer.GameState.PLAYING) {
 				source.Play ();

@@ -127,7 +127,7 @@ public class FlyGunObj : MonoBehaviour {
         {
             if (SoundController.controller._IsSound)
             {
-                AudioClip clip = SoundController.controller.GetAduioClip("laser");
+                AudioClip clip = SoundController.controller.GetAudioClip("laser");
                 shootSource.clip = clip;
                 shootSource.Play();
             }
@@ -137,7 +137,7 @@ public class FlyGunObj : MonoBehaviour {
         {
             if (SoundController.controller._IsSound)
             {
-                AudioClip clip = SoundController.controller.GetAduioClip("shell");
+                AudioClip clip = SoundController.controller.GetAudioClip("shell");
                 shootSource.clip = clip;
                 shootSource.Play();             //播放声音
             }

@@ -193,13 +193,13 @@ public class PropObj : MonoBehaviour {
         {
             if (prop.PropType == 6001 || prop.PropType == 6002)
             {
-                AudioClip m_clip = SoundController.controller.GetAduioClip("tgems");
+                AudioClip m_clip = SoundController.controller.GetAudioClip("tgems");
                 sound.clip = m_clip;
                 sound.Play();
             }
             else
             {
-                AudioClip m_clip = SoundController.controller.GetAduioClip("ttools");
+                AudioClip m_clip = SoundController.controller.GetAudioClip("ttools");
                 sound.clip = m_clip;
                 sound.Play();
             }

@@ -390,7 +390,7 @@ public class RoleObj : GameTouch
 							UIController.ui.RoleCutBlood(20f);
 							cameraObj.CameraJitter();
 							if(SoundController.controller._IsSound){
-								AudioClip audioClip = SoundController.controller.GetAduioClip("crash");
+								AudioClip audioClip = SoundController.controller.GetAudioClip("crash");
 								sound.clip = audioClip;
 								sound.Play();
 							}
@@ -525,7 +525,7 @@ public class RoleObj : GameTouch
 	public void RoleFly(){
 		if(!bFly){
 			if(SoundController.controller._IsSound){
-				AudioClip audioClip = SoundController.controller.GetAduioClip("flying");
+				AudioClip audioClip = SoundController.controller.GetAudioClip("flying");
 				sound.clip = audioClip;
 				sound.Play();
 			}
@@ -820,7 +820,7 @@ public class RoleObj : GameTouch
 	//添加冲锋效果
 	void AddChongfeng(Prop p){
 		if(SoundController.controller._IsSound){
-			AudioClip audioClip = SoundController.controller.GetAduioClip("charge");
+			AudioClip audioClip = SoundController.controller.GetAudioClip("charge");
 			sound.clip = audioClip;
 			sound.Play();
 		}

@@ -225,7 +225,7 @@ using System.Collections.Generic;
 			/// Returns null for an unknown name instead of throwing like the dictionary indexer
 			/// used elsewhere.
 			/// </summary>
-			public AudioClip GetAduioClip(string name)
+			public AudioClip GetAudioClip(string name)
 			{
 				if(audioClipDic.ContainsKey(name))
 				{

@@ -27,7 +27,7 @@ public class UIRewardBox : MonoBehaviour
     {
         if (SoundController.controller._IsSound)
         {
-            AudioClip clip = SoundController.controller.GetAduioClip("reward");
+            AudioClip clip = SoundController.controller.GetAudioClip("reward");
             sound.clip = clip;
             sound.Play();
         }
@@ -115,7 +115,7 @@ public class UIRewardBox : MonoBehaviour
     {
         if (SoundController.controller._IsSound)
         {
-            AudioClip clip = SoundController.controller.GetAduioClip("getreward");
+            AudioClip clip = SoundController.controller.GetAudioClip("getreward");
             sound.clip = clip;
             sound.Play();
         }

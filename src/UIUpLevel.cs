@@ -61,7 +61,7 @@ public class UIUpLevel : UIBase {
 	public override void Init(int type = 1) {
         if (SoundController.controller._IsSound)
         {
-            AudioClip clip = SoundController.controller.GetAduioClip("lvup");
+            AudioClip clip = SoundController.controller.GetAudioClip("lvup");
             sound.clip = clip;
             sound.Play();
         }

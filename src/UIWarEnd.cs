@@ -52,7 +52,7 @@ public class UIWarEnd : MonoBehaviour {
         GameObject.Find("bulletSource").GetComponent<AudioSource>().Stop();
         if (SoundController.controller._IsSound)
         {
-            AudioClip clip = SoundController.controller.GetAduioClip("theend");
+            AudioClip clip = SoundController.controller.GetAudioClip("theend");
             sound.clip = clip;
             sound.Play();
         }
