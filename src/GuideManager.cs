@@ -27,8 +27,8 @@ public class GuideManager : MonoBehaviour {
 
     private Vector3 actVec3 = new Vector3(-10000, -10000, 0);
 
-    // The listener the highlighted button was given; CancelHightLight removes it after its click.
-    private UnityAction hightLightCall;
+    // The listener the highlighted button was given; CancelHighLight removes it after its click.
+    private UnityAction highLightCall;
 
     /// <summary>
     /// 获取单例
@@ -144,7 +144,7 @@ public class GuideManager : MonoBehaviour {
                 StartCoroutine(ShowTip(hl));
             }
             else {
-                ShowHightLight(maskList[nowIndex]);
+                ShowHighLight(maskList[nowIndex]);
             }
             // The index advances before the step's coroutine resumes, so while a step is shown
             // nowIndex already points at the next one.
@@ -210,19 +210,19 @@ public class GuideManager : MonoBehaviour {
             go.AddComponent<GraphicRaycaster>();
             go.GetComponent<Button>().onClick.RemoveListener(delegate()
             {
-                CancelHightLight(go);
+                CancelHighLight(go);
             });
-            hightLightCall = delegate()
+            highLightCall = delegate()
             {
-                CancelHightLight(go);
+                CancelHighLight(go);
             };
-            go.GetComponent<Button>().onClick.AddListener(hightLightCall);
+            go.GetComponent<Button>().onClick.AddListener(highLightCall);
 
         }
 
     }
 
-    private void ShowHightLight(Mask mask, bool checkIsClone = true)
+    private void ShowHighLight(Mask mask, bool checkIsClone = true)
     {
         StartCoroutine(FindUI(mask));
 
@@ -233,12 +233,12 @@ public class GuideManager : MonoBehaviour {
     /// 高亮对话取消
     /// </summary>
     /// <param name="go">Go.</param>
-    private void CancelHightLight(GameObject go)
+    private void CancelHighLight(GameObject go)
     {
         // Removing both components puts the button back under normal sorting.
         Destroy(go.GetComponent<GraphicRaycaster>());
         Destroy(go.GetComponent<Canvas>());
-        go.GetComponent<Button>().onClick.RemoveListener(hightLightCall);//移除按钮
+        go.GetComponent<Button>().onClick.RemoveListener(highLightCall);//移除按钮
         Next();
     }
 
@@ -400,13 +400,13 @@ public class GuideManager : MonoBehaviour {
         go.AddComponent<GraphicRaycaster>();
         go.GetComponent<Button>().onClick.RemoveListener(delegate()
         {//移除按钮
-            CancelHightLight(go);
+            CancelHighLight(go);
         });
-        hightLightCall = delegate()
+        highLightCall = delegate()
         {//注册
-            CancelHightLight(go);
+            CancelHighLight(go);
         };
-        go.GetComponent<Button>().onClick.AddListener(hightLightCall);
+        go.GetComponent<Button>().onClick.AddListener(highLightCall);
     }
 
     /// <summary>
