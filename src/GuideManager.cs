@@ -297,7 +297,7 @@ public class GuideManager : MonoBehaviour {
         }
 
         GameObject prefab = Resources.Load("Prefabs/UI/RewardBoxUI") as GameObject;
-        GameObject box = GameObject.Instantiate(prefab) as GameObject;
+        GameObject box = GameObject.Instantiate(prefab);
         box.transform.SetParent(canvasTra);
         RectTransform rect = box.GetComponent<RectTransform>();
         rect.offsetMax = Vector2.zero;
@@ -346,7 +346,7 @@ public class GuideManager : MonoBehaviour {
                 go = Find(mask.ButPath);
             }
 
-            AnimationState a=null;
+            AnimationState slideState=null;
             if (mask.Desc.Equals("0"))
             {
                 nowTra.gameObject.SetActive(false);
@@ -356,11 +356,11 @@ public class GuideManager : MonoBehaviour {
                 if (nowTra == leftTra)
                 {
                     bgAnim.Play("uimake_left");
-                    a = bgAnim["uimake_left"];
+                    slideState = bgAnim["uimake_left"];
                 }
                 else {
                     bgAnim.Play("uimake_right");
-                    a = bgAnim["uimake_right"];
+                    slideState = bgAnim["uimake_right"];
                 }
             }
             maskTra.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -368,8 +368,8 @@ public class GuideManager : MonoBehaviour {
             // The button is lifted only after the slide-in animation's length has passed. When
             // there is no text, t stays 0 and the button is lifted at once.
             float t = 0;
-            if (a != null) {
-                t = a.length;
+            if (slideState != null) {
+                t = slideState.length;
             }
 
             StartCoroutine(DelaySibling(go, t));
