@@ -379,7 +379,7 @@ public class PlayerInfo : MonoBehaviour
           );
     }
 
-    public WarProp GerPlayerWarProp(int id)
+    public WarProp GetPlayerWarProp(int id)
     {
         for (int i = 0; i < playerWarProp.warPropList.Count; i++)
         {

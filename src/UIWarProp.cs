@@ -19,7 +19,7 @@ public class UIWarProp : MonoBehaviour
         for (int i = 0; i < level.childCount; i++)
         {
             Transform go = level.GetChild(i);
-            WarProp propItem = PlayerInfo.Info.GerPlayerWarProp(i + id);
+            WarProp propItem = PlayerInfo.Info.GetPlayerWarProp(i + id);
             if (propItem == null)
             {
                 return;
@@ -49,7 +49,7 @@ public class UIWarProp : MonoBehaviour
         for (int i = 0; i < level.childCount; i++)
         {
             Transform go = level.GetChild(i);
-            WarProp propItem = PlayerInfo.Info.GerPlayerWarProp(i + id);
+            WarProp propItem = PlayerInfo.Info.GetPlayerWarProp(i + id);
             if (propItem == null)
             {
                 return;
@@ -173,7 +173,7 @@ public class UIWarProp : MonoBehaviour
         for (int i = 0; i < level.childCount; i++)
         {
             Transform go = level.GetChild(i);
-            WarProp propItem = PlayerInfo.Info.GerPlayerWarProp(i + id);
+            WarProp propItem = PlayerInfo.Info.GetPlayerWarProp(i + id);
             if (propItem == null)
             {
                 return;
