@@ -63,7 +63,7 @@ public class UIMain : UIBase
     {
         // Main-quest progress is updated before anything is drawn, so the badge and popup below
         // read the current state.
-        UpdatMainTask();
+        UpdateMainTask();
 
         // When check-in is due, the rest of Init is skipped; the menu is left unbuilt until Init
         // runs again.
@@ -341,8 +341,8 @@ public class UIMain : UIBase
         Transform detail = maintask.Find("bg/detail");
         detail.GetComponent<Text>().text = mainTask.TaskDetail;
 
-        Transform width = detail.Find("value");
-        width.GetComponent<Text>().text = "<color=#ffcd27>" + playerMainTask.num + "</color>/" + mainTask.TaskCondition;
+        Transform detailValue = detail.Find("value");
+        detailValue.GetComponent<Text>().text = "<color=#ffcd27>" + playerMainTask.num + "</color>/" + mainTask.TaskCondition;
         string[] rewards = mainTask.TaskReward.Split(';');
         Transform rewardtrans = maintask.Find("bg/reward");
         Dictionary<int, int> propDic = new Dictionary<int, int>();
@@ -352,9 +352,9 @@ public class UIMain : UIBase
         for (int i = 0; i < rewardtrans.childCount; i++)
         {
             Transform item = rewardtrans.GetChild(i);
-            string[] reawardarr = rewards[i].Split(',');
-            int propid = int.Parse(reawardarr[0]);
-            int propnum = int.Parse(reawardarr[1]);
+            string[] rewardarr = rewards[i].Split(',');
+            int propid = int.Parse(rewardarr[0]);
+            int propnum = int.Parse(rewardarr[1]);
             // A repeated prop id keeps only its last count in the dictionary, but its slot still
             // shows its own count.
             propDic[propid] = propnum;
@@ -407,8 +407,8 @@ public class UIMain : UIBase
         // whole menu.
         if (mainTaskNext == 1)
         {
-            GameObject tiplGo = Resources.Load("Prefabs/UI/TipUI") as GameObject;
-            GameObject _ui = Instantiate(tiplGo);
+            GameObject prefab = Resources.Load("Prefabs/UI/TipUI") as GameObject;
+            GameObject _ui = Instantiate(prefab);
             _ui.transform.SetParent(transform.parent);
             UnityAction fun = new UnityAction(this.MainTaskClickBack);
             _ui.GetComponent<UITip>().Init("新的任务！！！", fun);
@@ -421,8 +421,8 @@ public class UIMain : UIBase
     //主线奖励界面
     private void MainTaskRewardClickBack(Dictionary<int, int> propDic)
     {
-        GameObject tiplGo = Resources.Load("Prefabs/UI/RewardBoxUI") as GameObject;
-        GameObject _ui = Instantiate(tiplGo);
+        GameObject prefab = Resources.Load("Prefabs/UI/RewardBoxUI") as GameObject;
+        GameObject _ui = Instantiate(prefab);
         _ui.transform.SetParent(transform.parent);
         RectTransform rt = _ui.GetComponent<RectTransform>();
         rt.offsetMax = Vector2.zero;
@@ -438,7 +438,7 @@ public class UIMain : UIBase
         PlayerInfo.Info.AddMainTaskId();
     }
     //主线任務更新
-    private void UpdatMainTask()
+    private void UpdateMainTask()
     {
 
         // Each reached condition calls TaskSpawner with a fixed quest id. These run on every Init,
@@ -532,8 +532,8 @@ public class UIMain : UIBase
         }
         if (PlayerInfo.Info.GetPlayer().playerPhy <= 0&&!enable)
         {
-            GameObject tiplGo = Resources.Load("Prefabs/UI/TipUI") as GameObject;
-            GameObject _ui = Instantiate(tiplGo);
+            GameObject prefab = Resources.Load("Prefabs/UI/TipUI") as GameObject;
+            GameObject _ui = Instantiate(prefab);
             _ui.transform.SetParent(transform.parent);
             _ui.GetComponent<UITip>().Init("汽油不足 无法开始");
             // With no fuel, the shop opens with argument 3 after the tip, and the stage does not
