@@ -30,11 +30,11 @@ public class UITask : UIBase
     /// <summary>
     /// Main task lifetime in seconds: 259200 s = 72 h, counted from the task's beginTime.
     /// </summary>
-    private long imTatalTime = 259200;
+    private long imTotalTime = 259200;
     /// <summary>
     /// Repeating task cooldown in seconds: 10800 s = 3 h after a reward is claimed.
     /// </summary>
-    private long omTatalTime = 10800;
+    private long omTotalTime = 10800;
     /// <summary>
     /// Per-card state for a repeating task; localVec3 is the slot the card rests in, vec3 the slot
     /// it is sliding to.
@@ -140,7 +140,7 @@ public class UITask : UIBase
         System.DateTime timeNow = System.DateTime.Now;
         long convertNow = Utils.ConvertDateTimeLong(timeNow);
         //结束的倒计时
-        convertNow = playerTaskIm.beginTime + imTatalTime - convertNow;
+        convertNow = playerTaskIm.beginTime + imTotalTime - convertNow;
         if (playerTaskIm.isFinish == 1)
         {
             TaskImOff(playerTaskImId, playerTaskIm, convertNow);
@@ -479,7 +479,7 @@ public class UITask : UIBase
         System.DateTime timeNow = System.DateTime.Now;
         long convertNow = Utils.ConvertDateTimeLong(timeNow);
         // Seconds left in cooldown measured from beginTime, for example 10800 right after a claim.
-        long bTimeNow = beginTime + omTatalTime - convertNow;
+        long bTimeNow = beginTime + omTotalTime - convertNow;
         PlayerTaskOm pOm = PlayerInfo.Info.GetPlayerTaskOmById(om.TaskId);
         StartCoroutine(TaskOmDelayTime(slider, time, time2, bTimeNow, pOm, item));
     }
@@ -488,7 +488,7 @@ public class UITask : UIBase
     {
         // Fill grows from 0 to 1 as the cooldown runs out: with 2700 s left it is (10800 - 2700) /
         // 10800 = 0.75.
-        slider.fillAmount = ((float)(omTatalTime - time) / (float)omTatalTime);
+        slider.fillAmount = ((float)(omTotalTime - time) / (float)omTotalTime);
         string str = Utils.ConvertDateTimeToString(time);
         par.text = str;
         value.text = str;
@@ -496,7 +496,7 @@ public class UITask : UIBase
         {
             yield return new WaitForSeconds(1.0f);
             time--;
-            slider.fillAmount = ((float)(omTatalTime - time) / (float)omTatalTime);
+            slider.fillAmount = ((float)(omTotalTime - time) / (float)omTotalTime);
             str = Utils.ConvertDateTimeToString(time);
             par.text = str;
             value.text = str;
