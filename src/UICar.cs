@@ -121,8 +121,7 @@ public class UICar : UIBase
         }
         // Going left plays the car sliding right, and the mid panel then plays its "left" variant.
         anim.Play("car_right");
-        AnimationState temp = anim["car_right"];
-        StartCoroutine(EndAnimation(temp.length, "uicar_mid_left")); 
+        StartCoroutine(EndAnimation(anim["car_right"].length, "uicar_mid_left")); 
     }
 
     void RoleRightClickBack()
@@ -139,8 +138,7 @@ public class UICar : UIBase
             choiceRoleId++;
         }
         anim.Play("car_left"); 
-        AnimationState temp = anim["car_left"]; 
-        StartCoroutine(EndAnimation(temp.length, "uicar_mid_right")); 
+        StartCoroutine(EndAnimation(anim["car_left"].length, "uicar_mid_right")); 
 
     }
 
@@ -370,61 +368,61 @@ public class UICar : UIBase
         }
 
         //右边角色
-        Transform roleHp = transform.Find("Top/role/car/rightrole");
+        Transform roleRight = transform.Find("Top/role/car/rightrole");
         // The right preview and arrow are hidden at the last role in the full role list.
         if (choiceRoleId + 1 > RoleBaseManager.getInstance().GetHpTypeDic().Count)
         {
-            roleHp.gameObject.SetActive(false);
+            roleRight.gameObject.SetActive(false);
             roleRightBut.gameObject.SetActive(false);
         }
         else
         {
-            roleHp.gameObject.SetActive(true);
-            Button roleRightButton = roleHp.Find("role").GetComponent<Button>();
+            roleRight.gameObject.SetActive(true);
+            Button roleRightButton = roleRight.Find("role").GetComponent<Button>();
             roleRightButton.onClick.RemoveAllListeners();
             roleRightButton.onClick.AddListener(RoleRightClickBack);
             // The sprite comes from base config for either case. Only the guns depend on
             // ownership.
             RoleBase rolebase = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId + 1);
             Sprite roleNop = Resources.Load<Sprite>("Textures/Role/role_" + rolebase.RoleType);
-            roleHp.Find("role").GetComponent<Image>().sprite = roleNop;
-            roleHp.Find("role").GetComponent<Image>().SetNativeSize();
+            roleRight.Find("role").GetComponent<Image>().sprite = roleNop;
+            roleRight.Find("role").GetComponent<Image>().SetNativeSize();
 
             if (choiceRoleId + 1 <= PlayerInfo.Info.roleBaseJson.RoleBaseList.Count)
             {
                 if (PlayerInfo.Info.GetMainGun(choiceRoleId + 1).GunLevel == 0)
                 {
-                    roleHp.Find("role/maingun").GetComponent<Image>().enabled = false;
+                    roleRight.Find("role/maingun").GetComponent<Image>().enabled = false;
                 }
                 else
                 {
-                    roleHp.Find("role/maingun").GetComponent<Image>().enabled = true;
+                    roleRight.Find("role/maingun").GetComponent<Image>().enabled = true;
                     Sprite maingun = Resources.Load<Sprite>("Textures/MainGun/" + PlayerInfo.Info.GetMainGun(choiceRoleId + 1).GunImageName);
-                    roleHp.Find("role/maingun").GetComponent<Image>().sprite = maingun;
+                    roleRight.Find("role/maingun").GetComponent<Image>().sprite = maingun;
                 }
 
                 if (PlayerInfo.Info.GetSceGun(choiceRoleId + 1).GunLevel == 0)
                 {
-                    roleHp.Find("role/scegun1").GetComponent<Image>().enabled = false;
-                    roleHp.Find("role/scegun2").GetComponent<Image>().enabled = false;
+                    roleRight.Find("role/scegun1").GetComponent<Image>().enabled = false;
+                    roleRight.Find("role/scegun2").GetComponent<Image>().enabled = false;
                 }
                 else
                 {
-                    roleHp.Find("role/scegun1").GetComponent<Image>().enabled = true;
-                    roleHp.Find("role/scegun2").GetComponent<Image>().enabled = true;
+                    roleRight.Find("role/scegun1").GetComponent<Image>().enabled = true;
+                    roleRight.Find("role/scegun2").GetComponent<Image>().enabled = true;
                     Sprite scegun1 = Resources.Load<Sprite>("Textures/SceGun/" + PlayerInfo.Info.GetSceGun(choiceRoleId + 1).GunImageName);
-                    roleHp.Find("role/scegun1").GetComponent<Image>().sprite = scegun1;
+                    roleRight.Find("role/scegun1").GetComponent<Image>().sprite = scegun1;
                     Sprite scegun2 = Resources.Load<Sprite>("Textures/SceGun/" + PlayerInfo.Info.GetSceGun(choiceRoleId + 1).GunImageName);
-                    roleHp.Find("role/scegun2").GetComponent<Image>().sprite = scegun1;
+                    roleRight.Find("role/scegun2").GetComponent<Image>().sprite = scegun1;
                 }
             }
             else {
-                roleHp.Find("role/maingun").GetComponent<Image>().enabled = true;
+                roleRight.Find("role/maingun").GetComponent<Image>().enabled = true;
                 Gun gun = GunManager.getInstance().GetGunById(rolebase.RoleMainGunId);
                 Sprite maingun = Resources.Load<Sprite>("Textures/MainGun/" + gun.GunImageName);
-                roleHp.Find("role/maingun").GetComponent<Image>().sprite = maingun;
-                roleHp.Find("role/scegun1").GetComponent<Image>().enabled = false;
-                roleHp.Find("role/scegun2").GetComponent<Image>().enabled = false;
+                roleRight.Find("role/maingun").GetComponent<Image>().sprite = maingun;
+                roleRight.Find("role/scegun1").GetComponent<Image>().enabled = false;
+                roleRight.Find("role/scegun2").GetComponent<Image>().enabled = false;
             }
         }
     }
@@ -696,8 +694,8 @@ public class UICar : UIBase
             if (PlayerInfo.Info.GetPlayer().playerMond < PlayerInfo.Info.GetMainGun(-1).GunLevelValue)
             {
                 Debug.Log("钻石不够");
-                GameObject perfab = (GameObject)Resources.Load("Prefabs/UI/TipUI") as GameObject;
-                GameObject tipUI = Instantiate(perfab);
+                GameObject prefab = (GameObject)Resources.Load("Prefabs/UI/TipUI");
+                GameObject tipUI = Instantiate(prefab);
                 tipUI.transform.SetParent(transform.parent);
                 tipUI.GetComponent<UITip>().Init("钻石不足 无法支付");
                 return;
@@ -714,8 +712,8 @@ public class UICar : UIBase
             if (PlayerInfo.Info.GetPlayer().playerMoney < PlayerInfo.Info.GetMainGun(-1).GunLevelValue)
             {
                 Debug.Log("money不够");
-                GameObject perfab = (GameObject)Resources.Load("Prefabs/UI/TipUI") as GameObject;
-                GameObject tipUI = Instantiate(perfab);
+                GameObject prefab = (GameObject)Resources.Load("Prefabs/UI/TipUI");
+                GameObject tipUI = Instantiate(prefab);
                 tipUI.transform.SetParent(transform.parent);
                 tipUI.GetComponent<UITip>().Init("金块不足 无法支付");
                 return;
@@ -747,8 +745,8 @@ public class UICar : UIBase
             if (PlayerInfo.Info.GetPlayer().playerMond < PlayerInfo.Info.GetSceGun(-1).GunLevelValue)
             {
                 Debug.Log("钻石不够");
-                GameObject perfab = (GameObject)Resources.Load("Prefabs/UI/TipUI") as GameObject;
-                GameObject tipUI = Instantiate(perfab);
+                GameObject prefab = (GameObject)Resources.Load("Prefabs/UI/TipUI");
+                GameObject tipUI = Instantiate(prefab);
                 tipUI.transform.SetParent(transform.parent);
                 tipUI.GetComponent<UITip>().Init("钻石不足 无法支付");
                 return;
@@ -762,8 +760,8 @@ public class UICar : UIBase
             if (PlayerInfo.Info.GetPlayer().playerMoney < PlayerInfo.Info.GetSceGun(-1).GunLevelValue)
             {
                 Debug.Log("money不够");
-                GameObject perfab = (GameObject)Resources.Load("Prefabs/UI/TipUI") as GameObject;
-                GameObject tipUI = Instantiate(perfab);
+                GameObject prefab = (GameObject)Resources.Load("Prefabs/UI/TipUI");
+                GameObject tipUI = Instantiate(prefab);
                 tipUI.transform.SetParent(transform.parent);
                 tipUI.GetComponent<UITip>().Init("金块不足 无法支付");
                 return;
@@ -790,8 +788,8 @@ public class UICar : UIBase
             if (PlayerInfo.Info.GetPlayer().playerMond < PlayerInfo.Info.GetHpBase(-1).HpLevelValue)
             {
                 Debug.Log("钻石不够");
-                GameObject perfab = (GameObject)Resources.Load("Prefabs/UI/TipUI") as GameObject;
-                GameObject tipUI = Instantiate(perfab);
+                GameObject prefab = (GameObject)Resources.Load("Prefabs/UI/TipUI");
+                GameObject tipUI = Instantiate(prefab);
                 tipUI.transform.SetParent(transform.parent);
                 tipUI.GetComponent<UITip>().Init("钻石不足 无法支付");
                 return;
@@ -805,8 +803,8 @@ public class UICar : UIBase
             if (PlayerInfo.Info.GetPlayer().playerMoney < PlayerInfo.Info.GetHpBase(-1).HpLevelValue)
             {
                 Debug.Log("money不够");
-                GameObject perfab = (GameObject)Resources.Load("Prefabs/UI/TipUI") as GameObject;
-                GameObject tipUI = Instantiate(perfab);
+                GameObject prefab = (GameObject)Resources.Load("Prefabs/UI/TipUI");
+                GameObject tipUI = Instantiate(prefab);
                 tipUI.transform.SetParent(transform.parent);
                 tipUI.GetComponent<UITip>().Init("金块不足 无法支付");
                 return;
