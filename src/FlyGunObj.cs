@@ -126,7 +126,7 @@ public class FlyGunObj : MonoBehaviour {
         {
             if (SoundController.controller._IsSound)
             {
-                AudioClip clip = SoundController.controller.GetAduioClip("laser");
+                AudioClip clip = SoundController.controller.GetAudioClip("laser");
                 shootSource.clip = clip;
                 shootSource.Play();
             }
@@ -136,7 +136,7 @@ public class FlyGunObj : MonoBehaviour {
         {
             if (SoundController.controller._IsSound)
             {
-                AudioClip clip = SoundController.controller.GetAduioClip("shell");
+                AudioClip clip = SoundController.controller.GetAudioClip("shell");
                 shootSource.clip = clip;
                 shootSource.Play();             //播放声音
             }

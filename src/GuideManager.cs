@@ -27,8 +27,8 @@ public class GuideManager : MonoBehaviour {
 
     private Vector3 actVec3 = new Vector3(-10000, -10000, 0);
 
-    // The listener the highlighted button was given; CancelHightLight removes it after its click.
-    private UnityAction hightLightCall;
+    // The listener the highlighted button was given; CancelHighLight removes it after its click.
+    private UnityAction highLightCall;
 
     /// <summary>
     /// 获取单例
@@ -144,7 +144,7 @@ public class GuideManager : MonoBehaviour {
                 StartCoroutine(ShowTip(hl));
             }
             else {
-                ShowHightLight(maskList[nowIndex]);
+                ShowHighLight(maskList[nowIndex]);
             }
             // The index advances before the step's coroutine resumes, so while a step is shown
             // nowIndex already points at the next one.
@@ -210,19 +210,19 @@ public class GuideManager : MonoBehaviour {
             go.AddComponent<GraphicRaycaster>();
             go.GetComponent<Button>().onClick.RemoveListener(delegate()
             {
-                CancelHightLight(go);
+                CancelHighLight(go);
             });
-            hightLightCall = delegate()
+            highLightCall = delegate()
             {
-                CancelHightLight(go);
+                CancelHighLight(go);
             };
-            go.GetComponent<Button>().onClick.AddListener(hightLightCall);
+            go.GetComponent<Button>().onClick.AddListener(highLightCall);
 
         }
 
     }
 
-    private void ShowHightLight(Mask mask, bool checkIsClone = true)
+    private void ShowHighLight(Mask mask, bool checkIsClone = true)
     {
         StartCoroutine(FindUI(mask));
 
@@ -233,12 +233,12 @@ public class GuideManager : MonoBehaviour {
     /// 高亮对话取消
     /// </summary>
     /// <param name="go">Go.</param>
-    private void CancelHightLight(GameObject go)
+    private void CancelHighLight(GameObject go)
     {
         // Removing both components puts the button back under normal sorting.
         Destroy(go.GetComponent<GraphicRaycaster>());
         Destroy(go.GetComponent<Canvas>());
-        go.GetComponent<Button>().onClick.RemoveListener(hightLightCall);//移除按钮
+        go.GetComponent<Button>().onClick.RemoveListener(highLightCall);//移除按钮
         Next();
     }
 
@@ -297,7 +297,7 @@ public class GuideManager : MonoBehaviour {
         }
 
         GameObject prefab = Resources.Load("Prefabs/UI/RewardBoxUI") as GameObject;
-        GameObject box = GameObject.Instantiate(prefab) as GameObject;
+        GameObject box = GameObject.Instantiate(prefab);
         box.transform.SetParent(canvasTra);
         RectTransform rect = box.GetComponent<RectTransform>();
         rect.offsetMax = Vector2.zero;
@@ -346,7 +346,7 @@ public class GuideManager : MonoBehaviour {
                 go = Find(mask.ButPath);
             }
 
-            AnimationState a=null;
+            AnimationState slideState=null;
             if (mask.Desc.Equals("0"))
             {
                 nowTra.gameObject.SetActive(false);
@@ -356,11 +356,11 @@ public class GuideManager : MonoBehaviour {
                 if (nowTra == leftTra)
                 {
                     bgAnim.Play("uimake_left");
-                    a = bgAnim["uimake_left"];
+                    slideState = bgAnim["uimake_left"];
                 }
                 else {
                     bgAnim.Play("uimake_right");
-                    a = bgAnim["uimake_right"];
+                    slideState = bgAnim["uimake_right"];
                 }
             }
             maskTra.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -368,8 +368,8 @@ public class GuideManager : MonoBehaviour {
             // The button is lifted only after the slide-in animation's length has passed. When
             // there is no text, t stays 0 and the button is lifted at once.
             float t = 0;
-            if (a != null) {
-                t = a.length;
+            if (slideState != null) {
+                t = slideState.length;
             }
 
             StartCoroutine(DelaySibling(go, t));
@@ -400,13 +400,13 @@ public class GuideManager : MonoBehaviour {
         go.AddComponent<GraphicRaycaster>();
         go.GetComponent<Button>().onClick.RemoveListener(delegate()
         {//移除按钮
-            CancelHightLight(go);
+            CancelHighLight(go);
         });
-        hightLightCall = delegate()
+        highLightCall = delegate()
         {//注册
-            CancelHightLight(go);
+            CancelHighLight(go);
         };
-        go.GetComponent<Button>().onClick.AddListener(hightLightCall);
+        go.GetComponent<Button>().onClick.AddListener(highLightCall);
     }
 
     /// <summary>

@@ -193,12 +193,12 @@ public class PropObj : MonoBehaviour {
         {
             if (prop.PropType == 6001 || prop.PropType == 6002)
             {
-                sound.clip = SoundController.controller.GetAduioClip("tgems");
+                sound.clip = SoundController.controller.GetAudioClip("tgems");
                 sound.Play();
             }
             else
             {
-                sound.clip = SoundController.controller.GetAduioClip("ttools");
+                sound.clip = SoundController.controller.GetAudioClip("ttools");
                 sound.Play();
             }
         }
