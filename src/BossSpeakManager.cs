@@ -47,8 +47,7 @@ public class BossSpeakManager : MonoBehaviour
             StreamFile.ReadBossSpeak(this,
             s =>
             {
-                var jsonString = s;
-                bossSpeakJson = JsonUtility.FromJson<BossSpeakJson>(jsonString);
+                bossSpeakJson = JsonUtility.FromJson<BossSpeakJson>(s);
             });
         }
     }
@@ -118,14 +117,14 @@ public class BossSpeakManager : MonoBehaviour
             var rect = bossSpeakTrans.GetComponent<RectTransform>();
             rect.anchoredPosition3D = Vector3.zero;
         }
-       BoseDesc(point,typeId); 
+       BossDesc(point,typeId); 
     }
 
     /// <summary>
     /// Shows the left or right speaker side and hides the other one, since a reused panel may still
     /// have the opposite side active.
     /// </summary>
-    void BoseDesc(int point,int typeId)
+    void BossDesc(int point,int typeId)
     {
         // Init has already checked that this lookup finds an entry.
         var bs = GetBossSpeak(point,typeId);
