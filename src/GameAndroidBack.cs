@@ -6,7 +6,7 @@ using UnityEngine;
 public class GameAndroidBack : MonoBehaviour {
 	public GameObject prefab;
 	Transform canvas;
-	GameObject obj;
+	GameObject dialog;
 	void Start () {
 
 	}
@@ -32,24 +32,24 @@ public class GameAndroidBack : MonoBehaviour {
 		}
 		//主界面退出
 		if (name.Equals ("MainUI") && SdkManager.getInstance().bSDK) {
-			SdkManager.getInstance().GameExitToJava(ExitFormJava);
+			SdkManager.getInstance().GameExitToJava(ExitFromJava);
 			return;
 		}
 
 		// Only one dialog at a time. Further presses do nothing while it is open.
-		if (obj != null) {
+		if (dialog != null) {
 			return;
 		}
-		obj=Instantiate (prefab);
-		obj.transform.SetParent (canvas, true);
+		dialog=Instantiate (prefab);
+		dialog.transform.SetParent (canvas, true);
 
-		RectTransform rect = obj.GetComponent<RectTransform> ();
+		RectTransform rect = dialog.GetComponent<RectTransform> ();
 		rect.offsetMax = Vector2.zero;
 		rect.offsetMin = Vector2.zero;
 		rect.anchoredPosition3D = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
-		Transform title1 = obj.transform.Find ("bg/title");
-		Transform title2 = obj.transform.Find ("bg/title/title");
+		dialog.transform.localScale = Vector3.one;
+		Transform title1 = dialog.transform.Find ("bg/title");
+		Transform title2 = dialog.transform.Find ("bg/title/title");
 		if (name.Equals ("MainUI")) {
 			title1.GetComponent<UnityEngine.UI.Text> ().text = "是否退出游戏";
 			title2.GetComponent<UnityEngine.UI.Text> ().text = "是否退出游戏";
@@ -58,7 +58,7 @@ public class GameAndroidBack : MonoBehaviour {
 			title2.GetComponent<UnityEngine.UI.Text> ().text = "是否返回主页";
 		}
 
-		Transform sure = obj.transform.Find ("bg/sure");
+		Transform sure = dialog.transform.Find ("bg/sure");
 		sure.GetComponent<UnityEngine.UI.Button> ().onClick.RemoveAllListeners ();
 		sure.GetComponent<UnityEngine.UI.Button> ().onClick.AddListener (() =>
 		{
@@ -66,7 +66,7 @@ public class GameAndroidBack : MonoBehaviour {
 			SureCallBack (name);
 		});
 
-		Transform cancel = obj.transform.Find ("bg/cancel");
+		Transform cancel = dialog.transform.Find ("bg/cancel");
 		cancel.GetComponent<UnityEngine.UI.Button> ().onClick.RemoveAllListeners ();
 		cancel.GetComponent<UnityEngine.UI.Button> ().onClick.AddListener (() =>
 		{
@@ -76,9 +76,9 @@ public class GameAndroidBack : MonoBehaviour {
 
 	void SureCallBack(string name){
 		if (name.Equals ("MainUI")) {
-			SdkManager.getInstance().GameExitToJava(ExitFormJava);
+			SdkManager.getInstance().GameExitToJava(ExitFromJava);
 		} else {
-			Destroy (obj);
+			Destroy (dialog);
 			if (UICanvasSpawner.spawn != null) {
 				if (name.Equals ("MainUI")) {
 					Application.Quit ();
@@ -97,7 +97,7 @@ public class GameAndroidBack : MonoBehaviour {
 	/// <summary>
 	/// Called back by the SDK exit flow. Type 1 quits, and any other value just closes the dialog.
 	/// </summary>
-	public void ExitFormJava(int type){
+	public void ExitFromJava(int type){
 		if (type == 1) {
 			Application.Quit();
 		} else {
@@ -106,6 +106,6 @@ public class GameAndroidBack : MonoBehaviour {
 	}
 
 	void CancelCallBack(){
-		Destroy (obj);
+		Destroy (dialog);
 	}
 }
