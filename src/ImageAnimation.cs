@@ -6,7 +6,7 @@ public class ImageAnimation : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Animation anim = transform.GetComponent<Animation>();
-		Image dddd = transform.GetComponent<Image>();
+		Image image = transform.GetComponent<Image>();
 		AnimationClip linearClip = new AnimationClip();
 		linearClip.legacy = true;
 		
