@@ -36,8 +36,7 @@ public class NameManager : MonoBehaviour {
         {
             if (s != null)
             {
-                string[] array = s.Split(',');
-                nameList = new List<string>(array);
+                nameList = new List<string>(s.Split(','));
             }
         });
     }
@@ -50,7 +49,6 @@ public class NameManager : MonoBehaviour {
         {
             return null;
         }
-        int count = UnityEngine.Random.Range(0,nameList.Count);
-        return nameList[count];
+        return nameList[UnityEngine.Random.Range(0,nameList.Count)];
     }
 }
