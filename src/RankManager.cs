@@ -114,14 +114,14 @@ public class RankManager : MonoBehaviour {
 		for (int i = 0; i < rankList.Count - 1; i++) {
 			Rank rank = rankList [i];
 			for (int j = i + 1; j < rankList.Count; j++) {
-				Rank position = rankList [j];
-				if (position.integral > rank.integral) {
+				Rank otherRank = rankList [j];
+				if (otherRank.integral > rank.integral) {
 					tempRank = rank;
-					rank = position;
-					position = tempRank;
+					rank = otherRank;
+					otherRank = tempRank;
 
 					rankList [i] = rank;
-					rankList [j] = position;
+					rankList [j] = otherRank;
 				}
 			}
 		}	
@@ -178,14 +178,14 @@ public class RankManager : MonoBehaviour {
 		}
 		rankJson.time = Utils.ConvertDayTimeLong();
 
-		int n = UnityEngine.Random.Range (3, 6);
-		List<int> list = new List<int> ();
-		for (int i = 0; i < n; i++) {
+		int changeCount = UnityEngine.Random.Range (3, 6);
+		List<int> changedList = new List<int> ();
+		for (int i = 0; i < changeCount; i++) {
 			while (true) {
-				int m = UnityEngine.Random.Range (0, rankList.Count);
-				if (!list.Contains (m)&&rankList[m].type==0) {
-					list.Add (m);
-					RandChangeRank (m);
+				int index = UnityEngine.Random.Range (0, rankList.Count);
+				if (!changedList.Contains (index)&&rankList[index].type==0) {
+					changedList.Add (index);
+					RandChangeRank (index);
 					break;
 				}
 			}
