@@ -34,9 +34,8 @@ public class RankManager : MonoBehaviour {
 
 	private void ReadRank () {
 		StreamFile.ReadPlayerRank (this,(string str)=>{
-			string strjson = str;
-			if(strjson!=null){
-				rankJson = JsonUtility.FromJson<RankJson>(strjson);
+			if(str!=null){
+				rankJson = JsonUtility.FromJson<RankJson>(str);
 				rankList = rankJson.rankList;
 				ChangeRank();
 			}else{
@@ -44,8 +43,7 @@ public class RankManager : MonoBehaviour {
 				rankJson  = new RankJson();
 				rankJson.rankList = rankList;
 
-				long l = Utils.ConvertDayTimeLong();
-				rankJson.time = l;
+				rankJson.time = Utils.ConvertDayTimeLong();
 				ResetRank();
 			}
 		});
@@ -62,18 +60,15 @@ public class RankManager : MonoBehaviour {
 	}
 
 	private void ReadNameCallBack (string str) {
-		string[] arr = str.Split (',');
-		nameList = new List<string> (arr);
+		nameList = new List<string> (str.Split (','));
 		GetPoint ();
 
 		rankList.Clear ();
 		for (int i = 0; i < 30; i++) {
-			Rank rank = RandRank ();
-			rankList.Add (rank);
+			rankList.Add (RandRank ());
 		}
 
-		Rank pRank = PlayerRank ();
-		rankList.Add (pRank);
+		rankList.Add (PlayerRank ());
 		CreateMainRank ();
 	}
 
@@ -85,15 +80,11 @@ public class RankManager : MonoBehaviour {
 	private Rank RandRank () {
 		Rank rank = new Rank ();
 
-		int n = UnityEngine.Random.Range (0, nameList.Count);
-		rank.name = nameList [n];
+		rank.name = nameList [UnityEngine.Random.Range (0, nameList.Count)];
 
-		n = UnityEngine.Random.Range (0, 12);
+		rank.icon = "icon" + UnityEngine.Random.Range (0, 12);
 
-		rank.icon = "icon" + n;
-
-		n = (int)UnityEngine.Random.Range (point.PointBossValue * 0.6f, point.PointBossValue);
-		rank.integral = n;
+		rank.integral = (int)UnityEngine.Random.Range (point.PointBossValue * 0.6f, point.PointBossValue);
 
 		return rank;
 	}
@@ -102,8 +93,7 @@ public class RankManager : MonoBehaviour {
 		Rank rank = new Rank ();
 		rank.type = 1;
 		rank.name = PlayerInfo.Info.GetPlayer ().playerName;
-		int n = PlayerInfo.Info.GetPlayer ().playerIcon;
-		rank.icon = "icon" + n;
+		rank.icon = "icon" + PlayerInfo.Info.GetPlayer ().playerIcon;
 		rank.integral = PlayerInfo.Info.GetPlayer ().playerMaxIntegral;
 		return rank;
 	}
@@ -196,13 +186,9 @@ public class RankManager : MonoBehaviour {
 	private void RandChangeRank (int index) {
 		Rank rank = rankList [index];
 		if (index >= 15) {
-			int n = UnityEngine.Random.Range (3, 10);
-			Rank r = rankList [n];
-			rank.integral = r.integral+2;
+			rank.integral = rankList [UnityEngine.Random.Range (3, 10)].integral+2;
 		}else {
-			int n = UnityEngine.Random.Range (0, 3);
-			Rank r = rankList [n];
-			rank.integral = r.integral+2;
+			rank.integral = rankList [UnityEngine.Random.Range (0, 3)].integral+2;
 		}
 		rankList [index] = rank;
 	}
