@@ -38,9 +38,9 @@ public class ScrollRectEx : MonoBehaviour
         UpdateContentSize();
         for (int i = 0; i < viewCount; i++)
         {
-            GameObject obj = Instantiate(_item.gameObject);
-            obj.transform.SetParent(_content, false);
-            ScrollRectItem item = obj.GetComponent<ScrollRectItem>();
+            GameObject itemObj = Instantiate(_item.gameObject);
+            itemObj.transform.SetParent(_content, false);
+            ScrollRectItem item = itemObj.GetComponent<ScrollRectItem>();
             item.Scroller = this;
             _itemList.Add(item);
             SetItemIndex(item, i);
@@ -59,7 +59,7 @@ public class ScrollRectEx : MonoBehaviour
         // loaded), so a changed count redraws the list.
         if (_count != MaxCount)
         {
-            UpdateContne(MaxCount);
+            UpdateContent(MaxCount);
         }
         OnValueChange(_content.anchoredPosition);
     }
@@ -133,7 +133,7 @@ public class ScrollRectEx : MonoBehaviour
     /// <summary>
     /// Takes a new row count: resizes the content and redraws the rows.
     /// </summary>
-    public void UpdateContne(int count)
+    public void UpdateContent(int count)
     {
         MaxCount = count;
         _count = count;

@@ -90,7 +90,7 @@ public class UIMainRank : MonoBehaviour
     public void UpdateRank()
     {
         int count = RankManager.getInstance().GetRankListCount();
-        ex.UpdateContne(count);
+        ex.UpdateContent(count);
         PlayerItem(topitem);
         PlayerItem(botitem);
     }
