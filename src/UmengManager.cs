@@ -39,11 +39,11 @@ public class UmengManager : MonoBehaviour
         {
 
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
             // The native wrapper is initialised with the activity and the channel before
             // Analytics.Start, which runs after a 2-second delay.
-            AndroidJavaObject obj = new AndroidJavaObject("com.umeng.thlcs.UmengJava");
-            obj.Call("Init", jo, SdkManager.getInstance().GetChannel());
+            AndroidJavaObject umengJava = new AndroidJavaObject("com.umeng.thlcs.UmengJava");
+            umengJava.Call("Init", activity, SdkManager.getInstance().GetChannel());
 
             StartCoroutine(StartUmeng());
 
