@@ -64,8 +64,7 @@ public class UmengManager : MonoBehaviour
             return;
         }
 
-        string str = count.ToString();
-        AddLevelCount(str);
+        AddLevelCount(count.ToString());
     }
 
     public void AddLevelCount(string count)
@@ -88,8 +87,7 @@ public class UmengManager : MonoBehaviour
         }
 
         // For example, point 3 and id 7 give event value "car3_7".
-        string str = point + "_" + id;
-        AddLevelCar(str);
+        AddLevelCar(point + "_" + id);
     }
 
     public void AddLevelCar(string id)
@@ -111,7 +109,7 @@ public class UmengManager : MonoBehaviour
         }
 
         // Percent of maxValue reached, e.g. value 45 of maxValue 100 gives 45.
-        float deg = (float)value * 1f / (float)maxValue * 100f;
+        float deg = value * 1f / maxValue * 100f;
         int[] nums = new int[10] { 10, 20, 30, 40, 50, 60, 70, 80, 90, 100 };
         int index = 0;
         // Maps deg to a bucket label. Under 20 gives "10", [20,30) gives "20", and so on up to
@@ -336,8 +334,7 @@ public class UmengManager : MonoBehaviour
         // <= lastlevel.
         for (int i = lastlevel + 1; i <= level; i++)
         {
-            int j = i;
-            Umeng.GA.SetUserLevel(j);
+            Umeng.GA.SetUserLevel(i);
         }
     }
 
@@ -365,8 +362,7 @@ public class UmengManager : MonoBehaviour
         // The first call starts segment 10 whatever value is, and does not check progress.
         if (pointDeg == 0)
         {
-            string str = point + "_" + 10;
-            StartLevel(str);
+            StartLevel(point + "_" + 10);
             pointDeg = 10;
         }
         else
