@@ -7,8 +7,7 @@ public class SystemTime : MonoBehaviour {
 		DateTime now = DateTime.Now;
 		Debug.Log("now===="+now);
 		Debug.Log("convert======"+ConvertDateTimeLong(now));
-		DateTime utcNow = DateTime.UtcNow;
-		Debug.Log("utcNow===="+utcNow);
+		Debug.Log("utcNow===="+DateTime.UtcNow);
 	}
 
 	// Update is called once per frame
@@ -19,8 +18,8 @@ public class SystemTime : MonoBehaviour {
 	{
 		// The epoch is moved into local time, so the result counts local seconds since 1970 rather
 		// than UTC.
-		DateTime d1 = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime( 1970, 1, 1));
-		TimeSpan ts = time.Subtract(d1);
+		DateTime epoch = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime( 1970, 1, 1));
+		TimeSpan ts = time.Subtract(epoch);
 		return (long)(ts.TotalSeconds);
 
 	}
