@@ -52,29 +52,29 @@ public class UICanvasSpawner : MonoBehaviour {
 		// Screens are never destroyed: the previous one is parked off-screen at actVec3 and reused
 		// later.
 		if (uiObjDic.ContainsKey(name)) {
-			GameObject to = uiObjDic [name];
-			to.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.zero;
+			GameObject uiObj = uiObjDic [name];
+			uiObj.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.zero;
 			if (name.Equals ("MainUI"))
-				to.GetComponent<UIMain> ().UpdateRank();
+				uiObj.GetComponent<UIMain> ().UpdateRank();
 			nowObj.GetComponent<RectTransform> ().anchoredPosition3D = actVec3;
-			nowObj = to;
-			to.GetComponent<UIBase> ().Init (type);
+			nowObj = uiObj;
+			uiObj.GetComponent<UIBase> ().Init (type);
 		} else {
-			UnityEngine.Object prefab = Resources.Load(prefabPath+name, typeof(GameObject)) as GameObject;   
-			GameObject to = GameObject.Instantiate(prefab) as GameObject;
-			to.name = name;
-			to.transform.SetParent (this.transform,true);
-			RectTransform rectT = to.GetComponent<RectTransform> ();
+			GameObject prefab = Resources.Load(prefabPath+name, typeof(GameObject)) as GameObject;   
+			GameObject uiObj = GameObject.Instantiate(prefab);
+			uiObj.name = name;
+			uiObj.transform.SetParent (this.transform,true);
+			RectTransform rectT = uiObj.GetComponent<RectTransform> ();
 			// Zero offsets make the panel match its anchors, and scale is reset after parenting.
 			rectT.offsetMax = Vector2.zero;
 			rectT.offsetMin = Vector2.zero;
 			rectT.anchoredPosition3D = Vector3.zero;
-			to.transform.localScale = Vector3.one;
+			uiObj.transform.localScale = Vector3.one;
 			if (nowObj != null)
 				nowObj.GetComponent<RectTransform> ().anchoredPosition3D = actVec3;
-			nowObj = to;
-			uiObjDic [to.name] = to;
-			to.GetComponent<UIBase> ().Init (type);
+			nowObj = uiObj;
+			uiObjDic [uiObj.name] = uiObj;
+			uiObj.GetComponent<UIBase> ().Init (type);
 		}
 	}
 	public GameObject GetNowObj()
