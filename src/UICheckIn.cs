@@ -59,9 +59,9 @@ public class UICheckIn : UIBase {
 		Transform midItem = transform.Find ("mid/item");
 		// Number of options per day must not exceed the children under mid/item, or GetChild
 		// throws.
-		string[] tempData = checkInData [checkInLength].Split (';');
-		for (int i = 0; i < tempData.Length; i++) {
-			string[] rew = tempData [i].Split (':');
+		string[] todayData = checkInData [checkInLength].Split (';');
+		for (int i = 0; i < todayData.Length; i++) {
+			string[] rew = todayData [i].Split (':');
 			Prop prop = PropManager.getInstance ().GetPropById (int.Parse(rew [0]));
 			Sprite sp = Resources.Load<Sprite>("Textures/Prop/" + prop.PropImageName);
 
@@ -107,9 +107,7 @@ public class UICheckIn : UIBase {
 	}
 
 	long NowConvert(){
-		DateTime nowDay = System.DateTime.Now;
-		long nowTime = Utils.ConvertDateTimeLong (nowDay);
-		return nowTime;
+		return Utils.ConvertDateTimeLong (System.DateTime.Now);
 	}
 
 	void GetReward(){
@@ -120,11 +118,11 @@ public class UICheckIn : UIBase {
 		Dictionary<int,int> rewPropDic = new Dictionary<int, int> ();
 		rewPropDic [checkInJson.propid] = checkInJson.num;
 		GameObject pop = (GameObject)Resources.Load ("Prefabs/UI/RewardBoxUI");
-		GameObject tempBox = (GameObject)GameObject.Instantiate (pop);
+		GameObject tempBox = GameObject.Instantiate (pop);
 		tempBox.transform.SetParent (transform.parent);
-		RectTransform r1 = tempBox.GetComponent<RectTransform> ();
-		r1.offsetMax = Vector2.zero;
-		r1.offsetMin = Vector2.zero;
+		RectTransform rect = tempBox.GetComponent<RectTransform> ();
+		rect.offsetMax = Vector2.zero;
+		rect.offsetMin = Vector2.zero;
 		tempBox.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.zero;
 		tempBox.GetComponent<RectTransform> ().localScale = Vector3.one;
 		tempBox.GetComponent<UIRewardBox> ().Init (1, rewPropDic, null);
