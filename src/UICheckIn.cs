@@ -118,14 +118,14 @@ public class UICheckIn : UIBase {
 		Dictionary<int,int> rewPropDic = new Dictionary<int, int> ();
 		rewPropDic [checkInJson.propid] = checkInJson.num;
 		GameObject pop = (GameObject)Resources.Load ("Prefabs/UI/RewardBoxUI");
-		GameObject tempBox = GameObject.Instantiate (pop);
-		tempBox.transform.SetParent (transform.parent);
-		RectTransform rect = tempBox.GetComponent<RectTransform> ();
+		GameObject rewardBox = GameObject.Instantiate (pop);
+		rewardBox.transform.SetParent (transform.parent);
+		RectTransform rect = rewardBox.GetComponent<RectTransform> ();
 		rect.offsetMax = Vector2.zero;
 		rect.offsetMin = Vector2.zero;
-		tempBox.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.zero;
-		tempBox.GetComponent<RectTransform> ().localScale = Vector3.one;
-		tempBox.GetComponent<UIRewardBox> ().Init (1, rewPropDic, null);
+		rewardBox.GetComponent<RectTransform> ().anchoredPosition3D = Vector3.zero;
+		rewardBox.GetComponent<RectTransform> ().localScale = Vector3.one;
+		rewardBox.GetComponent<UIRewardBox> ().Init (1, rewPropDic, null);
 	}
 
 	/// <summary>
