@@ -92,13 +92,13 @@ public class UIFlyGun : UIBase {
 	void CreateFlyGunBox(){
 		if (boxObj == null) {
 			GameObject Pop = (GameObject)Resources.Load ("Prefabs/UI/FlyGunBoxUI",typeof(GameObject));
-			boxObj = (GameObject)GameObject.Instantiate (Pop);
+			boxObj = GameObject.Instantiate (Pop);
 			boxObj.name = "FlyGunBoxUI";
 			boxObj.transform.SetParent (transform.parent,true);
-			RectTransform r1 = boxObj.GetComponent<RectTransform> ();
-			r1.offsetMax = new Vector2 (0f, 0f);
-			r1.offsetMin = new Vector2 (0f, 0f);
-			r1.anchoredPosition3D = Vector3.zero;
+			RectTransform rect = boxObj.GetComponent<RectTransform> ();
+			rect.offsetMax = new Vector2 (0f, 0f);
+			rect.offsetMin = new Vector2 (0f, 0f);
+			rect.anchoredPosition3D = Vector3.zero;
 			boxObj.transform.localScale = Vector3.one;
 
 			box = boxObj.transform.Find ("bg/box");
@@ -137,7 +137,7 @@ public class UIFlyGun : UIBase {
 		but.GetComponent<Button> ().onClick.AddListener (()=>{SureCallBack(boxObj,but,box,flybg);});
 	}
 
-	void SureCallBack(GameObject obj, Transform but, Transform box, Transform flybg){
+	void SureCallBack(GameObject boxObj, Transform but, Transform box, Transform flybg){
 		SoundController.controller.ButSoundPlay ();
 		// butTouch 0 means the next press opens the box; otherwise the press closes the overlay.
 		if (butTouch == 0) {
@@ -159,8 +159,8 @@ public class UIFlyGun : UIBase {
 			// none matches, index is left at the last element.
 			for (int i = 0; i < playerGunList.Count; i++) {
 				index = i;
-				FlyGun no = FlyGunManager.getInstance().GetFlyGunById(playerGunList[i].GunId);
-				if (no.GunType == pItem.GunType) {
+				FlyGun ownedGun = FlyGunManager.getInstance().GetFlyGunById(playerGunList[i].GunId);
+				if (ownedGun.GunType == pItem.GunType) {
 					PlayerInfo.Info.RecordPlayerFlyGunMaxLevel(index);
 					break;
 				}
@@ -183,16 +183,16 @@ public class UIFlyGun : UIBase {
 			Transform pickValue = pick.Find ("value");
 			pickValue.GetComponent<Text>().text = nowPick.ToString();
 			// Places the tier badge 5 units right of the name text.
-			float xx = name.GetComponent<RectTransform> ().rect.size.x + 5;
-			pick.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (xx, pick.localPosition.y, 0);
+			float pickX = name.GetComponent<RectTransform> ().rect.size.x + 5;
+			pick.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (pickX, pick.localPosition.y, 0);
 
 			flybg.Find ("fly").GetComponent<Image> ().sprite = sp;
 
 			flybg.GetComponent<Animation> ().Play ();
 
-			Button cp = flybg.Find ("btu").GetComponent<Button> ();
-			cp.onClick.RemoveAllListeners ();
-			cp.onClick.AddListener(() => {	
+			Button closeBut = flybg.Find ("btu").GetComponent<Button> ();
+			closeBut.onClick.RemoveAllListeners ();
+			closeBut.onClick.AddListener(() => {	
 				flybgnew.gameObject.SetActive (false);
 				flybg.gameObject.SetActive (false);
 			});
@@ -208,7 +208,7 @@ public class UIFlyGun : UIBase {
 			//TopUI backbut开启
 			UITop.ui.EnableBackBut(true);
 			//销毁boxUI
-			GameObject.Destroy (obj);
+			GameObject.Destroy (boxObj);
 			butTouch = 0;
 		}
 	}
