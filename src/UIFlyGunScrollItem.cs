@@ -187,9 +187,9 @@ public class UIFlyGunScrollItem : ScrollRectItem {
 			Debug.Log ("钱不够，是否充值？");
 
 			GameObject pop = (GameObject)Resources.Load ("Prefabs/UI/TipUI");
-			GameObject tempBox = (GameObject)GameObject.Instantiate (pop);
-			tempBox.transform.SetParent (transform.parent);
-			tempBox.GetComponent<UITip>().Init("金块不足 无法支付", null);
+			GameObject tip = GameObject.Instantiate (pop);
+			tip.transform.SetParent (transform.parent);
+			tip.GetComponent<UITip>().Init("金块不足 无法支付", null);
 			return;
 		}
 
