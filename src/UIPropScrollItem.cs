@@ -93,10 +93,10 @@ public class UIPropScrollItem : ScrollRectItem
         {
             Debug.Log("钱不够，是否充值？");
 
-            GameObject u = UnityEngine.Resources.Load("Prefabs/UI/TipUI") as GameObject;
-            GameObject obj = Instantiate(u);
-            obj.transform.SetParent(this.transform.parent);
-            obj.GetComponent<UITip>().Init("金块不足 无法支付");
+            GameObject pop = UnityEngine.Resources.Load("Prefabs/UI/TipUI") as GameObject;
+            GameObject tip = Instantiate(pop);
+            tip.transform.SetParent(this.transform.parent);
+            tip.GetComponent<UITip>().Init("金块不足 无法支付");
 
             return;
         }
