@@ -33,48 +33,48 @@ public class UIPropScrollItem : ScrollRectItem
     }
     public override void CreateItem()
     {
-        int pi = PlayerInfo.Info.GetPlayerPropList()[Index].PropId;
-        Prop pItem = PropManager.getInstance().GetPropById(pi);
+        int propId = PlayerInfo.Info.GetPlayerPropList()[Index].PropId;
+        Prop pItem = PropManager.getInstance().GetPropById(propId);
 
         // Rows are recycled, so old listeners must go before binding this item's.
         this.transform.GetComponent<Button>().onClick.RemoveAllListeners();    //滑动出子项后清除之前的功能 然后绑定新功能
         this.transform.GetComponent<Button>().onClick.AddListener(() => DescCallBack(pItem.PropDesc));
 
-        Transform trans = this.transform.Find("gun");
+        Transform gun = this.transform.Find("gun");
         Sprite sp = Resources.Load<Sprite>("Textures/Prop/" + pItem.PropImageName);
-        trans.GetComponent<Image>().sprite = sp;
+        gun.GetComponent<Image>().sprite = sp;
 
         string name = pItem.PropName;
-        Transform trans2 = this.transform.Find("name");
-        trans2.GetComponent<Text>().text = name;
-        Transform nameChild = trans2.Find("name");
+        Transform nameTrans = this.transform.Find("name");
+        nameTrans.GetComponent<Text>().text = name;
+        Transform nameChild = nameTrans.Find("name");
         nameChild.GetComponent<Text>().text = name;
 
-        Transform trans3 = this.transform.Find("lv/value");
-        trans3.GetComponent<Text>().text = pItem.PropLevel.ToString();
+        Transform lv = this.transform.Find("lv/value");
+        lv.GetComponent<Text>().text = pItem.PropLevel.ToString();
 
-        Transform trans4 = this.transform.Find("slider");
-        trans4.GetComponent<Slider>().maxValue = PropManager.getInstance().GetPropMaxLevel(pItem.PropType);
-        trans4.GetComponent<Slider>().value = pItem.PropLevel;
+        Transform slider = this.transform.Find("slider");
+        slider.GetComponent<Slider>().maxValue = PropManager.getInstance().GetPropMaxLevel(pItem.PropType);
+        slider.GetComponent<Slider>().value = pItem.PropLevel;
 
-        Transform trans5 = this.transform.Find("lvBut");
-        Text lvValue = trans5.Find("Text").GetComponent<Text>();
+        Transform lvBut = this.transform.Find("lvBut");
+        Text lvValue = lvBut.Find("Text").GetComponent<Text>();
         lvValue.text = pItem.PropLevelValue.ToString();
-        trans5.GetComponent<Button>().enabled = true;
-        trans5.GetComponent<Button>().onClick.RemoveAllListeners();
-        trans5.GetComponent<Button>().onClick.AddListener(() => ClickBack(pItem));
+        lvBut.GetComponent<Button>().enabled = true;
+        lvBut.GetComponent<Button>().onClick.RemoveAllListeners();
+        lvBut.GetComponent<Button>().onClick.AddListener(() => ClickBack(pItem));
 
-        Transform trans6 = trans5.Find("red");
-        trans6.GetComponent<Image>().enabled = true;
+        Transform red = lvBut.Find("red");
+        red.GetComponent<Image>().enabled = true;
         // The red dot shows only when the player can afford the upgrade and the item is below max
         // level.
         if (PlayerInfo.Info.GetPlayer().playerMoney < pItem.PropLevelValue || pItem.PropLevel >= PropManager.getInstance().GetPropMaxLevel(pItem.PropType))
         {
-            trans6.GetComponent<Image>().enabled = false;
+            red.GetComponent<Image>().enabled = false;
         }
         if (pItem.PropLevel >= PropManager.getInstance().GetPropMaxLevel(pItem.PropType))   //如果道具满级 则屏蔽升级按钮
         {
-            trans5.GetComponent<Button>().enabled = false;
+            lvBut.GetComponent<Button>().enabled = false;
         }
     }
 
