@@ -49,8 +49,7 @@ public class UIMainRank : MonoBehaviour
         StreamFile.ReadRankName(this, (str) => {
             if (str != null)
             {
-                string[] files = str.Split(',');
-                nameList = new List<string>(files);
+                nameList = new List<string>(str.Split(','));
                 Init();
             }
         });
@@ -79,8 +78,7 @@ public class UIMainRank : MonoBehaviour
         {
             // Indexes beyond the name list get a random name, so the same index can show a
             // different name each time. An empty list throws.
-            int range = UnityEngine.Random.Range(0, nameList.Count); 
-            return nameList[range];
+            return nameList[UnityEngine.Random.Range(0, nameList.Count)];
         }
         else
         {
@@ -104,8 +102,7 @@ public class UIMainRank : MonoBehaviour
         }
         else
         {
-            int range = UnityEngine.Random.Range(1, 31);
-            _PlayerRange = range;
+            _PlayerRange = UnityEngine.Random.Range(1, 31);
         }
     }
     private void PlayerItem(Transform trans)
