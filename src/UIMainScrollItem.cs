@@ -44,8 +44,7 @@ public class UIMainScrollItem : ScrollRectItem
         // not from the rank entry.
         if (rank.type == 1)          //玩家排名
         {
-            Sprite spa = Resources.Load<Sprite>("Textures/UI/MainUI/item");
-            this.transform.GetComponent<Image>().sprite = spa;
+            this.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/UI/MainUI/item");
 
             sp = Resources.Load<Sprite>("Textures/UI/Common/icon" + PlayerInfo.Info.GetPlayer().playerIcon);
             icon.sprite = sp;
@@ -62,8 +61,7 @@ public class UIMainScrollItem : ScrollRectItem
             {
                 rankImage.enabled = true;
 
-                Sprite spb = Resources.Load<Sprite>("Textures/UI/MainUI/rank" + Index);
-                rankImage.sprite = spb;
+                rankImage.sprite = Resources.Load<Sprite>("Textures/UI/MainUI/rank" + Index);
 
                 rankValue.enabled = false;
             }
@@ -88,15 +86,13 @@ public class UIMainScrollItem : ScrollRectItem
                 return;
             }
 
-            Sprite spa = Resources.Load<Sprite>("Textures/UI/MainUI/item2");
-            this.transform.GetComponent<Image>().sprite = spa;
+            this.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/UI/MainUI/item2");
 
             if (Index < 3)
             {
                 rankImage.enabled = true;
 
-                Sprite spb = Resources.Load<Sprite>("Textures/UI/MainUI/rank" + Index);
-                rankImage.sprite = spb;
+                rankImage.sprite = Resources.Load<Sprite>("Textures/UI/MainUI/rank" + Index);
 
                 rankValue.enabled = false;
             }
@@ -119,10 +115,9 @@ public class UIMainScrollItem : ScrollRectItem
     {
         int ran = 10;
 
-        int a = (i - Index) * ran;
-        int b = (i - Index + 1) * ran;
-        int c = Random.Range(a, b);
+        int min = (i - Index) * ran;
+        int max = (i - Index + 1) * ran;
 
-        return integral+c;
+        return integral+Random.Range(min, max);
     }
 }
