@@ -52,14 +52,14 @@ public class UIMap : UIBase
         }
 
         int level = PlayerInfo.Info.GetPlayer().playerPoint;
-        Point p = PointManager.getInstance().GetPointById(level);
+        Point point = PointManager.getInstance().GetPointById(level);
         Sprite sp = Resources.Load<Sprite>("Textures/UI/MapUI/lv" + level);
         lv.sprite = sp;
-        lvText.text = level + "." + p.PointName;
-        lvTextValue.text = level + "." + p.PointName;
-        desc.text = p.PointDesc;
-        bossname.text = p.PointBossName;
-        title.text = p.PointBossDesc;
+        lvText.text = level + "." + point.PointName;
+        lvTextValue.text = level + "." + point.PointName;
+        desc.text = point.PointDesc;
+        bossname.text = point.PointBossName;
+        title.text = point.PointBossDesc;
         sp = Resources.Load<Sprite>("Textures/UI/Point/boss_" + level);
         shoper.sprite = sp;
         shoper.SetNativeSize();
@@ -80,15 +80,15 @@ public class UIMap : UIBase
             }
         }
 
-        GameEventTriggerListener g;
+        GameEventTriggerListener listener;
         // Init can run more than once, so the listener is reused instead of adding a second one.
         if (!map.GetComponent<GameEventTriggerListener>()){
-            g = map.gameObject.AddComponent<GameEventTriggerListener>();
+            listener = map.gameObject.AddComponent<GameEventTriggerListener>();
         }
         else{
-            g = map.GetComponent<GameEventTriggerListener>();
+            listener = map.GetComponent<GameEventTriggerListener>();
         }
-        g.onDrag = MapOnDrag;
+        listener.onDrag = MapOnDrag;
 
         // Centres the current level: level 3 gives x = 0, level 1 gives 338, which the clamp below
         // cuts to 146.
@@ -98,7 +98,7 @@ public class UIMap : UIBase
         Transform trans2 = map.Find("on");
         Sprite spOff = Resources.Load<Sprite>("Textures/UI/MapUI/wheeloff");
         Sprite spOn = Resources.Load<Sprite>("Textures/UI/MapUI/wheelon");
-        Sprite sp2 = Resources.Load<Sprite>("Textures/UI/MapUI/wheel");
+        Sprite spWheel = Resources.Load<Sprite>("Textures/UI/MapUI/wheel");
         for (int i = 0; i < trans2.childCount; i++)
         {
             Transform transchild = trans2.GetChild(i);
@@ -113,7 +113,7 @@ public class UIMap : UIBase
             }
             else
             {
-                transchild.Find("level/wheel").GetComponent<Image>().sprite = sp2;
+                transchild.Find("level/wheel").GetComponent<Image>().sprite = spWheel;
             }
         }
     }
