@@ -23,7 +23,7 @@ public class UIRewardBox : MonoBehaviour
     /// propDic maps item id to amount; its size picks the layout child "item" + count, so a
     /// matching layout must exist.
     /// </summary>
-    public void Init(int logoId, Dictionary<int, int> propDic, UnityAction fuc = null)
+    public void Init(int logoId, Dictionary<int, int> propDic, UnityAction func = null)
     {
         if (SoundController.controller._IsSound)
         {
@@ -37,7 +37,7 @@ public class UIRewardBox : MonoBehaviour
         Transform trans = transform.Find("bg");
         // The close listener is added on each Init; the object is destroyed after closing, so this
         // runs once per popup.
-        trans.GetComponent<Button>().onClick.AddListener(() => Close(rewardEffect, fuc));
+        trans.GetComponent<Button>().onClick.AddListener(() => Close(rewardEffect, func));
 
         Image logo = trans.Find("logo").GetComponent<Image>();
         Sprite sp = Resources.Load<Sprite>("Textures/UI/RewardBoxUI/" + logoId);
@@ -85,7 +85,7 @@ public class UIRewardBox : MonoBehaviour
             effect.sprite = effects[i];
         }
     }
-    private IEnumerator ChangeRewardEffect(Image effect,UnityAction fuc)
+    private IEnumerator ChangeRewardEffect(Image effect,UnityAction func)
     {
         effect.enabled = true;
 
@@ -99,9 +99,9 @@ public class UIRewardBox : MonoBehaviour
             // After the last frame the callback runs, then the popup is destroyed.
             if (i >= rewardEffects.Length)
             {
-                if (fuc != null)
+                if (func != null)
                 {
-                    fuc();
+                    func();
                 }
 
                 Destroy(this.transform.gameObject);
@@ -111,7 +111,7 @@ public class UIRewardBox : MonoBehaviour
             effect.sprite = rewardEffects[i];
         }
     }
-    private void Close(Image effect, UnityAction fuc)
+    private void Close(Image effect, UnityAction func)
     {
         if (SoundController.controller._IsSound)
         {
@@ -120,7 +120,7 @@ public class UIRewardBox : MonoBehaviour
             sound.Play();
         }
 
-        StartCoroutine(ChangeRewardEffect(effect, fuc));
+        StartCoroutine(ChangeRewardEffect(effect, func));
     }
 
 }

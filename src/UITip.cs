@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class UITip : MonoBehaviour {
     private float t_real;
 
-    public void Init(string str, UnityAction fuc = null)
+    public void Init(string str, UnityAction func = null)
     {
         RectTransform rectTransform = transform.GetComponent<RectTransform>();
         rectTransform.offsetMax = Vector2.zero;
@@ -22,7 +22,7 @@ public class UITip : MonoBehaviour {
         // the animation with real time and the callback is never called.
         if (Time.timeScale!= 0)
         {
-            StartCoroutine(DelayClose(fuc));
+            StartCoroutine(DelayClose(func));
         }
     }
 
@@ -57,7 +57,7 @@ public class UITip : MonoBehaviour {
         }
     }
 
-    IEnumerator DelayClose(UnityAction fuc)
+    IEnumerator DelayClose(UnityAction func)
     {
         transform.localScale = Vector3.zero;
         while (true)
@@ -73,9 +73,9 @@ public class UITip : MonoBehaviour {
             }
         }
         yield return new WaitForSeconds(1);
-        if (fuc != null)
+        if (func != null)
         {
-            fuc();
+            func();
         }
         Destroy(gameObject);
     }
