@@ -105,10 +105,9 @@ public class UITop : UIBase {
 
     void PhyTime() 
     {
-        DateTime now = DateTime.Now;
-        long t = Utils.ConvertDateTimeLong(now);
+        long nowTime = Utils.ConvertDateTimeLong(DateTime.Now);
         lastPhyTime = PlayerInfo.Info.GetPlayer().playerPhyTime;
-        long subT = t - lastPhyTime;
+        long subT = nowTime - lastPhyTime;
         // Adds every whole interval that has passed. For example, subT 4000 gives count 2 and
         // moves playerPhyTime forward 3600, so the leftover 400 seconds count toward the next
         // point.
@@ -200,16 +199,15 @@ public class UITop : UIBase {
     }
     bool Phy()
     {
-        DateTime now = DateTime.Now;
-        long t = Utils.ConvertDateTimeLong(now);
-        bool b = false;
+        long nowTime = Utils.ConvertDateTimeLong(DateTime.Now);
+        bool unlimited = false;
         // Unlimited stamina lasts 3600 seconds from phyTime. During it the count is replaced by a
         // text label.
-        if(t - PlayerInfo.Info.GetPlayer().phyTime <= 3600)
+        if(nowTime - PlayerInfo.Info.GetPlayer().phyTime <= 3600)
         {
-            b = true;
+            unlimited = true;
         }
-        return b;
+        return unlimited;
     }
 
     public void EnableBackBut(bool bHide)
