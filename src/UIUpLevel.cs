@@ -111,7 +111,7 @@ public class UIUpLevel : UIBase {
             if (curLevel <= lv1)
             {
                 sliderList.Add(slider1);
-                values.Add((float)curLevel / lv1);
+                values.Add(curLevel / lv1);
             }
             else if (curLevel > lv1 && curLevel < (lv1 + lv2))
             {
@@ -189,10 +189,10 @@ public class UIUpLevel : UIBase {
         StartCoroutine(SliderMove(sliderList));
     }
 
-    void SliderAction(Transform obj, float value)
+    void SliderAction(Transform slider, float value)
     { 
-        Animation animation = obj.GetComponent<Animation>();
-        Image img = obj.GetComponent<Image>();
+        Animation animation = slider.GetComponent<Animation>();
+        Image img = slider.GetComponent<Image>();
 
         AnimationClip clip = new AnimationClip();
         clip.legacy = true;
@@ -203,11 +203,11 @@ public class UIUpLevel : UIBase {
         animation.Play("action");
     }
 
-    IEnumerator SliderMove(List<Transform> objs)
+    IEnumerator SliderMove(List<Transform> sliders)
     {
         // With the queue empty, the screen either moves on to the next group or enables the
         // confirm button once the last group is done.
-        if (objs.Count <= 0)
+        if (sliders.Count <= 0)
         {
             if (nextMulNum - mulNum > 1)
             {
@@ -223,7 +223,7 @@ public class UIUpLevel : UIBase {
         {
             // Grows the head bar 0.01 per step. The level label is rebuilt from all three fills.
             // For example, fills 1, 0.34 and 0 give 4 + 1.02, floored to 5, plus the group offset.
-            objs[0].GetComponent<Image>().fillAmount += 0.01f;
+            sliders[0].GetComponent<Image>().fillAmount += 0.01f;
             float value = (slider1.GetComponent<Image>().fillAmount / 1) * lv1;
             value += (slider2.GetComponent<Image>().fillAmount / 1) * lv2;
             value += (slider3.GetComponent<Image>().fillAmount / 1) * lv3;
@@ -231,9 +231,9 @@ public class UIUpLevel : UIBase {
             level.text = value.ToString();
             levelName.text = value.ToString();
             yield return new WaitForSeconds(0.01f);
-            if (objs[0].GetComponent<Image>().fillAmount >= values[0])
+            if (sliders[0].GetComponent<Image>().fillAmount >= values[0])
             {
-                objs.RemoveAt(0);
+                sliders.RemoveAt(0);
                 values.RemoveAt(0);
                 // Starts a fresh run on the same shared lists, so each run animates only the head
                 // entry.
@@ -264,16 +264,15 @@ public class UIUpLevel : UIBase {
                 }
 
             }
-            GameObject obj = Resources.Load("Prefabs/UI/RewardBoxUI") as GameObject;
-            GameObject box = (GameObject)Instantiate(obj);
+            GameObject pop = Resources.Load("Prefabs/UI/RewardBoxUI") as GameObject;
+            GameObject box = Instantiate(pop);
             box.transform.SetParent(transform.parent);
             RectTransform boxRec = box.GetComponent<RectTransform>();
             boxRec.offsetMax = Vector2.zero;
             boxRec.offsetMin = Vector2.zero;
             box.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
             box.transform.localScale = Vector3.one;
-            UnityAction back = new UnityAction(Close);
-            box.GetComponent<UIRewardBox>().Init(3, dict, back);
+            box.GetComponent<UIRewardBox>().Init(3, dict, Close);
             // Reports the level change to analytics only when a level was actually gained.
             UmengManager.getInstance().SetUserLevel(PlayerInfo.Info.GetPlayer().playerLastLevel, PlayerInfo.Info.GetPlayer().playerLevel);
         }
