@@ -210,9 +210,9 @@ public class UITop : UIBase {
         return unlimited;
     }
 
-    public void EnableBackBut(bool bHide)
+    public void EnableBackBut(bool bShow)
     {
-        transform.Find("backbut").GetComponent<Image>().enabled = bHide;
+        transform.Find("backbut").GetComponent<Image>().enabled = bShow;
     }
 
    
