@@ -10,8 +10,3 @@ public class PropJson
 {
     public List<Prop> PropList;
 }
-[Serializable]
-public class PlayerPropJson
-{
-    public List<PlayerProp> playerPropList;
-}
