@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class JewelBaseManager : MonoBehaviour
 {
-    List<JewelBase> JewelBaselList;
+    List<JewelBase> JewelBaseList;
     static JewelBaseManager instance = null;
 
     public static JewelBaseManager getInstance()
@@ -28,14 +28,13 @@ public class JewelBaseManager : MonoBehaviour
     /// </summary>
     private void ReadJewelBase()
     {
-        if (JewelBaselList == null)
+        if (JewelBaseList == null)
         {
-            JewelBaselList = new List<JewelBase>();
+            JewelBaseList = new List<JewelBase>();
             StreamFile.ReadJewelBaseJson(this, s =>
             {
-                var jsonString = s;
-                JewelBaseJson json = UnityEngine.JsonUtility.FromJson<JewelBaseJson>(jsonString);
-                JewelBaselList = json.JewelBaseList;
+                JewelBaseJson json = UnityEngine.JsonUtility.FromJson<JewelBaseJson>(s);
+                JewelBaseList = json.JewelBaseList;
             });
         }
 
@@ -43,11 +42,11 @@ public class JewelBaseManager : MonoBehaviour
     public JewelBase GetJewelBaseById(int id)
     {
         ReadJewelBase();
-        for (int i = 0; i < JewelBaselList.Count; i++)
+        for (int i = 0; i < JewelBaseList.Count; i++)
         {
-            if (JewelBaselList[i].JewelId == id)
+            if (JewelBaseList[i].JewelId == id)
             {
-                return JewelBaselList[i];
+                return JewelBaseList[i];
             }
         }
         return null;
@@ -56,8 +55,8 @@ public class JewelBaseManager : MonoBehaviour
     /// <summary>
     /// Returns 0 until the table has loaded.
     /// </summary>
-    public int GetJewelBsseListCount()
+    public int GetJewelBaseListCount()
     {
-        return JewelBaselList.Count;
+        return JewelBaseList.Count;
     }
 }
