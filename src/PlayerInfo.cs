@@ -458,7 +458,7 @@ public class PlayerInfo : MonoBehaviour
         {
             if (str == null)
             {
-                RoleBase roleBase = RoleBaseManager.getInstance().GetTypeDicById(roleId);
+                RoleBase roleBase = RoleBaseManager.getInstance().GetRoleBaseById(roleId);
                 roleBaseJson = new RoleBaseJson();
                 roleBaseJson.RoleBaseList = new List<RoleBase>();
                 roleBaseJson.RoleBaseList.Add(roleBase);
@@ -505,7 +505,7 @@ public class PlayerInfo : MonoBehaviour
     /// </summary>
     public void RecordBuyCar(int roleId)
     {//保存购买角色
-        RoleBase roleBase = RoleBaseManager.getInstance().GetTypeDicById(roleId);
+        RoleBase roleBase = RoleBaseManager.getInstance().GetRoleBaseById(roleId);
         roleBaseJson.RoleBaseList.Add(roleBase);
         roleDic[roleId] = roleBase;
         RecordRoleData(roleBaseJson);

@@ -32,8 +32,7 @@ public class RoleBaseManager : MonoBehaviour {
 		if (RoleBaseDic == null) {
 			RoleBaseDic = new Dictionary<int, RoleBase> ();
 			StreamFile.ReadRoleBaseJson (this,(string str)=>{
-				string strjson = str;
-				RoleBaseJson roleBaseJson = JsonUtility.FromJson<RoleBaseJson>(strjson);
+				RoleBaseJson roleBaseJson = JsonUtility.FromJson<RoleBaseJson>(str);
 				for(int i = 0;i < roleBaseJson.RoleBaseList.Count;i++){
 					RoleBase rbase = roleBaseJson.RoleBaseList[i];
 					RoleBaseDic.Add(rbase.RoleId, rbase);
@@ -42,12 +41,12 @@ public class RoleBaseManager : MonoBehaviour {
 		}	
 	}
 
-	public Dictionary<int,RoleBase> GetHpTypeDic(){
+	public Dictionary<int,RoleBase> GetRoleBaseDic(){
 		ReadRoleBase ();
 		return RoleBaseDic;
 	}
 
-	public RoleBase GetTypeDicById (int id) {
+	public RoleBase GetRoleBaseById (int id) {
 		ReadRoleBase ();
 		return RoleBaseDic [id];
 	}

@@ -129,7 +129,7 @@ public class UICar : UIBase
     {
         // The upper bound is the count of all roles known to RoleBaseManager, owned or not. Ids
         // are taken as running 1..Count with no gaps.
-        if (choiceRoleId >= RoleBaseManager.getInstance().GetHpTypeDic().Count)
+        if (choiceRoleId >= RoleBaseManager.getInstance().GetRoleBaseDic().Count)
         {
             //没有右边了
             return;
@@ -279,7 +279,7 @@ public class UICar : UIBase
         {
             // A locked role is previewed from its base config. It shows the default main gun and
             // no side guns.
-            RoleBase rolebase = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId);
+            RoleBase rolebase = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId);
             Sprite roleNop = Resources.Load<Sprite>("Textures/Role/role_" + rolebase.RoleType);
             roleCar.Find("role").GetComponent<Image>().sprite = roleNop;
             roleCar.Find("role").GetComponent<Image>().SetNativeSize();
@@ -306,7 +306,7 @@ public class UICar : UIBase
         //左边角色
         Transform roleLeft = transform.Find("Top/role/car/leftrole");
         // The left preview and arrow are hidden at the first role.
-        if (choiceRoleId <= 1 || choiceRoleId - 1 > RoleBaseManager.getInstance().GetHpTypeDic().Count)
+        if (choiceRoleId <= 1 || choiceRoleId - 1 > RoleBaseManager.getInstance().GetRoleBaseDic().Count)
         {
             roleLeft.gameObject.SetActive(false);
             roleLeftBut.gameObject.SetActive(false);
@@ -355,7 +355,7 @@ public class UICar : UIBase
             //未解锁
             else
             {
-                RoleBase rolebase = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId - 1);
+                RoleBase rolebase = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId - 1);
                 Sprite roleNop = Resources.Load<Sprite>("Textures/Role/role_" + rolebase.RoleType);
                 roleLeft.Find("role").GetComponent<Image>().sprite = roleNop;
                 roleLeft.Find("role").GetComponent<Image>().SetNativeSize();
@@ -372,7 +372,7 @@ public class UICar : UIBase
         //右边角色
         Transform roleHp = transform.Find("Top/role/car/rightrole");
         // The right preview and arrow are hidden at the last role in the full role list.
-        if (choiceRoleId + 1 > RoleBaseManager.getInstance().GetHpTypeDic().Count)
+        if (choiceRoleId + 1 > RoleBaseManager.getInstance().GetRoleBaseDic().Count)
         {
             roleHp.gameObject.SetActive(false);
             roleRightBut.gameObject.SetActive(false);
@@ -385,7 +385,7 @@ public class UICar : UIBase
             roleRightButton.onClick.AddListener(RoleRightClickBack);
             // The sprite comes from base config for either case. Only the guns depend on
             // ownership.
-            RoleBase rolebase = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId + 1);
+            RoleBase rolebase = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId + 1);
             Sprite roleNop = Resources.Load<Sprite>("Textures/Role/role_" + rolebase.RoleType);
             roleHp.Find("role").GetComponent<Image>().sprite = roleNop;
             roleHp.Find("role").GetComponent<Image>().SetNativeSize();
@@ -572,7 +572,7 @@ public class UICar : UIBase
     /// </summary>
     void BotRole()
     {
-        RoleBase role = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId);
+        RoleBase role = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId);
         Sprite roleSprt = Resources.Load<Sprite>("Textures/Role/role_" + role.RoleType);
         botRole.GetComponent<Image>().sprite = roleSprt;
         botRole.GetComponent<Image>().SetNativeSize();
@@ -589,8 +589,8 @@ public class UICar : UIBase
     /// </summary>
     void MidNoLevel()
     {
-        RoleBase role = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId);
-        RoleBase lastRole = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId - 1);
+        RoleBase role = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId);
+        RoleBase lastRole = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId - 1);
         Transform oSkill = nolevel.transform.Find("item1");
         Skill skillO = SkillManager.getInstance().GetSkillDicById(role.RoleOSkillId);
         oSkill.Find("Text").GetComponent<Text>().text = skillO.SkillDesc;
