@@ -32,8 +32,7 @@ public class SkillManager : MonoBehaviour {
 		if (SkillDic == null) {
 			SkillDic = new Dictionary<int, Skill> ();
 			StreamFile.ReadSkillTypeJson (this,(string str)=>{
-				string strjson = str;
-				SkillJson skillJson = JsonUtility.FromJson<SkillJson> (strjson);
+				SkillJson skillJson = JsonUtility.FromJson<SkillJson> (str);
 				for (int i = 0; i < skillJson.SkillList.Count; i++) {
 					SkillDic.Add (skillJson.SkillList [i].SkillId, skillJson.SkillList [i]);
 				}
@@ -41,12 +40,12 @@ public class SkillManager : MonoBehaviour {
 		}	
 	}
 
-	public Dictionary<int,Skill> GetHpTypeDic(){
+	public Dictionary<int,Skill> GetSkillDic(){
 		ReadSkill ();
 		return SkillDic;
 	}
 
-	public Skill GetSkillDicById (int id) {
+	public Skill GetSkillById (int id) {
 		ReadSkill ();
 		return SkillDic[id];
 	}
@@ -60,18 +59,16 @@ public class SkillManager : MonoBehaviour {
 		string str = skill.SkillAdd;
 
 		string skillAdd = str.Substring (0, str.Length);
-		float f = 0;
+		float value = 0;
 
 		if (skill.SkillType == 1) {
-			float v = float.Parse (skillAdd, System.Globalization.CultureInfo.InvariantCulture);
-			f = num * v;
+			value = num * float.Parse (skillAdd, System.Globalization.CultureInfo.InvariantCulture);
 		} else if(skill.SkillType == 2){
-			float v = float.Parse (skillAdd, System.Globalization.CultureInfo.InvariantCulture);
-			f = num * v;
+			value = num * float.Parse (skillAdd, System.Globalization.CultureInfo.InvariantCulture);
 		}else if(skill.SkillType == 4){
-			f = float.Parse (skillAdd, System.Globalization.CultureInfo.InvariantCulture);
+			value = float.Parse (skillAdd, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
-		return f;
+		return value;
 	}
 }

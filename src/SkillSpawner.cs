@@ -34,7 +34,7 @@ public class SkillSpawner : MonoBehaviour
     void Init() 
     {
         // 加载技能
-        Skill skill = SkillManager.getInstance().GetSkillDicById(PlayerInfo.Info.GetRoleBase(-1).RoleOSkillId);
+        Skill skill = SkillManager.getInstance().GetSkillById(PlayerInfo.Info.GetRoleBase(-1).RoleOSkillId);
         string str1 = skill.SkillAdd;
         // Substring(0, Length) copies the whole string, so SkillAdd must parse as a float by
         // itself. A value such as "10%" throws here.
@@ -42,7 +42,7 @@ public class SkillSpawner : MonoBehaviour
         float num1 = float.Parse(str1Excluded, System.Globalization.CultureInfo.InvariantCulture);
         Add(skill.SkillType, num1);
 
-        Skill skill2 = SkillManager.getInstance().GetSkillDicById(PlayerInfo.Info.GetRoleBase(-1).RoleSSkillId);
+        Skill skill2 = SkillManager.getInstance().GetSkillById(PlayerInfo.Info.GetRoleBase(-1).RoleSSkillId);
         string str2 = skill2.SkillAdd;
         string str2Excluded = str2.Substring(0, str2.Length);
         float num2 = float.Parse(str2Excluded, System.Globalization.CultureInfo.InvariantCulture);

@@ -577,11 +577,11 @@ public class UICar : UIBase
         botRole.GetComponent<Image>().sprite = roleSprt;
         botRole.GetComponent<Image>().SetNativeSize();
         Transform oSkill = botRole.transform.Find("data1/Text");
-        Skill skillO = SkillManager.getInstance().GetSkillDicById(role.RoleOSkillId);
+        Skill skillO = SkillManager.getInstance().GetSkillById(role.RoleOSkillId);
         oSkill.GetComponent<Text>().text = skillO.SkillDesc;
 
         Transform sSkill = botRole.transform.Find("data2/Text");
-        Skill skillS = SkillManager.getInstance().GetSkillDicById(role.RoleSSkillId);
+        Skill skillS = SkillManager.getInstance().GetSkillById(role.RoleSSkillId);
         sSkill.GetComponent<Text>().text = skillS.SkillDesc;
     }
     /// <summary>
@@ -592,11 +592,11 @@ public class UICar : UIBase
         RoleBase role = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId);
         RoleBase lastRole = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId - 1);
         Transform oSkill = nolevel.transform.Find("item1");
-        Skill skillO = SkillManager.getInstance().GetSkillDicById(role.RoleOSkillId);
+        Skill skillO = SkillManager.getInstance().GetSkillById(role.RoleOSkillId);
         oSkill.Find("Text").GetComponent<Text>().text = skillO.SkillDesc;
 
         Transform sSkill = nolevel.transform.Find("item2");
-        Skill skillS = SkillManager.getInstance().GetSkillDicById(role.RoleSSkillId);
+        Skill skillS = SkillManager.getInstance().GetSkillById(role.RoleSSkillId);
         sSkill.Find("Text").GetComponent<Text>().text = skillS.SkillDesc;
          
         // A role can be bought only when the previous role is owned (non-null here) and the player
