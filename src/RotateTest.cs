@@ -20,10 +20,10 @@ public class RotateTest : MonoBehaviour {
 		Debug.Log("tan====="+angle);
 		
 		// Maps 0..360 to -180..180 so the curve starts from the signed angle.
-		float nextangle=transform.localEulerAngles.z > 180 ? transform.localEulerAngles.z - 360 : transform.localEulerAngles.z;
+		float currentAngle=transform.localEulerAngles.z > 180 ? transform.localEulerAngles.z - 360 : transform.localEulerAngles.z;
 		float aa=angle<0 ? angle+360 :angle;
 		// Turns from the current angle to the target over a quarter second, played once.
-		rota.SetCurve(string.Empty, typeof(Transform), "localEulerAngles.z", AnimationCurve.Linear(0.0f, nextangle, 0.25f, angle));
+		rota.SetCurve(string.Empty, typeof(Transform), "localEulerAngles.z", AnimationCurve.Linear(0.0f, currentAngle, 0.25f, angle));
 		anim.wrapMode =WrapMode.Once;
 		anim.AddClip(rota, "rato");
 		anim.Play("rato");
@@ -34,26 +34,26 @@ public class RotateTest : MonoBehaviour {
 	float GetAngle(Vector3 a,Vector3 b){
 		b.x -= a.x;
 		b.y -= a.y;
-		float num=0;
+		float addAngle=0;
 		if(b.x==0 && b.y==0){
 			return 0;
 			
 		}else if(b.x>0 && b.y>0){
-			num=0;
+			addAngle=0;
 		}else if(b.x>0 && b.y==0){
-			return (float)-90;
+			return -90;
 		}else if(b.x>0 && b.y<0){
-			num=180;
+			addAngle=180;
 		}else if(b.x==0 && b.y<0){
 			return 180;
 		}else if(b.x<0 && b.y<0){
-			num=-180;
+			addAngle=-180;
 		}else if(b.x<0 && b.y==0){
 			return 90;
 		}else if(b.x<0 && b.y>0){
-			num=0;
+			addAngle=0;
 		}
-		float angle=Mathf.Atan(b.x/b.y)*57.29578f+num;
+		float angle=Mathf.Atan(b.x/b.y)*Mathf.Rad2Deg+addAngle;
 		return -angle;
 	}
 }
