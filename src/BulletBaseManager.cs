@@ -48,9 +48,7 @@ public class BulletBaseManager : MonoBehaviour
             //读取BulletBase配置文件。
             StreamFile.ReadBulletBaseJson(this, (string str) =>
             {
-                string json = str;
-
-                BulletBaseJson jsonObject = JsonUtility.FromJson<BulletBaseJson>(json);
+                BulletBaseJson jsonObject = JsonUtility.FromJson<BulletBaseJson>(str);
 
                 for (int i = 0; i < jsonObject.BulletBaseList.Count; i++)
                 {

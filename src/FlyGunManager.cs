@@ -34,8 +34,7 @@ public class FlyGunManager : MonoBehaviour
             flyGunList = new List<FlyGun>();
             StreamFile.ReadFlyGunJson(this, s =>
             {
-                var jsonString = s;
-                FlyGunJson json = UnityEngine.JsonUtility.FromJson<FlyGunJson>(jsonString);
+                FlyGunJson json = UnityEngine.JsonUtility.FromJson<FlyGunJson>(s);
                 flyGunList = json.FlyGunList;
             });
         }

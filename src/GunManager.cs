@@ -33,8 +33,7 @@ public class GunManager : MonoBehaviour
             GunList = new List<Gun>();
             StreamFile.ReadGunJson(this, s =>
             {
-                var jsonString = s;
-                GunJson json = UnityEngine.JsonUtility.FromJson<GunJson>(jsonString);
+                GunJson json = UnityEngine.JsonUtility.FromJson<GunJson>(s);
                 GunList = json.GunList;
             });
         }

@@ -34,8 +34,7 @@ public class HpBaseManager : MonoBehaviour
             HpBaseList = new List<HpBase>();
             StreamFile.ReadHpBaseJson(this, s =>
             {
-                var jsonString = s;
-                HpBaseJson json = UnityEngine.JsonUtility.FromJson<HpBaseJson>(jsonString);
+                HpBaseJson json = UnityEngine.JsonUtility.FromJson<HpBaseJson>(s);
                 HpBaseList = json.HpBaseList;
             });
         }
@@ -55,8 +54,7 @@ public class HpBaseManager : MonoBehaviour
             sr.Close();
             sr.Dispose();
 
-            string json_str = StreamFile.StringReplace(jsonString);
-            HpBaseJson json = UnityEngine.JsonUtility.FromJson<HpBaseJson>(json_str);
+            HpBaseJson json = UnityEngine.JsonUtility.FromJson<HpBaseJson>(StreamFile.StringReplace(jsonString));
             HpBaseList = json.HpBaseList;
         }
         else

@@ -33,8 +33,7 @@ public class MaskManager : MonoBehaviour
             StreamFile.ReadMask(this,
             s =>
             {
-                var jsonString = s;
-                maskJson = JsonUtility.FromJson<MaskJson>(jsonString);
+                maskJson = JsonUtility.FromJson<MaskJson>(s);
             });
         }
 

@@ -33,8 +33,7 @@ public class NpcGunManager : MonoBehaviour
             npcGunList = new List<NpcGun>();
            StreamFile.ReadNpcGunJson(this, s =>
             {
-                var jsonString = s;
-                NpcGunJson json = UnityEngine.JsonUtility.FromJson<NpcGunJson>(jsonString);
+                NpcGunJson json = UnityEngine.JsonUtility.FromJson<NpcGunJson>(s);
                 npcGunList = json.NpcGunList;
             });
         }

@@ -33,8 +33,7 @@ public class PlayerBaseManager : MonoBehaviour
             PlayerBaseList = new List<PlayerBase>();
             StreamFile.ReadPlayerBaseJson(this, s =>
             {
-                var jsonString = s;
-                PlayerBaseJson json = UnityEngine.JsonUtility.FromJson<PlayerBaseJson>(jsonString);
+                PlayerBaseJson json = UnityEngine.JsonUtility.FromJson<PlayerBaseJson>(s);
                 PlayerBaseList = json.PlayerBaseList;
             });
         }

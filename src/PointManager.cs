@@ -31,8 +31,7 @@ public class PointManager : MonoBehaviour
             PointDic = new Dictionary<int, Point>();
             StreamFile.ReadPointJson(this, s =>
             {
-                var jsonString = s;
-                PointJson json = JsonUtility.FromJson<PointJson>(jsonString);
+                PointJson json = JsonUtility.FromJson<PointJson>(s);
                 for (int i = 0; i < json.PointList.Count; i++)
                 {
                     PointDic.Add(json.PointList[i].PointId, json.PointList[i]);

@@ -34,8 +34,7 @@ public class PropManager : MonoBehaviour
             PropList = new List<Prop>();
             StreamFile.ReadPropJson(this, s =>
             {
-                var jsonString = s;
-                PropJson json = UnityEngine.JsonUtility.FromJson<PropJson>(jsonString);
+                PropJson json = UnityEngine.JsonUtility.FromJson<PropJson>(s);
                 PropList = json.PropList;
             });
 

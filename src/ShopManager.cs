@@ -23,8 +23,7 @@ public class ShopManager : MonoBehaviour {
 
 	private void ReadShop () {
 		StreamFile.ReadShop (this, (string str) => {
-			string strjson = str;
-			ShopJson shopJson = JsonUtility.FromJson<ShopJson> (strjson);
+			ShopJson shopJson = JsonUtility.FromJson<ShopJson> (str);
 			shopList = shopJson.ShopList;
 		});
 	}

@@ -51,8 +51,7 @@ public class TaskManager : MonoBehaviour {
 		if (taskImList == null) {
 			taskImList = new List<TaskIm> ();
 			StreamFile.ReadTaskIm (this, (string str) => {
-				string strjson = str;
-				TaskImJson taskImJson = JsonUtility.FromJson<TaskImJson> (strjson);
+				TaskImJson taskImJson = JsonUtility.FromJson<TaskImJson> (str);
 				taskImList = taskImJson.TaskImList;
 			});
 		}	
@@ -62,8 +61,7 @@ public class TaskManager : MonoBehaviour {
 		if (taskOmList == null) {
 			taskOmList = new List<TaskOm> ();
 			StreamFile.ReadTaskOm (this, (string str) => {
-				string strjson = str;
-				TaskOmJson taskOmJson = JsonUtility.FromJson<TaskOmJson> (strjson);
+				TaskOmJson taskOmJson = JsonUtility.FromJson<TaskOmJson> (str);
 				taskOmList = taskOmJson.TaskOmList;
 			});
 		}	
@@ -73,8 +71,7 @@ public class TaskManager : MonoBehaviour {
 		if (mainTaskList == null) {
 			mainTaskList = new List<MainTask> ();
 			StreamFile.ReadMainTask (this, (string str) => {
-				string strjson = str;
-				MainTaskJson json = JsonUtility.FromJson<MainTaskJson> (strjson);
+				MainTaskJson json = JsonUtility.FromJson<MainTaskJson> (str);
 				mainTaskList = json.MainTaskList;
 			});
 		}	
