@@ -54,8 +54,7 @@ public class Utils
     }
 
     public static string GetPlayerInfoFullPath(string name) {
-        string filePath = GetPlayerInfoPath(GetAssetPath(name));
-        return filePath;
+        return GetPlayerInfoPath(GetAssetPath(name));
     }
 
     public static string GetRecordPlayerInfoFullPath(string name){
@@ -67,13 +66,11 @@ public class Utils
 
     public static string GetAssetFullPath(string assetPath)
     {
-        string result = GetFileFullPath(GetAssetPath(assetPath));
-        return result;
+        return GetFileFullPath(GetAssetPath(assetPath));
     }
 
     public static string GetBaseDataFullPath(string assetPath){
-        string result=GetBaseJsonFullPath (GetAssetPath (assetPath));
-        return result;
+        return GetBaseJsonFullPath (GetAssetPath (assetPath));
     }
 
     //根据当前系统选择读取路径
@@ -81,8 +78,7 @@ public class Utils
     {
         string path = string.Empty;
         path = "Android";
-        string result = path + "/" + name;
-        return result;
+        return path + "/" + name;
     }
 
     public static void CheckFolders(string absolutePath) {
@@ -147,8 +143,7 @@ public class Utils
     public static long ConvertDateTimeLong(DateTime time)
     {
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)); // 当地时区
-        long t = (long)(time - startTime).TotalSeconds;
-        return t;
+        return (long)(time - startTime).TotalSeconds;
     }
     /// <summary>
     ///获取当前天的想对时间
@@ -160,8 +155,7 @@ public class Utils
         int year = time.Year;
         int month = time.Month;
         int day = time.Day;
-        DateTime dt = new DateTime(year, month, day);
-        return ConvertDateTimeLong(dt);
+        return ConvertDateTimeLong(new DateTime(year, month, day));
     }
     /// <summary>
     /// 将秒数转换成时间字符串
@@ -188,8 +182,7 @@ public class Utils
         {
             sSeconds = "0" + sSeconds;
         }
-        string result = sHours + ":" + sMinutes + ":" + sSeconds;
-        return result;
+        return sHours + ":" + sMinutes + ":" + sSeconds;
     }
     public static string ConvertDateTimeToStr(long time)
     {
