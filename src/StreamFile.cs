@@ -55,110 +55,92 @@ public class StreamFile
 
     //读取BulletBaseJson文件
     public static void ReadBulletBaseJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("BulletBaseList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("BulletBaseList.json"), mono, callback);
     }
 
     //读取HpBaseJson文件
     public static void ReadHpBaseJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("HpBaseList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("HpBaseList.json"), mono, callback);
     }
 
     //读取RoleBaseJson文件
     public static void ReadRoleBaseJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("RoleBaseList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("RoleBaseList.json"), mono, callback);
     }
 
     //读取SkillJson文件
     public static void ReadSkillTypeJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("SkillList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("SkillList.json"), mono, callback);
     }
 
     //读取GunJson文件
     public static void ReadGunJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("GunList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("GunList.json"), mono, callback);
     }
 
     //读取qiji_gunJson文件
     public static void ReadFlyGunJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("FlyGunList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("FlyGunList.json"), mono, callback);
     }
 
     //读取npc_gunJson文件
     public static void ReadNpcGunJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("NpcGunList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("NpcGunList.json"), mono, callback);
     }
 
     //读取jewelBaseJson文件
     public static void ReadJewelBaseJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("JewelBaseList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("JewelBaseList.json"), mono, callback);
     }
 
     //读取pointBaseJson文件
     public static void ReadPointJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("PointList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("PointList.json"), mono, callback);
     }
 
     //读取propJson文件
     public static void ReadPropJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("PropList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("PropList.json"), mono, callback);
     }
 
     //读取playerBaseJson文件
     public static void ReadPlayerBaseJson(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("PlayerBaseList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("PlayerBaseList.json"), mono, callback);
     }
 
     //读取RankName文件
     public static void ReadRankName(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("RankName.txt");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("RankName.txt"), mono, callback);
     }
 
     //读取taskImJson文件
     public static void ReadTaskIm(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("TaskImList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("TaskImList.json"), mono, callback);
     }
 
     //读取taskOmJson文件
     public static void ReadTaskOm(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("TaskOmList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("TaskOmList.json"), mono, callback);
     }
 
     //读取mainTaskJson文件
     public static void ReadMainTask(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("MainTaskList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("MainTaskList.json"), mono, callback);
     }
     
     //读取shopJson文件
     public static void ReadShop(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("ShopList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("ShopList.json"), mono, callback);
     }
 
     //读取maskJson文件
     public static void ReadMask(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("MaskList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("MaskList.json"), mono, callback);
     }
 
     //读取bossSpeakJson文件
     public static void ReadBossSpeak(MonoBehaviour mono, Action<string> callback){
-        string result=Utils.GetBaseDataFullPath("BossSpeakList.json");
-        ReaderFile (result, mono, callback);
+        ReaderFile (Utils.GetBaseDataFullPath("BossSpeakList.json"), mono, callback);
     }
 
     //读取玩家数据里面的PlayerJson文件
