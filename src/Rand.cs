@@ -9,7 +9,6 @@ public class Rand : MonoBehaviour {
 	}
 	void rand(){
 		// The int overload leaves out the upper bound, so values run from 1 to 22.
-		int num = Random.Range(1,23);
-		Debug.Log("id===="+num);
+		Debug.Log("id===="+Random.Range(1,23));
 	}
 }
