@@ -128,7 +128,7 @@ public class UICar : UIBase
     {
         // The upper bound is the count of all roles known to RoleBaseManager, owned or not. Ids
         // are taken as running 1..Count with no gaps.
-        if (choiceRoleId >= RoleBaseManager.getInstance().GetHpTypeDic().Count)
+        if (choiceRoleId >= RoleBaseManager.getInstance().GetRoleBaseDic().Count)
         {
             //没有右边了
             return;
@@ -277,7 +277,7 @@ public class UICar : UIBase
         {
             // A locked role is previewed from its base config. It shows the default main gun and
             // no side guns.
-            RoleBase rolebase = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId);
+            RoleBase rolebase = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId);
             Sprite roleNop = Resources.Load<Sprite>("Textures/Role/role_" + rolebase.RoleType);
             roleCar.Find("role").GetComponent<Image>().sprite = roleNop;
             roleCar.Find("role").GetComponent<Image>().SetNativeSize();
@@ -304,7 +304,7 @@ public class UICar : UIBase
         //左边角色
         Transform roleLeft = transform.Find("Top/role/car/leftrole");
         // The left preview and arrow are hidden at the first role.
-        if (choiceRoleId <= 1 || choiceRoleId - 1 > RoleBaseManager.getInstance().GetHpTypeDic().Count)
+        if (choiceRoleId <= 1 || choiceRoleId - 1 > RoleBaseManager.getInstance().GetRoleBaseDic().Count)
         {
             roleLeft.gameObject.SetActive(false);
             roleLeftBut.gameObject.SetActive(false);
@@ -353,7 +353,7 @@ public class UICar : UIBase
             //未解锁
             else
             {
-                RoleBase rolebase = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId - 1);
+                RoleBase rolebase = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId - 1);
                 Sprite roleNop = Resources.Load<Sprite>("Textures/Role/role_" + rolebase.RoleType);
                 roleLeft.Find("role").GetComponent<Image>().sprite = roleNop;
                 roleLeft.Find("role").GetComponent<Image>().SetNativeSize();
@@ -370,7 +370,7 @@ public class UICar : UIBase
         //右边角色
         Transform roleRight = transform.Find("Top/role/car/rightrole");
         // The right preview and arrow are hidden at the last role in the full role list.
-        if (choiceRoleId + 1 > RoleBaseManager.getInstance().GetHpTypeDic().Count)
+        if (choiceRoleId + 1 > RoleBaseManager.getInstance().GetRoleBaseDic().Count)
         {
             roleRight.gameObject.SetActive(false);
             roleRightBut.gameObject.SetActive(false);
@@ -383,7 +383,7 @@ public class UICar : UIBase
             roleRightButton.onClick.AddListener(RoleRightClickBack);
             // The sprite comes from base config for either case. Only the guns depend on
             // ownership.
-            RoleBase rolebase = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId + 1);
+            RoleBase rolebase = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId + 1);
             Sprite roleNop = Resources.Load<Sprite>("Textures/Role/role_" + rolebase.RoleType);
             roleRight.Find("role").GetComponent<Image>().sprite = roleNop;
             roleRight.Find("role").GetComponent<Image>().SetNativeSize();
@@ -570,16 +570,16 @@ public class UICar : UIBase
     /// </summary>
     void BotRole()
     {
-        RoleBase role = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId);
+        RoleBase role = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId);
         Sprite roleSprt = Resources.Load<Sprite>("Textures/Role/role_" + role.RoleType);
         botRole.GetComponent<Image>().sprite = roleSprt;
         botRole.GetComponent<Image>().SetNativeSize();
         Transform oSkill = botRole.transform.Find("data1/Text");
-        Skill skillO = SkillManager.getInstance().GetSkillDicById(role.RoleOSkillId);
+        Skill skillO = SkillManager.getInstance().GetSkillById(role.RoleOSkillId);
         oSkill.GetComponent<Text>().text = skillO.SkillDesc;
 
         Transform sSkill = botRole.transform.Find("data2/Text");
-        Skill skillS = SkillManager.getInstance().GetSkillDicById(role.RoleSSkillId);
+        Skill skillS = SkillManager.getInstance().GetSkillById(role.RoleSSkillId);
         sSkill.GetComponent<Text>().text = skillS.SkillDesc;
     }
     /// <summary>
@@ -587,14 +587,14 @@ public class UICar : UIBase
     /// </summary>
     void MidNoLevel()
     {
-        RoleBase role = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId);
-        RoleBase lastRole = RoleBaseManager.getInstance().GetTypeDicById(choiceRoleId - 1);
+        RoleBase role = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId);
+        RoleBase lastRole = RoleBaseManager.getInstance().GetRoleBaseById(choiceRoleId - 1);
         Transform oSkill = nolevel.transform.Find("item1");
-        Skill skillO = SkillManager.getInstance().GetSkillDicById(role.RoleOSkillId);
+        Skill skillO = SkillManager.getInstance().GetSkillById(role.RoleOSkillId);
         oSkill.Find("Text").GetComponent<Text>().text = skillO.SkillDesc;
 
         Transform sSkill = nolevel.transform.Find("item2");
-        Skill skillS = SkillManager.getInstance().GetSkillDicById(role.RoleSSkillId);
+        Skill skillS = SkillManager.getInstance().GetSkillById(role.RoleSSkillId);
         sSkill.Find("Text").GetComponent<Text>().text = skillS.SkillDesc;
          
         // A role can be bought only when the previous role is owned (non-null here) and the player
