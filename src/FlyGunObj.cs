@@ -96,7 +96,9 @@ public class FlyGunObj : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.3f);
         animator.SetInteger("sta", 0);
-        // Fires immediately, then once every BulletCD; FlyGunDisable cancels this repeat.
+        // Fires immediately, then once every BulletCD; FlyGunDisable cancels this repeat. A drone
+        // started again while it flies keeps one repeat.
+        CancelInvoke("CreateShoot");
         InvokeRepeating("CreateShoot", 0, gun.BulletCD);
     }
 

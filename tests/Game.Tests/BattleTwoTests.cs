@@ -407,7 +407,19 @@ public class BattleTwoTests
         pick(28);
         pick(5);
         pick(68);
-        DriveUntil(p, car => car.x, () => false, 2.6f);
+        // The drone started over keeps one repeat: in these 2.6 s it fires two bursts and the other drone one, 3 shots a burst.
+        Func<IEnumerable<FlyBulletObj>> shotsOut = () => Live(r => r.name == "7001(Clone)" ? r.transform.Find("bullet").GetComponent<FlyBulletObj>() : null)
+            .Where(b => b.getBulletState() != 0);
+        HashSet<FlyBulletObj> flying = new HashSet<FlyBulletObj>(shotsOut());
+        int shots = 0;
+        DriveUntil(p, car => car.x, () =>
+        {
+            List<FlyBulletObj> now = shotsOut().ToList();
+            shots += now.Count(b => !flying.Contains(b));
+            flying = new HashSet<FlyBulletObj>(now);
+            return false;
+        }, 2.6f);
+        Assert.Equal(9, shots);
         Assert.True(role.IsInvoking("UpdateChongfeng"));
         DriveUntil(p, car => car.x, () => false, 2f);
         Assert.True(role.IsInvoking("UpdateCitie"));
